@@ -1,0 +1,20 @@
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+
+using System.Xml.Serialization;
+
+using IxsaNix.Character.Chara;
+namespace IxsaNix.Character
+{
+    public abstract class CharacterMap : BaseCharacter
+    {
+
+        /**********************
+        ** コンストラクタ
+        **********************/
+        protected CharacterMap()
+        {
+        }
+
+    }
+}

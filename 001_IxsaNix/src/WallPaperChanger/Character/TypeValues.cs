@@ -1,0 +1,7 @@
+namespace IxsaNix.Character
+{
+    public class TypeValues
+    {
+        public static readonly int RENDER_ALONE;
+    }
+}
