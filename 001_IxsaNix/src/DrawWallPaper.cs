@@ -1,5 +1,4 @@
-using IxsaNix.Character.PictChMedia;
-using MyRc.Win.WSH;
+using static IxsaNix.Character.PictChMedia;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -64,7 +63,7 @@ namespace IxsaNix
 
             if (pictwp != null)
             {
-                MsgBoxLog.ShowLine(MsgBoxLog.Level.Info, "draw center rect {0},{1},{2},{3} pictwp", xr.X, xr.Y, xr.Width, xr.Height);
+                MsgBoxLog.ShowLine(MsgBoxLog.Level.Debug, "draw center rect {0},{1},{2},{3} pictwp", xr.X, xr.Y, xr.Width, xr.Height);
 
                 Bitmap xb = new Bitmap(xw,xh,g);
                 Graphics xg = Graphics.FromImage(xb);
@@ -86,7 +85,7 @@ namespace IxsaNix
             }
             else
             {
-                MsgBoxLog.ShowLine(MsgBoxLog.Level.Info, "draw center rect {0},{1},{2},{3}", xr.X, xr.Y, xr.Width, xr.Height);
+                MsgBoxLog.ShowLine(MsgBoxLog.Level.Debug, "draw center rect {0},{1},{2},{3}", xr.X, xr.Y, xr.Width, xr.Height);
 
                 g.InterpolationMode = mInterplation;
                 g.PixelOffsetMode = mPixelOffsetMode;
@@ -163,7 +162,7 @@ namespace IxsaNix
                     else
                         ximg = img;
 
-                    MsgBoxLog.ShowLine(MsgBoxLog.Level.Info, "draw film {0},{1}", xx, xy);
+                    MsgBoxLog.ShowLine(MsgBoxLog.Level.Debug, "draw film {0},{1}", xx, xy);
                     xtmp.DrawImageH(g, ximg, xprm, 0, 0, xx, xy, pictwp, xx + xprm.ndx, xy + xprm.ndy);
 
                     xctr++;
@@ -277,7 +276,7 @@ namespace IxsaNix
                 else
                     ximg = img;
 
-                MsgBoxLog.ShowLine(MsgBoxLog.Level.Info,
+                MsgBoxLog.ShowLine(MsgBoxLog.Level.Debug,
                     "draw film {0},{1}", xx, xy);
 
                 xtmp.DrawImageH_Line(g, ximg, xprm,
@@ -383,7 +382,7 @@ namespace IxsaNix
                     else
                         ximg = img;
 
-                    MsgBoxLog.ShowLine(MsgBoxLog.Level.Info, "draw film {0},{1}", xx, xy);
+                    MsgBoxLog.ShowLine(MsgBoxLog.Level.Debug, "draw film {0},{1}", xx, xy);
                     xtmp.DrawImageH(g, ximg, xprm, 0, 0, xx, xy, pictwp, xx + xprm.ndx, xy + xprm.ndy);
                     xctr++;
                     if (callprogress != null)
@@ -494,7 +493,7 @@ namespace IxsaNix
                 else
                     ximg = img;
 
-                MsgBoxLog.ShowLine(MsgBoxLog.Level.Info,
+                MsgBoxLog.ShowLine(MsgBoxLog.Level.Debug,
                     "draw film {0},{1}", xx, xy);
 
                 xtmp.DrawImageH_Line(g, ximg, xprm,
@@ -629,7 +628,7 @@ namespace IxsaNix
                 g.FillRectangle(new SolidBrush(Color.White),
                         new RectangleF(xl_ex, xt_ex, xw2_ex, xh2_ex));
 
-                MsgBoxLog.ShowLine(MsgBoxLog.Level.Info, "draw photo card ofs {0},{1} sz {2},{3}",
+                MsgBoxLog.ShowLine(MsgBoxLog.Level.Debug, "draw photo card ofs {0},{1} sz {2},{3}",
                     ofspos.X + xl, ofspos.Y + xt, xw2, xh2);
 
                 g.DrawImage(img, new RectangleF(xl, xt, xw2, xh2));
@@ -669,7 +668,7 @@ namespace IxsaNix
             float xy1 = (float)(destrect.Y + destrect.Height / 2);
             RectangleF xrectd = new RectangleF(xx1 + ofspos.X + xl_ex, xy1 + ofspos.Y + xt_ex, xww, xhh);
 
-            MsgBoxLog.ShowLine(MsgBoxLog.Level.Info, "draw photo card xy {0}, {1} wh {2}, {3} rotate {4}",
+            MsgBoxLog.ShowLine(MsgBoxLog.Level.Debug, "draw photo card xy {0}, {1} wh {2}, {3} rotate {4}",
                 (int)xrectd.X, (int)xrectd.Y, (int)xrectd.Width, (int)xrectd.Height, angleF);
 
             // 下に敷く用の画像も作るけど・・・BmpFullCacheの場合は拡大表示になるので作る必要ないのか。
@@ -1312,7 +1311,7 @@ namespace IxsaNix
                     else
                         ximg = img;
 
-                    MsgBoxLog.ShowLine(MsgBoxLog.Level.Info, "draw tile {0},{1}", xx, xy);
+                    MsgBoxLog.ShowLine(MsgBoxLog.Level.Debug, "draw tile {0},{1}", xx, xy);
                     xprm.drawImageHV(g, ximg, xx, xy, xofsx, xofsy, pictwp, xx + xprm.ndx, xy + xprm.ndy);
 
                     xctr++;
@@ -1418,7 +1417,7 @@ namespace IxsaNix
                     else
                         ximg = img;
 
-                    MsgBoxLog.ShowLine(MsgBoxLog.Level.Info, "draw tile {0},{1}", xx, xy);
+                    MsgBoxLog.ShowLine(MsgBoxLog.Level.Debug, "draw tile {0},{1}", xx, xy);
                     xprm.drawImageHV(g, ximg, xx, xy, xofsx, xofsy, pictwp, xx + xprm.ndx, xy + xprm.ndy);
 
                     xctr++;

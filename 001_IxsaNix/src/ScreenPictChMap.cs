@@ -98,7 +98,7 @@ namespace IxsaNix.Character {
 	/// <summary>
 	/// マルチスクリーンのキャラクタクラス
 	/// </summary>
-    class MultiScreenPictChMap : BaseCharacter {
+    abstract class MultiScreenPictChMap : BaseCharacter {
         public List<ScreenPictChMap> Screens = new List<ScreenPictChMap>();         // 背景の制御情報
         public PictChMap FirstList = new PictChMap();           // 最初のフレームの表示に必要なエフェクト
         public PictChMap AfterList = new PictChMap();           // 最初のフレームの後に必要なエフェクト

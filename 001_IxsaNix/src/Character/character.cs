@@ -42,6 +42,24 @@ namespace IxsaNix.Character
 		bool IsActiveMove();
 		bool IsLiveMove();
 	}
+	/// <summary>
+	/// キャラクタの環境（描画・移動で渡される）
+	/// </summary>
+	public interface IEnviron
+	{
+	}
+	/// <summary>
+	/// 描画情報
+	/// </summary>
+	public interface IRenderInf
+	{
+	}
+	/// <summary>
+	/// 移動情報
+	/// </summary>
+	public interface IMoveInf
+	{
+	}
 	public interface IPictChRenderCollection
 	{
 		void Add( IRenderObj  obj); 

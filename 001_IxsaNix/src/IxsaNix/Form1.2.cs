@@ -7,11 +7,8 @@ using System.IO;
 using System.Windows.Forms;
 using IWshRuntimeLibrary;
 using System.Runtime.InteropServices;
-using WPGroups;
-using ListBoxHScrolExt;
 using System.Drawing.Drawing2D;
 using IxsaNix.Properties;
-using SelberaWPChgRemote;
 using System.Runtime.Remoting;
 
 namespace IxsaNix
@@ -32,7 +29,7 @@ namespace IxsaNix
 
 
             // ピクチャリスト
-            WPList currentWpList = mConfig.getCurrentWpList();
+            WPGroups.WPList currentWpList = mConfig.getCurrentWpList();
             int addItenNum = 0;
 
             // hscroll用の項目数を取得
@@ -91,7 +88,7 @@ namespace IxsaNix
             {
                 string clipGrpName = mClipWpFiles.GrpName;
 
-                WPList clipWpList = mConfig.getWpListByGrpName(clipGrpName);
+                WPGroups.WPList clipWpList = mConfig.getWpListByGrpName(clipGrpName);
                 if (clipWpList != null)
                 {
                     int deletedNum = 0; // 削除した数

@@ -36,13 +36,6 @@ namespace IxsaNix
         public static extern bool SendMessage
             (IntPtr hWnd, int Msg, int wParam, int lParam);
 
-        private enum KeyState : int
-        {
-            Shift = 0x1,
-            Control = 0x2,
-            Alt = 0x4
-        }
-
         private bool CheckKeyState(int state, KeyState val)
         {
             if ((state & (int)val) != (int)val)
@@ -670,32 +663,6 @@ namespace IxsaNix
         private static bool mDoChangeWPing = false;
 
         private bool[] textBoxTm_changFlg = new bool[10];
-
-        private class listBoxWpItem
-        {
-            private string mFileName = "";
-            private string mGrpName = "";
-            private int mIndex = -1;
-            private bool mUpdFlg = true;
-            public listBoxWpItem(string name)
-            {
-                mFileName = name;
-            }
-
-            public string FileName { get { return mFileName; } }
-            public string GrpName { 
-                get { return mGrpName; }
-                set { mGrpName = value; } 
-            }
-            public int Index { 
-                get { return mIndex; } 
-                set { mIndex = value; mUpdFlg = true; } 
-            }
-            public bool UpdFlg { 
-                get { return mUpdFlg; } 
-                set { mUpdFlg = value; } 
-            }
-        }
 
         private Point listBoxWp_RButtonPoint = Point.Empty;
         private string listBoxWp_GrpName = "";

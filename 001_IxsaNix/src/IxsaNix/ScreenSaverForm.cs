@@ -7,7 +7,6 @@ using System.Drawing.Text;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using IxsaNix.Character.Chara;
 using Timer = System.Windows.Forms.Timer;
 
 using PictChMedia = IxsaNix.Character.PictChMedia;

@@ -21,7 +21,7 @@ namespace IxsaNix.Character
 		TimeCounter mStartTime = new TimeCounter();
         TimeCounter mRuleStartTime = new TimeCounter();
 		WeakReference mParent = null;
-		PictChMove.CallerInf mStartMoveName = null;
+		PictChMove.CallerInf mStartMoveName = PictChMove.CallerInf.Empty;
 		PictChMove mMove = null;
 
 		// 移動中のパラメータ

@@ -12,7 +12,6 @@ using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using DEXTERLib;
 
 using Microsoft.Win32;
 

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using System.Xml.Serialization;
 
-using IxsaNix.Character.Chara;
 namespace IxsaNix.Character
 {
     public abstract class CharacterMap : BaseCharacter

@@ -101,6 +101,17 @@ namespace IxsaNix.Character
 			return 0;
 		}
 
+		public override string CharaName() { return GetType().Name; }
+		public override int EntryChild(ICharacter ch) { return 0; }
+		public override int RemoveChild(ICharacter ch) { return 0; }
+		public override int TypeOfRender() { return TypeValues.RENDER_ALONE; }
+		public override int TypeOfMove() { return 0; }
+		public override float MovePriority() { return 0; }
+		public override int MoveEntryChild(IMoveObj moveobj) { return 0; }
+		public override int MoveRemoveChild(IMoveObj moveobj) { return 0; }
+		public override int RenderEntryChild(IRenderObj renderobj) { return 0; }
+		public override int RenderRemoveChild(IRenderObj renderobj) { return 0; }
+
 
 
 		/// <summary>

@@ -1,5 +1,3 @@
-using g3;
-using IxsaNix.IF;
 
 namespace IxsaNix.Character {
     // キャラクタアニメーション共通機能

@@ -3,7 +3,7 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 
 using IxsaNix.Character;
-using IxsaNix.PictChMedia;
+using static IxsaNix.Character.PictChMedia;
 
 namespace IxsaNix.Character
 {

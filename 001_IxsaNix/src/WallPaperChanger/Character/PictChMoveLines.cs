@@ -43,7 +43,7 @@ namespace IxsaNix.Character
         }
 
         List<MoveInf> mDatas = null;
-        CallerInf mNextPhaseCaller = null;
+        CallerInf mNextPhaseCaller = CallerInf.Empty;
         Counter mCounter = null;
         CallFinallyDelegate mCallFinally = null;
 

@@ -5,7 +5,6 @@ using System.IO;
 
 using System.Reflection;
 using System.Security.Cryptography;
-using WPGroups;
 
 namespace IxsaNix
 {
@@ -856,7 +855,7 @@ namespace IxsaNix
             //---
             if (dlg.ShowDialog(this) == DialogResult.OK)
             {
-                WPList curwplst = mConfig.getCurrentWpList();
+                WPGroups.WPList curwplst = mConfig.getCurrentWpList();
                 if (curwplst != null)
                 {
                     int oldcnt = listBoxWp.Items.Count;

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Drawing.Design;
 using System.ComponentModel;
-using SelberaWPChgRemote;
 using DexterLib;
 using IxsaNix.Properties;
 using IWshRuntimeLibrary;

@@ -8,7 +8,6 @@ using System.Drawing;
 using System.Xml;
 using System.Xml.Serialization;
 
-using IxsaNix.MediaControl;
 using IxsaNix.Properties;
 
 namespace IxsaNix.Character {

@@ -5,7 +5,6 @@ using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
 
 
-using g3;
 
 namespace IxsaNix.Remote {
     // ログメッセージ  メッセージボックス

@@ -17,6 +17,12 @@ namespace IxsaNix
             Log = 1,        // ログレベルのうち(操作記録)
             ErrLog = 2,     // エラーレベルのうちログ出力(処理が続けられない時などで想定していないエラー)
             ErrLogDetail = 3,  // エラー詳細(ex stack Trace) (ログ表示・ログファイルには出さない)
+            Info = Log,             // Logの別名
+            Error = ErrLog,         // ErrLogの別名
+            ERROR = ErrLog,         // ErrLogの別名
+            DEBUG = Debug,          // Debugの別名
+            DEBUG1 = Debug,         // Debugの別名
+            NOTICE = ErrLogDetail,  // ErrLogDetailの別名
         };
 
         /// <summary>

@@ -1,8 +1,6 @@
 using System;
 using System.Drawing;
 
-using mtnlib;
-using CWPCommonCh;
 
 using IxsaNix.Character;
 

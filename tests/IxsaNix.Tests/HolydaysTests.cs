@@ -1,0 +1,11 @@
+using System;
+using Xunit;
+
+namespace IxsaNix.Tests
+{
+    public class HolydaysTests
+    {
+        [Fact]
+        public void Placeholder() { }
+    }
+}
