@@ -154,7 +154,7 @@ namespace IxsaNix
                     Image ximg;
                     if (wpgetter != null)
                     {
-                        int xndx = WPBmpGetterFuncs.index_offset(xx, xy, xprm.ndx * 2, xprm.ndy * 2);
+                        int xndx = WPBmpGetterFuncs.index_offset(xx, xy, xprm.ndx * 2 + 1, xprm.ndy * 2 + 1);
                         ximg = wpgetter.GetBmpInEffecter(xndx);
                         if (ximg == null)
                             ximg = img;
@@ -373,7 +373,7 @@ namespace IxsaNix
                     Image ximg;
                     if (wpgetter != null)
                     {
-                        int xndx = WPBmpGetterFuncs.index_offset(xy, xx, xprm.ndy * 2, xprm.ndx * 2);
+                        int xndx = WPBmpGetterFuncs.index_offset(xy, xx, xprm.ndy * 2 + 1, xprm.ndx * 2 + 1);
                         ximg = wpgetter.GetBmpInEffecter(xndx);
 
                         if (ximg == null)
@@ -1302,7 +1302,7 @@ namespace IxsaNix
                     Image ximg;
                     if (wpgetter != null)
                     {
-                        int xndx = WPBmpGetterFuncs.index_offset(xx, xy, xprm.ndx * 2, xprm.ndy * 2);
+                        int xndx = WPBmpGetterFuncs.index_offset(xx, xy, xprm.ndx * 2 + 1, xprm.ndy * 2 + 1);
                         ximg = wpgetter.GetBmpInEffecter(xndx);
 
                         if (ximg == null)
@@ -1408,7 +1408,7 @@ namespace IxsaNix
                     Image ximg;
                     if (wpgetter != null)
                     {
-                        int xndx = WPBmpGetterFuncs.index_offset(xx, xy, xprm.ndx * 2, xprm.ndy * 2);
+                        int xndx = WPBmpGetterFuncs.index_offset(xx, xy, xprm.ndx * 2 + 1, xprm.ndy * 2 + 1);
                         ximg = wpgetter.GetBmpInEffecter(xndx);
 
                         if (ximg == null)

@@ -684,7 +684,7 @@ namespace IxsaNix
                         break;
                     case 1: // Tile
                         ChangeWallPaper.SetWallpaper(fname,
-                            ChangeWallPaper.WallpaperLocation.Fill, 0, 0);
+                            ChangeWallPaper.WallpaperLocation.Tile, 0, 0);
                         break;
                     case 2: // Stretch
                         ChangeWallPaper.SetWallpaper(fname,

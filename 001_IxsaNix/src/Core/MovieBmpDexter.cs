@@ -70,7 +70,8 @@ namespace IxsaNix
 			catch (Exception)
 			{
 			}
-			Marshal.ReleaseComObject(idet);
+			if (Marshal.IsComObject(idet)) Marshal.ReleaseComObject(idet);
+			else if (idet is IDisposable) ((IDisposable)idet).Dispose();
 			idet = null;
 			ammtype = new DexterLib._AMMediaType();
 			return 0;
@@ -220,7 +221,8 @@ namespace IxsaNix
 			{
 				if (mMediaDet != null)
 				{
-					Marshal.ReleaseComObject(mMediaDet);
+					if (Marshal.IsComObject(mMediaDet)) Marshal.ReleaseComObject(mMediaDet);
+					else if (mMediaDet is IDisposable) ((IDisposable)mMediaDet).Dispose();
 					mMediaDet = null;
 					mFileName = null;
 				}

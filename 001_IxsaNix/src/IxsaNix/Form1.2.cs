@@ -400,7 +400,7 @@ namespace IxsaNix
             newLink.Save();
 
             // 解放
-            Marshal.ReleaseComObject(newLink);
+            if (Marshal.IsComObject(newLink)) Marshal.ReleaseComObject(newLink);
 
             // ショートカットが存在したフラッグ
             mStartupShortcutExist = true;

@@ -450,7 +450,7 @@ namespace IxsaNix
 
         private void usageToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string path = System.IO.Path.Combine(Application.StartupPath, "document\\index.html");
+            string path = System.IO.Path.Combine(Application.StartupPath, "document", "index.html");
             if (File.Exists(path))
             {
                 System.Diagnostics.Process.Start(path);
@@ -699,6 +699,7 @@ namespace IxsaNix
             {
                 return -1;
             }
+            //MUT
             string[] fs = Directory.GetFiles(curpath);
             int copy_num = 0;
             int overwrite = 0;

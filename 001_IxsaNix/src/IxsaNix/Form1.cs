@@ -391,8 +391,15 @@ namespace IxsaNix
             MsgBoxLog.AddLogText(text);
         }
 
+        private bool mLoaded = false;   // Monoでは ShowInTaskbar の変更でハンドルが作り直され Load が再び呼ばれる
+
         private void Form1_Load(object sender, EventArgs e)
         {
+            if (mLoaded)
+            {
+                return;
+            }
+            mLoaded = true;
 
             Program.LoadConfig0();
             WPFileNameExt.SetupExtensions();

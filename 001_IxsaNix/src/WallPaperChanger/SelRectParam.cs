@@ -34,6 +34,7 @@ namespace IxsaNix
             int basew, int baseh,
             PosCode code =PosCode.Code_LT)
         {
+            mPosType = code;
             SetXYByBaseWH(x, y, basew, baseh);
             SetWHByBaseWH(w, h, basew, baseh);
         }

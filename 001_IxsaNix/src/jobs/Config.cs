@@ -1528,6 +1528,7 @@ namespace IxsaNix
 		    // clear file list if alter depth
 		    if (this.mFindSubDirectory != flg){
 				this.ClearAllWPFileCache();
+				//MUT
 		    }
 			this.mFindSubDirectory = flg;
 	    }
@@ -1547,6 +1548,7 @@ namespace IxsaNix
 		    // clear file list if alter depth
 		    if (mFindMaxDepth != depth){
 				this.ClearAllWPFileCache();
+				//MUT
 		    }
 		    mFindMaxDepth = depth;
 	    }
@@ -1603,7 +1605,7 @@ namespace IxsaNix
 		public void SetInterpolationMode(InterpolationMode mode)
 		{
 			if (mWallParams.InterpolationMode != mode){
-				SetConfigEdited();
+				//MUT
 			}
 			mWallParams.SetInterpolationMode(mode);
 		}

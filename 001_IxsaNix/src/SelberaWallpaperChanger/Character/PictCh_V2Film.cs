@@ -54,7 +54,7 @@ namespace IxsaNix.Character {
             tx = (int)filmCenter.X;
             ty = (int)filmCenter.Y;
 
-            if (angle != 0 || scale != 1.0f || tx != 0 || tx != 0) {
+            if (angle != 0 || scale != 1.0f || tx != 0 || ty != 0) {
                 destrect.Offset(-tx, -ty);
                 paperrect.Offset(-tx, -ty);
 
@@ -68,7 +68,7 @@ namespace IxsaNix.Character {
                 RectangleF drect = bkinfo.DestRect;
                 if (drect != System.Drawing.RectangleF.Empty) {
 
-                    if (angle != 0 || scale != 1.0f || offsetx != 0 || offsety != 0) {
+                    if (angle != 0 || scale != 1.0f || paperOffX != 0 || paperOffY != 0) {
 
                         PointF ct = PictChEnv.DrawInfo.GetRectCenterF(drect);
                         int offx = (int)(ct.X);

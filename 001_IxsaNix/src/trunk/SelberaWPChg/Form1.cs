@@ -790,10 +790,6 @@ namespace IxsaNix
 		{
 			if (e.KeyChar >= '0' && e.KeyChar <= '9') { return; } // $ 数字入力
 			if (e.KeyChar <= 8) { return; } // 0x08=BS
-			if (e.KeyChar == '.') 
-			{
-				return; 
-			}
 			e.Handled = true; // <<<<禁止文字は入力させない
 		}
 

@@ -43,7 +43,8 @@ namespace IxsaNix.Remote {
 		public int SetupClient() {
 			if( mClientChannel != null ) return 0;
 			try {
-				mClientChannel = new IpcClientChannel();
+				// Mono では名前なしのチャンネルがすべて "unix" になり、返信用サーバチャンネルと重なるので名前を付ける
+				mClientChannel = new IpcClientChannel( "ipc client", new BinaryClientFormatterSinkProvider() );
 				ChannelServices.RegisterChannel( mClientChannel, false );
 				string ipcuri = GetIpcUri();
 				mServerEvt = ( RemoteEvtData )Activator.GetObject( typeof( RemoteEvtData ), ipcuri );
@@ -153,8 +154,7 @@ namespace IxsaNix.Remote {
 				// オブジェクトを servname のサービス名で公開
 				mReplyObjRef = RemotingServices.Marshal( mReplyEvtData, servname, typeof( RemoteEvtData ) );
 
-				// IPC サーバチャンネルの listen を開始
-				mReplyServer.StartListening( null );
+				// IPC サーバチャンネルの listen はコンストラクタで開始済み(StartListening すると Mono では二重 listen の例外)
 
 				mServerEvt.DataTrans( RemoteWPCommand.OpenClient,mReplyInfo.GetUri() );
 			} catch( Exception ex ) {
@@ -177,11 +177,12 @@ namespace IxsaNix.Remote {
 			if( e.Name == RemoteWPCommand.CloseServer ) {
 				//受信した返信がエントリ(親）からの切断要求であれば
 				//既に切断しているので自分だけチャンネルを閉じる
-				DoServerIsClose();
+				//(受信中の呼び出しの中でチャンネルを止めると Mono ではそのスレッドが中断されるので、別スレッドで閉じる)
+				new System.Threading.Thread( DoServerIsClose ).Start();
 			} else if( e.Name == RemoteWPCommand.CloseClient ) {
 				//受信した返信がエントリ(親）からの終了要求であれば
-				//チャンネルを閉じる
-				DoClose();
+				//チャンネルを閉じる(別スレッドで)
+				new System.Threading.Thread( DoClose ).Start();
 			} else {
 				DoReplyEvent(e);
 			}

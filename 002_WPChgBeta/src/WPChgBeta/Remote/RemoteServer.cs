@@ -42,8 +42,7 @@ namespace IxsaNix.Remote {
 				mServerEvt = new RemoteEvtData();
 				mServerEvt.OnEvent += new RemoteEvtData.CallEventhandler( mRemoteData_OnEvent );
 				mServerRefObj = RemotingServices.Marshal( mServerEvt, mRemoteInfo.GetServiceName(), typeof( RemoteEvtData ) );
-				// IPC サーバチャンネルの listen を開始
-				mServerChannel.StartListening( null );
+				// IPC サーバチャンネルの listen はコンストラクタで開始済み(StartListening すると Mono では二重 listen の例外)
 				return 1;
 			} catch( Exception ex ) {
 				RemoteLogMsg.ShowException(ex);

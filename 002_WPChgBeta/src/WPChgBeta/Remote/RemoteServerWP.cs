@@ -34,7 +34,8 @@ namespace IxsaNix.Remote {
 			if( mClientChannel == null ) {
 				// IPC クライアントチャンネルの作成
 				MsgBoxLog.ShowRemoteLine( MsgBoxLog.Level.Log, "Open Client Channel" );
-				mClientChannel = new IpcClientChannel();
+				// Mono では名前なしのチャンネルがすべて "unix" になり、サーバチャンネルと重なるので名前を付ける
+				mClientChannel = new IpcClientChannel( "ipc client", new BinaryClientFormatterSinkProvider() );
 				ChannelServices.RegisterChannel( mClientChannel, false );
 			}
 			if( mMap.ContainsKey( uri ) == false ) {

@@ -60,7 +60,8 @@ namespace IxsaNix.Remote {
             if (mClientChannel != null)  return 0;
 
             try {
-                mClientChannel = new IpcClientChannel();
+                // Mono では名前なしのチャンネルがすべて "unix" になり、返信用サーバチャンネルと重なるので名前を付ける
+                mClientChannel = new IpcClientChannel("ipc client", new BinaryClientFormatterSinkProvider());
                 ChannelServices.RegisterChannel(mClientChannel, false);
                 string uri = GetIpcUri();
                 mServerEvt =
@@ -178,7 +179,7 @@ namespace IxsaNix.Remote {
                 // Marshalを必ずしなければならない  フルの名前書かないとExceptionがおかしなものになる
                 mReplyObjRef = RemotingServices.Marshal(mReplyEvtData,
                     name, typeof(RemoteEvtData));
-                mReplyServer.StartListening(null);
+                // listen はコンストラクタで開始済み(StartListening すると Mono では二重 listen の例外).
 
                 mServerEvt.DataTrans(RemoteWPCommand.OpenClient, mReplyInfo.GetUri());
             }
@@ -199,9 +200,10 @@ namespace IxsaNix.Remote {
         // コマンド処理  受け口にきた通信を分解
         private void mReplyEvtData_OnEvent(RemoteEvtData.MyEventArgs e) {
             // サーバの終了処理  サーバへ送るシステムが閉じられたので
-            if (e.Name == RemoteWPCommand.CloseServer) { DoServerIsClose();  return; }
+            // (受信中の呼び出しの中でチャンネルを止めると Mono ではそのスレッドが中断されるので、別スレッドで閉じる)
+            if (e.Name == RemoteWPCommand.CloseServer) { new System.Threading.Thread(DoServerIsClose).Start();  return; }
             // Clientを閉じる  起動側(ログイン時)上げて終わり
-            if (e.Name == RemoteWPCommand.CloseClient) { DoClose();  return; }
+            if (e.Name == RemoteWPCommand.CloseClient) { new System.Threading.Thread(DoClose).Start();  return; }
 
             DoReplyEvent(e);
         }

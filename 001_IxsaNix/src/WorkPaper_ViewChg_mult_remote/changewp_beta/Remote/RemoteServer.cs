@@ -41,7 +41,7 @@ namespace IxsaNix.Remote {
                 mServerEvt = new RemoteEvtData();
                 mServerEvt.OnEvent += new RemoteEvtData.CallEventhandler(mRemoteData_OnEvent);
                 mServerRefObj = RemotingServices.Marshal(mServerEvt, mRemoteInfo.GetServiceName(), typeof(RemoteEvtData));
-                mServerChannel.StartListening(null);
+                // listen はコンストラクタで開始済み(StartListening すると Mono では二重 listen の例外).
                 res = 1;
             } catch (Exception ex) {
                 RemoteLogMsg.ShowException(ex);

@@ -1,0 +1,146 @@
+extern alias Saver;
+
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Threading;
+using IxsaNix.Character;
+using Xunit;
+
+namespace IxsaNix.Tests
+{
+    /// <summary>
+    /// スクリーンセーバー（ジョブ 16, 17）: IxsaNix と WPChgScreenSaver.exe の IPC と、キャラクターの動き
+    /// </summary>
+    public class ScreenSaverTests
+    {
+        static string SaverExe { get { return typeof(Saver::QuataRen.MyRemoteClient).Assembly.Location; } }
+
+        static string RemoteLog()
+        {
+            string f = Path.Combine(FormHarness.ConfigPath, MsgBoxLog.GetLogRemoteFileName());
+            return File.Exists(f) ? File.ReadAllText(f) : "";
+        }
+
+        static bool WaitFor(Func<bool> cond, int ms = 15000)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (!cond() && DateTime.Now < end)
+            {
+                FormHarness.Pump(50);
+            }
+            return cond();
+        }
+
+        static Process StartSaver()
+        {
+            return Process.Start(new ProcessStartInfo("mono", "\"" + SaverExe + "\"") { UseShellExecute = false });
+        }
+
+        static void MoveMouse()
+        {
+            // 画面の上で 1 回動かしてから 100px 動かす（最初の動きは基準位置になる）
+            Process.Start("xdotool", "mousemove_relative 3 3 sleep 0.3 mousemove_relative 100 100 sleep 0.3 mousemove_relative -- -103 -103").WaitForExit();
+        }
+
+        [Fact]
+        public void SaverRunsIxsaNixScreenSaverAndBothCloseTogether()
+        {
+            Form1 f = FormHarness.OpenForm1();
+            Process p = StartSaver();
+            try
+            {
+                // 起動した WPChgScreenSaver.exe が OpenClient, RunScreenSaver を送り、IxsaNix のスクリーンセーバーが出る
+                Assert.True(WaitFor(ScreenSaverProgram.ScreenSaverRunning));
+                Assert.Contains("Server OnEvent OpenClient", RemoteLog());
+                Assert.Contains("Server OnEvent RunScreenSaver", RemoteLog());
+                // マウスを動かすと IxsaNix のスクリーンセーバーが閉じ、CloseClient で WPChgScreenSaver.exe も終わる
+                MoveMouse();
+                Assert.True(WaitFor(() => !ScreenSaverProgram.ScreenSaverRunning()));
+                Assert.True(p.WaitForExit(10000));
+
+                // IxsaNix が終わると CloseServer で WPChgScreenSaver.exe も終わる
+                p = StartSaver();
+                Assert.True(WaitFor(ScreenSaverProgram.ScreenSaverRunning));
+                FormHarness.Exit(f);
+                f = null;
+                Assert.True(p.WaitForExit(10000));
+                MoveMouse();
+                Assert.True(WaitFor(() => !ScreenSaverProgram.ScreenSaverRunning()));
+            }
+            finally
+            {
+                if (!p.HasExited)
+                {
+                    p.Kill();
+                }
+                if (f != null)
+                {
+                    FormHarness.Exit(f);
+                }
+            }
+        }
+
+        [Fact]
+        public void MoveLinesInterpolatesToEachPointThenEnds()
+        {
+            PictChEnv env = new PictChEnv();
+            PictChEnv.DrawInfo di = new PictChEnv.DrawInfo();
+            PictChMoveLines lines = new PictChMoveLines();
+            lines.AddPoint(100, 50, 0, 2.0f);
+            lines.AddData(100, 50, 0, 90, 2.0f, 1.0f);
+            env.SetNowTime(new TimeCounter(0));
+            lines.Setup(env, new PictChEnv.PosInf());
+
+            // 2 秒で (100,50) へ: 1 秒後は中間
+            env.SetNowTime(new TimeCounter(1.0));
+            Assert.Equal(1, lines.Move(env, di));
+            Assert.Equal(new PointF(50, 25), di.CenterPointF);
+            // 着いたら次の点（1 秒で 90 度回転・2 倍）へ。超えた時間は次の区間に持ち越す
+            env.SetNowTime(new TimeCounter(2.25));
+            Assert.Equal(1, lines.Move(env, di));
+            Assert.Equal(new PointF(100, 50), di.CenterPointF);
+            env.SetNowTime(new TimeCounter(2.75));
+            Assert.Equal(1, lines.Move(env, di));
+            Assert.Equal(67.5f, di.Angle, 3);
+            Assert.Equal(1.75f, di.Scale, 3);
+            // 最後の点で終わり、以後は動かない
+            env.SetNowTime(new TimeCounter(3.5));
+            Assert.Equal(0, lines.Move(env, di));
+            Assert.Equal(90f, di.Angle);
+            Assert.True(lines.IsEnd());
+            Assert.Equal(-1, lines.Move(env, di));
+        }
+
+        [Fact]
+        public void V2FilmIsDrawnWhereItsCharacterMoved()
+        {
+            PictChMedia.PictWp_V2Film wp = new PictChMedia.PictWp_V2Film();
+            wp.SetSubPictNum(1);
+            wp.SetDestRect(0, 0, 100, 100);
+            // フィルムと中の写真は紙の中心からの位置で持つ
+            wp.SetFilmRect(new Rectangle(-50, -50, 100, 100));
+            Bitmap red = new Bitmap(8, 8);
+            using (Graphics rg = Graphics.FromImage(red)) rg.Clear(Color.Red);
+            wp.SetSubPictRect(0, new Rectangle(-40, -40, 80, 80));
+            wp.SetSubPictBmp(0, red, new Rectangle(0, 0, 8, 8));
+            PictCh_V2Film ch = new PictCh_V2Film();
+            ch.SetInitPictWp(wp);
+            ch.GetInitDrawInf().SetCenterPos(200, 0, 0);    // 右へ 200 動いた
+
+            using (Bitmap bmp = new Bitmap(400, 100))
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.Black);
+                PictChEnv env = new PictChEnv();
+                env.TgtGraphics = g;
+                env.TgtRect = new Rectangle(0, 0, 400, 100);
+                ch.RenderMain(env);
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(250, 50).ToArgb());
+                Assert.Equal(Color.Black.ToArgb(), bmp.GetPixel(50, 50).ToArgb());
+            }
+            ch.Dispose();
+        }
+    }
+}
