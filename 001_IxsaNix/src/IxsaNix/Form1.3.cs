@@ -109,7 +109,7 @@ namespace IxsaNix
             SelFileExts.ElemMap m = new SelFileExts.ElemMap();
             m.AddExt(".bmp", true, IxsaNix.Properties.Resources.extDesc_bmp);
             m.AddExt(".jpg", true, IxsaNix.Properties.Resources.extDesc_jpg);
-            m.AddExt(".jepg", true, IxsaNix.Properties.Resources.extDesc_jpg);
+            m.AddExt(".jpeg", true, IxsaNix.Properties.Resources.extDesc_jpg);
             m.AddExt(".gif", true, IxsaNix.Properties.Resources.extDesc_gif);
             m.AddExt(".png", true, IxsaNix.Properties.Resources.extDesc_png);
             m.AddExt(".tiff", false, IxsaNix.Properties.Resources.extDesc_tiff);
@@ -699,7 +699,7 @@ namespace IxsaNix
             {
                 return -1;
             }
-            //MUT
+            Directory.CreateDirectory(newpath);
             string[] fs = Directory.GetFiles(curpath);
             int copy_num = 0;
             int overwrite = 0;

@@ -1528,7 +1528,7 @@ namespace IxsaNix
 		    // clear file list if alter depth
 		    if (this.mFindSubDirectory != flg){
 				this.ClearAllWPFileCache();
-				//MUT
+				SetConfigEdited();
 		    }
 			this.mFindSubDirectory = flg;
 	    }
@@ -1548,7 +1548,7 @@ namespace IxsaNix
 		    // clear file list if alter depth
 		    if (mFindMaxDepth != depth){
 				this.ClearAllWPFileCache();
-				//MUT
+				SetConfigEdited();
 		    }
 		    mFindMaxDepth = depth;
 	    }
@@ -1605,7 +1605,7 @@ namespace IxsaNix
 		public void SetInterpolationMode(InterpolationMode mode)
 		{
 			if (mWallParams.InterpolationMode != mode){
-				//MUT
+				SetConfigEdited();
 			}
 			mWallParams.SetInterpolationMode(mode);
 		}

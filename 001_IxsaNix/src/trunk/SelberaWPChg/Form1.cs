@@ -769,7 +769,7 @@ namespace IxsaNix
         private void textBoxEffFillAlpha_TextChanged(object sender, System.EventArgs e)
 		{
 			int selpos = textBoxEffFillAlpha.SelectionStart;
-			string ss = onlyDigit(textBoxEffFillAlpha.Text, 1);
+			string ss = onlyDigit(textBoxEffFillAlpha.Text, 0);
 			if ((ss == null)||(ss == "")) { ss = "0"; }
 			textBoxEffFillAlpha.Text = ss;
 			int dd = 0;

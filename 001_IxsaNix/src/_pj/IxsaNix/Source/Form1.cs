@@ -1146,6 +1146,10 @@ namespace IxsaNix
                 listBoxWp.Items.RemoveAt(id);
                 cnt++;
             }
+            for (int i = 0; i < listBoxWp.Items.Count; i++)
+            {
+                ((listBoxWpItem)listBoxWp.Items[i]).Index = i;   // 削除後の位置に振り直す
+            }
             this.listBoxWp.EndUpdate();
             if (cnt > 0)
             {
