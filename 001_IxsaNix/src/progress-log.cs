@@ -24,6 +24,10 @@ namespace IxsaNix
 				mForm.Dispose();
 				mForm = null;
 			}
+			if(mEndForm != null){
+				mEndForm.Dispose();
+				mEndForm = null;
+			}
 		}
 		public void Setup()
 		{
@@ -80,6 +84,7 @@ namespace IxsaNix
 					// もとの画面に戻りログの中身を見る
 					if( mForm != null ){
 						mLogText = mForm.LogText;
+						mEndForm = mForm;	// 破棄はDisposeで
 						mForm = null;
 					}
 				}
@@ -109,5 +114,6 @@ namespace IxsaNix
 
 		private object syncObject = new object();
 		private string mLogText = "";
+		private ProgressLogForm mEndForm;
 	}
 }

@@ -29,6 +29,10 @@ namespace IxsaNix.Tests
             // 新規グループ "G2"
             FormHarness.AnswerNext<TextInputForm>(DialogResult.OK, d => d.InputText = "G2");
             FormHarness.Call(f, "btnWpGrpNew_Click", f, EventArgs.Empty);
+            // グループメニューで先頭へ移動
+            groups.SelectedIndex = groups.Items.IndexOf("G2");
+            FormHarness.Call(f, "moveTopToolStripMenuItem_Click", f, EventArgs.Empty);
+            Assert.Equal("G2", groups.Items[0]);
             groups.SelectedIndex = groups.Items.IndexOf("Default");
             FormHarness.Pump();
 

@@ -214,8 +214,8 @@ namespace IxsaNix
 
                 lock (syncObject)
                 {
-                    this.DialogResult = res;
                     mSilentEnd = true;
+                    this.DialogResult = res;
                     this.Close();
                 }
             }
