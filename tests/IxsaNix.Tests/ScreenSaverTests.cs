@@ -4,7 +4,8 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
-using System.Threading;
+using System.Linq;
+using System.Windows.Forms;
 using IxsaNix.Character;
 using Xunit;
 
@@ -38,10 +39,18 @@ namespace IxsaNix.Tests
             return Process.Start(new ProcessStartInfo("mono", "\"" + SaverExe + "\"") { UseShellExecute = false });
         }
 
+        /// <summary>
+        /// IxsaNix のスクリーンセーバーの上でマウスを動かす（最初の動きは基準位置、次に 100px）
+        /// </summary>
         static void MoveMouse()
         {
-            // 画面の上で 1 回動かしてから 100px 動かす（最初の動きは基準位置になる）
-            Process.Start("xdotool", "mousemove_relative 3 3 sleep 0.3 mousemove_relative 100 100 sleep 0.3 mousemove_relative -- -103 -103").WaitForExit();
+            ScreenSaverForm ss = null;
+            Assert.True(WaitFor(() => (ss = Application.OpenForms.OfType<ScreenSaverForm>().FirstOrDefault(x => x.IsHandleCreated)) != null));
+            ss.Invoke((Action)(() =>
+            {
+                FormHarness.Call(ss, "ScreenSaverForm_MouseMove", ss, new MouseEventArgs(MouseButtons.None, 0, 10, 10, 0));
+                FormHarness.Call(ss, "ScreenSaverForm_MouseMove", ss, new MouseEventArgs(MouseButtons.None, 0, 110, 110, 0));
+            }));
         }
 
         [Fact]

@@ -54,7 +54,7 @@ namespace IxsaNix
             this.labelProduct.Location = new System.Drawing.Point(12, 12);
             this.labelProduct.Name = "labelProduct";
             this.labelProduct.Size = new System.Drawing.Size(456, 16);
-            this.labelProduct.TabIndex = 0;
+            this.labelProduct.TabIndex = 1;
             // 
             // textBoxMessage
             // 
@@ -68,7 +68,7 @@ namespace IxsaNix
             this.textBoxMessage.ReadOnly = true;
             this.textBoxMessage.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.textBoxMessage.Size = new System.Drawing.Size(456, 160);
-            this.textBoxMessage.TabIndex = 1;
+            this.textBoxMessage.TabIndex = 2;
             // 
             // labelConfigPath
             // 
@@ -77,7 +77,7 @@ namespace IxsaNix
             this.labelConfigPath.Location = new System.Drawing.Point(12, 204);
             this.labelConfigPath.Name = "labelConfigPath";
             this.labelConfigPath.Size = new System.Drawing.Size(120, 12);
-            this.labelConfigPath.TabIndex = 2;
+            this.labelConfigPath.TabIndex = 3;
             this.labelConfigPath.Text = "設定ファイルの保存場所";
             // 
             // textBoxConfigPath
@@ -89,7 +89,7 @@ namespace IxsaNix
             this.textBoxConfigPath.Name = "textBoxConfigPath";
             this.textBoxConfigPath.ReadOnly = true;
             this.textBoxConfigPath.Size = new System.Drawing.Size(456, 19);
-            this.textBoxConfigPath.TabIndex = 3;
+            this.textBoxConfigPath.TabIndex = 4;
             // 
             // buttonOK
             // 
@@ -98,7 +98,7 @@ namespace IxsaNix
             this.buttonOK.Location = new System.Drawing.Point(393, 254);
             this.buttonOK.Name = "buttonOK";
             this.buttonOK.Size = new System.Drawing.Size(75, 23);
-            this.buttonOK.TabIndex = 4;
+            this.buttonOK.TabIndex = 0;
             this.buttonOK.Text = "OK";
             this.buttonOK.UseVisualStyleBackColor = true;
             // 

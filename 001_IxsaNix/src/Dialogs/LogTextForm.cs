@@ -45,7 +45,7 @@ namespace IxsaNix
             this.textBoxLog.ReadOnly = true;
             this.textBoxLog.ScrollBars = System.Windows.Forms.ScrollBars.Both;
             this.textBoxLog.Size = new System.Drawing.Size(560, 300);
-            this.textBoxLog.TabIndex = 0;
+            this.textBoxLog.TabIndex = 1;
             this.textBoxLog.WordWrap = false;
             // 
             // buttonClose
@@ -55,7 +55,7 @@ namespace IxsaNix
             this.buttonClose.Location = new System.Drawing.Point(497, 322);
             this.buttonClose.Name = "buttonClose";
             this.buttonClose.Size = new System.Drawing.Size(75, 23);
-            this.buttonClose.TabIndex = 1;
+            this.buttonClose.TabIndex = 0;
             this.buttonClose.Text = "閉じる";
             this.buttonClose.UseVisualStyleBackColor = true;
             // 

@@ -453,6 +453,12 @@ namespace IxsaNix
             string path = System.IO.Path.Combine(Application.StartupPath, "document", "index.html");
             if (File.Exists(path))
             {
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    // Mono の ShellExecute は文書を開けないので xdg-open に渡す
+                    System.Diagnostics.Process.Start("xdg-open", "\"" + path + "\"");
+                    return;
+                }
                 System.Diagnostics.Process.Start(path);
                 return;
             }

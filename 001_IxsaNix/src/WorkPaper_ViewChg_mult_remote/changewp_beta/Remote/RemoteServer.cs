@@ -71,6 +71,7 @@ namespace IxsaNix.Remote {
                         new object[] { DateTime.Now.ToString() + " ", mRemoteInfo.GetPortName(), mRemoteInfo.GetServiceName() });
                     mServerChannel.StopListening(null);
                     ChannelServices.UnregisterChannel(mServerChannel);
+                    RemotingServices.Disconnect(mServerEvt);    // 公開したサービス名を外す(次の Setup で同じ名前を公開できるように).
                     mServerEvt = null;
                     mServerChannel = null;
                     mServerRefObj = null;
