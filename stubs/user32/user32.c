@@ -9,9 +9,7 @@
  * SystemParametersInfo(SPI_SETDESKWALLPAPER) is the desktop taking a new
  * wallpaper: it writes the file name it is handed (one line) into
  * "desktop_wallpaper.txt" in that file's folder (IxsaNix hands it
- * wallpaper.bmp in its config folder) and, when an X display is there,
- * paints the file on the X root window with ImageMagick's
- * "display -window root".
+ * wallpaper.bmp in its config folder).
  * The other calls answer as a desktop without such windows would
  * (FindWindow finds none, ...); GetClientRect answers the size of
  * Windows' screen-saver preview window (152x112) for the screensaver's /p.
@@ -21,11 +19,6 @@
 #include <stdlib.h>
 #include <string.h>
 #include <stdint.h>
-#include <fcntl.h>
-#include <spawn.h>
-#include <sys/wait.h>
-
-extern char **environ;
 
 typedef void *HWND;
 typedef int BOOL;
@@ -35,9 +28,6 @@ typedef struct {
 } RECT;
 
 #define SPI_SETDESKWALLPAPER 0x0014
-#define SPI_GETDESKWALLPAPER 0x0073
-
-static char g_wallpaper[4096];
 
 /* 壁紙ファイル名を、そのファイルのフォルダの desktop_wallpaper.txt に書く */
 static int record_wallpaper(const char *fname)
@@ -60,46 +50,17 @@ static int record_wallpaper(const char *fname)
 	return 1;
 }
 
-/* X のルートウィンドウに壁紙を貼る(ImageMagick display) */
-static void paint_root(const char *fname)
-{
-	const char *disp = getenv("DISPLAY");
-	char *argv[] = { "display", "-window", "root", (char *)fname, NULL };
-	posix_spawn_file_actions_t fa;
-	pid_t pid;
-	int st;
-
-	if (disp == NULL || disp[0] == '\0') {
-		return;
-	}
-	posix_spawn_file_actions_init(&fa);
-	posix_spawn_file_actions_addopen(&fa, 1, "/dev/null", O_WRONLY, 0);
-	posix_spawn_file_actions_addopen(&fa, 2, "/dev/null", O_WRONLY, 0);
-	if (posix_spawnp(&pid, "display", &fa, NULL, argv, environ) == 0) {
-		waitpid(pid, &st, 0);
-	}
-	posix_spawn_file_actions_destroy(&fa);
-}
-
 BOOL SystemParametersInfo(unsigned int uiAction, unsigned int uiParam, void *pvParam, unsigned int fWinIni)
 {
-	(void)fWinIni;
+	(void)uiParam; (void)fWinIni;
 	if (uiAction == SPI_SETDESKWALLPAPER) {
 		const char *fname = (const char *)pvParam;
 		if (fname == NULL) {
 			fname = "";
 		}
-		snprintf(g_wallpaper, sizeof(g_wallpaper), "%s", fname);
 		if (!record_wallpaper(fname)) {
 			return 0;
 		}
-		if (fname[0] != '\0') {
-			paint_root(fname);
-		}
-		return 1;
-	}
-	if (uiAction == SPI_GETDESKWALLPAPER && pvParam != NULL && uiParam > 0) {
-		snprintf((char *)pvParam, uiParam, "%s", g_wallpaper);
 		return 1;
 	}
 	return 0;
