@@ -15,6 +15,7 @@ namespace IxsaNix.Tests
         [Fact]
         public void ChangeNowMenuThenTimerPeriodEnd_ChangeTheWallpaperInOrder()
         {
+            FormHarness.NewConfigFolder();
             string dir = Path.Combine(FormHarness.DataHome, "timer-pics");
             Directory.CreateDirectory(dir);
             string[] files = new string[3];
@@ -52,6 +53,7 @@ namespace IxsaNix.Tests
         [Fact]
         public void PictFileList_ListsTheGroupAndSetsTheSelectedPicture()
         {
+            FormHarness.NewConfigFolder();
             string file = Path.Combine(FormHarness.DataHome, "list-pic.png");
             using (Bitmap b = new Bitmap(40, 30))
             using (Graphics g = Graphics.FromImage(b))

@@ -14,6 +14,7 @@ namespace IxsaNix.Tests
         [Fact]
         public void DropDeleteCutAndPasteIntoAnotherGroup()
         {
+            FormHarness.NewConfigFolder();
             string dir = Path.Combine(FormHarness.DataHome, "edit-pics");
             Directory.CreateDirectory(dir);
             string[] files = new string[4];

@@ -20,6 +20,16 @@ namespace IxsaNix.Tests
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataHome);
         }
 
+        /// <summary>
+        /// 新しい空の設定フォルダに切り替える（前のテストの設定を持ち込まない）
+        /// </summary>
+        public static void NewConfigFolder()
+        {
+            string dir = Path.Combine(DataHome, Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dir);
+        }
+
         /// <summary>設定フォルダ（Program.GetConfigBasePath）</summary>
         public static string ConfigPath { get { return Program.GetConfigBasePath(); } }
 
@@ -28,6 +38,7 @@ namespace IxsaNix.Tests
         /// </summary>
         public static Form1 OpenForm1()
         {
+            ReleaseProgramMutex();
             Form1 f = new Form1();
             f.Show();
             Pump();
@@ -42,7 +53,14 @@ namespace IxsaNix.Tests
             Call(f, "exitXToolStripMenuItem_Click", f, EventArgs.Empty);
             Pump();
             f.Dispose();
-            // Main の終了と同じく二重起動防止の Mutex を手放す（同じプロセスで次の Form1 を開けるように）
+            ReleaseProgramMutex();
+        }
+
+        /// <summary>
+        /// Main の終了と同じく二重起動防止の Mutex を手放す（同じプロセスで次の Form1 を開けるように）
+        /// </summary>
+        public static void ReleaseProgramMutex()
+        {
             FieldInfo mi = typeof(Program).GetField("mMutex", BindingFlags.Static | BindingFlags.NonPublic);
             System.Threading.Mutex m = (System.Threading.Mutex)mi.GetValue(null);
             if (m != null)
@@ -59,13 +77,31 @@ namespace IxsaNix.Tests
         public static object Call(object target, string name, params object[] args)
         {
             MethodInfo m = target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+            object r;
             try
             {
-                return m.Invoke(target, args);
+                r = m.Invoke(target, args);
             }
             catch (TargetInvocationException ex)
             {
                 throw ex.InnerException;
+            }
+            AssertAnswered();
+            return r;
+        }
+
+        private static Exception mAnswerError;
+
+        /// <summary>
+        /// AnswerNext の操作で起きた例外を投げ直す
+        /// </summary>
+        public static void AssertAnswered()
+        {
+            Exception ex = mAnswerError;
+            mAnswerError = null;
+            if (ex != null)
+            {
+                throw new Exception("answering the dialog failed", ex);
             }
         }
 
@@ -91,7 +127,7 @@ namespace IxsaNix.Tests
         }
 
         /// <summary>
-        /// 次に開くモーダルダイアログ T を、answer で操作してから result で閉じる
+        /// 次に開くモーダルダイアログ T を、answer で操作してから result で閉じる（None なら answer が閉じる）
         /// </summary>
         public static void AnswerNext<T>(DialogResult result, Action<T> answer = null) where T : Form
         {
@@ -106,11 +142,22 @@ namespace IxsaNix.Tests
                     {
                         t.Stop();
                         t.Dispose();
-                        if (answer != null)
+                        try
                         {
-                            answer(d);
+                            if (answer != null)
+                            {
+                                answer(d);
+                            }
+                            if (result != DialogResult.None)
+                            {
+                                d.DialogResult = result;
+                            }
                         }
-                        d.DialogResult = result;
+                        catch (Exception ex)
+                        {
+                            mAnswerError = ex;
+                            d.Close();
+                        }
                         return;
                     }
                 }

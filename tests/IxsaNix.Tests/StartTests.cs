@@ -12,6 +12,7 @@ namespace IxsaNix.Tests
         [Fact]
         public void StartShowsTabsAndSettingsSurviveRestart()
         {
+            FormHarness.NewConfigFolder();
             Form1 f = FormHarness.OpenForm1();
             TabControl tabs = FormHarness.Field<TabControl>(f, "tabControl1");
             Assert.Equal(new[] { "壁紙リスト", "タイマー設定", "表示エフェクト", "カレンダー", "起動その他" },
