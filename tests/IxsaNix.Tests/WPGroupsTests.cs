@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Xunit;
 
 namespace IxsaNix.Tests
@@ -25,6 +27,26 @@ namespace IxsaNix.Tests
             Assert.False(g.IsWpGrp("B"));
             Assert.Null(g.getCurrentWpList());
             Assert.Equal(new[] { "A", "C" }, g.GetWpGrpNames());
+        }
+
+        [Fact]
+        public void FolderEntry_IsSearchedDownToTheDepth_ForPictureExtensionsOnly()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "ixsanix-find-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(dir, "sub", "sub2"));
+            foreach (string f in new[] { "a.png", "x.txt", Path.Combine("sub", "b.jpg"), Path.Combine("sub", "sub2", "c.png") })
+            {
+                File.WriteAllText(Path.Combine(dir, f), "");
+            }
+            WPFileNameExt.SetupExtensions();
+            WPFileNameExt.AfterLoadDefaultExts();
+            WPFileNameExt ext = new WPFileNameExt();
+            WPGroups.WPList list = new WPGroups.WPList("G");
+            list.Add(dir);
+            Assert.Equal(1, list.Cache_Setup(ext, 0));      // フォルダ下を検索しない
+            Assert.Equal(2, list.Cache_Setup(ext, 2));
+            Assert.Equal(3, list.Cache_Setup(ext, 3));
+            Directory.Delete(dir, true);
         }
     }
 }
