@@ -33,5 +33,24 @@ namespace IxsaNix.Tests
             FormHarness.Field<CheckBox>(f, "checkBoxMinimizeStart").Checked = false;
             FormHarness.Exit(f);
         }
+
+        [Fact]
+        public void DeleteSettings_RemovesTheSavedFilesAfterConfirming()
+        {
+            FormHarness.NewConfigFolder();
+            Form1 f = FormHarness.OpenForm1();
+            FormHarness.Field<TextBox>(f, "textBoxTimer").Text = "3";
+            FormHarness.Exit(f);
+            string config1 = Path.Combine(FormHarness.ConfigPath, "config1.xml");
+            Assert.True(File.Exists(config1));
+
+            f = FormHarness.OpenForm1();
+            FormHarness.AnswerNext<MsgBoxOkCancel>(DialogResult.OK);
+            FormHarness.Call(f, "buttonDelReg_Click", f, System.EventArgs.Empty);
+            Assert.False(File.Exists(config1));
+            Assert.False(File.Exists(Path.Combine(FormHarness.ConfigPath, "wplist.Default.xml")));
+            f.Dispose();
+            FormHarness.ReleaseProgramMutex();
+        }
     }
 }
