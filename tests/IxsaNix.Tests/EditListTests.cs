@@ -65,6 +65,26 @@ namespace IxsaNix.Tests
             FormHarness.Exit(f);
         }
 
+        [Fact]
+        public void MovieFiles_AreTakenOnlyWhileMovieSceneIsOn()
+        {
+            FormHarness.NewConfigFolder();
+            string avi = Path.Combine(FormHarness.DataHome, "clip.avi");
+            File.WriteAllText(avi, "");
+            Form1 f = FormHarness.OpenForm1();
+            ListBox list = FormHarness.Field<ListBox>(f, "listBoxWp");
+            CheckBox movie = FormHarness.Field<CheckBox>(f, "checkBoxExtMovie");
+            DragEventArgs drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { avi }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
+
+            movie.Checked = false;
+            FormHarness.Call(f, "listBoxWp_DragDrop", list, drop);
+            Assert.Equal(0, list.Items.Count);
+            movie.Checked = true;
+            FormHarness.Call(f, "listBoxWp_DragDrop", list, drop);
+            Assert.Equal(1, list.Items.Count);
+            FormHarness.Exit(f);
+        }
+
         static string[] ItemNames(ListBox list)
         {
             string[] r = new string[list.Items.Count];
