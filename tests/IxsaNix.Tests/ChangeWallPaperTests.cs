@@ -50,7 +50,7 @@ namespace IxsaNix.Tests
         /// <summary>
         /// 表示方法 only だけを有効にした設定(背景黒、重ね色なし、カレンダーなし)
         /// </summary>
-        static WallParams MakeParams(params string[] only)
+        internal static WallParams MakeParams(params string[] only)
         {
             WallParams prms = new WallParams();
             prms.SetupViewParams();

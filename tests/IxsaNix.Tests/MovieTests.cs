@@ -82,12 +82,7 @@ namespace IxsaNix.Tests
             list.Cache_Setup(ext, 5);
             WPFileLister lister = new WPFileLister();
             lister.SetWPList(list, ext);
-            WallParams prms = new WallParams();
-            prms.SetupViewParams();
-            prms.ViewParams.setEnableFlgOfRun("viewcenter", true);
-            prms.ViewParams.setEnableFlgOfRun("vallrandom", false);
-            prms.ShowCalenderFlg = false;
-            prms.LastAlphaColorFlg = false;
+            WallParams prms = ChangeWallPaperTests.MakeParams("viewcenter");
 
             Assert.NotEqual(0, new ChangeWallPaper().ShowWallPaperMulti(lister, prms));
 
