@@ -542,8 +542,7 @@ namespace IxsaNix
         /// <param name="tgt">描画先(g_bmp の g_bmp_destrect の部分)</param>
         internal static void ApplyEffect(string name, DrawWallTarget tgt)
         {
-            tgt.g_lab = new BitmapLock.LockAndBytes();
-            BitmapLock.LockAndBytes lck = tgt.g_lab;
+            BitmapLock.LockAndBytes lck = new BitmapLock.LockAndBytes();
             lck.SetBmp(tgt.g_bmp, tgt.g_bmp_destrect);
             lck.UseAsBytes();
             switch (name)
@@ -566,7 +565,6 @@ namespace IxsaNix
             }
             lck.UseAsBmp();
             lck.Dispose();
-            tgt.g_lab = null;
         }
 
         /// <summary>

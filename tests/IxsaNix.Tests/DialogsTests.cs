@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
-using Timer = System.Windows.Forms.Timer;
 
 namespace IxsaNix.Tests
 {
