@@ -44,7 +44,7 @@ namespace IxsaNix
         /// </summary>
         private static ListOfOneScreenPictChMap mListOfScreenPictChMap = null;
 
-        private static Random mRnd = new Random();
+        internal static Random mRnd = new Random();
 
         private const int SPI_SETDESKWALLPAPER = 0x0014;
         private const int SPIF_UPDATEINIFILE = 0x01;
@@ -324,14 +324,14 @@ namespace IxsaNix
         }
 
         /// <summary>
-        /// 次の画像を取得する。取得できないファイルは飛ばす
+        /// 次の画像を取得する。取得できないファイルは飛ばす(ランダムでも2つ目からはリスト順に1つずつ試す)
         /// </summary>
         /// <returns>画像、1つもなければnull</returns>
         private static Bitmap GetNextBitmap(IWPFileLister wplister, WPListIndexState index, int order, Random rnd)
         {
             for (int i = 0; i < index.NumFiles; i++)
             {
-                StepIndex(index, order, rnd);
+                StepIndex(index, (i > 0 && order == (int)WallParams.SelwpOrderType.Order_Random) ? (int)WallParams.SelwpOrderType.Order_Increment : order, rnd);
                 Bitmap bmp = wplister.GetBitmap(index);
                 if (bmp != null)
                 {

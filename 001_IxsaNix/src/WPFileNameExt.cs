@@ -94,7 +94,7 @@ namespace IxsaNix
         // 変更があれば1を返す
         public static int SetPictExts(ExtElem[] exts)
         {
-            int ret = 0;
+            int ret = (exts.Length < mPictExts.Count) ? 1 : 0;
             foreach (ExtElem elem in exts)
             {
                 if (mPictExts.ContainsKey(elem.ext))
@@ -120,7 +120,7 @@ namespace IxsaNix
 
         public static int SetMovieExts(ExtElem[] exts)
         {
-            int ret = 0;
+            int ret = (exts.Length < mMovieExts.Count) ? 1 : 0;
             foreach (ExtElem elem in exts)
             {
                 if (mMovieExts.ContainsKey(elem.ext))

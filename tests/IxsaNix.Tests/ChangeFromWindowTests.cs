@@ -51,6 +51,19 @@ namespace IxsaNix.Tests
         }
 
         [Fact]
+        public void TimerBoxThatDoesNotParse_MeansOneMinute()
+        {
+            FormHarness.NewConfigFolder();
+            Form1 f = FormHarness.OpenForm1();
+            FormHarness.Field<TextBox>(f, "textBoxTimer").Text = ".";
+            FormHarness.Call(f, "textBoxTimer_KeyDown", f, new KeyEventArgs(Keys.Return));
+            Config cfg = FormHarness.Field<Config>(f, "mConfig");
+            Assert.Equal("1", cfg.TimerPeriodStr);
+            Assert.Equal(60, cfg.TimePeriodValue);
+            FormHarness.Exit(f);
+        }
+
+        [Fact]
         public void PictFileList_ListsTheGroupAndSetsTheSelectedPicture()
         {
             FormHarness.NewConfigFolder();

@@ -225,6 +225,39 @@ namespace IxsaNix.Tests
             }
         }
 
+        /// <summary>
+        /// 範囲内の乱数を求められるといつも 0 を返す
+        /// </summary>
+        class AlwaysFirstRandom : Random
+        {
+            public override int Next(int maxValue) { return 0; }
+        }
+
+        [Fact]
+        public void RandomOrder_AfterAnUnreadableFile_TriesTheNextInListOrder()
+        {
+            WPGroups.WPList list;
+            WPFileLister lister = MakeLister(out list, 2);
+            File.WriteAllText(list.Cache_GetFileName(0), "not a picture");
+            WallParams prms = MakeParams("viewcenter");
+            prms.SelwpOrder = (int)WallParams.SelwpOrderType.Order_Random;
+            Random rnd = ChangeWallPaper.mRnd;
+            ChangeWallPaper.mRnd = new AlwaysFirstRandom();
+            try
+            {
+                Assert.NotEqual(0, new ChangeWallPaper().ShowWallPaperMulti(lister, prms));
+            }
+            finally
+            {
+                ChangeWallPaper.mRnd = rnd;
+            }
+            Assert.Equal(1, list.SavedCurIndexState.Index);
+            using (Bitmap wp = LoadWallpaper())
+            {
+                Assert.True(Near(wp.GetPixel(Screen.PrimaryScreen.Bounds.Width / 2, Screen.PrimaryScreen.Bounds.Height / 2), PictColors[1]));
+            }
+        }
+
         [Fact]
         public void RunSelection_PicksEnabledRunsPerGroup()
         {

@@ -232,6 +232,37 @@ namespace IxsaNix.Tests
             }
         }
 
+        [Fact]
+        public void RemovedExtension_IsSavedAtExit()
+        {
+            WPFileNameExt.ExtElem[] before = null;
+            try
+            {
+                Form1 form = FormHarness.OpenForm1();
+                before = WPFileNameExt.GetPictExts();
+                FormHarness.AnswerNext<SelFileExts>(DialogResult.None, s =>
+                {
+                    Ctl<ListView>(s, "listView1").Items.Cast<ListViewItem>().Single(i => i.Text == ".gif").Selected = true;
+                    FormHarness.AnswerNext<MsgBoxOkCancel>(DialogResult.None, m => Press(m, "buttonOK"));
+                    Press(s, "buttonRemove");
+                    Press(s, "buttonOK");
+                });
+                FormHarness.Call(form, "buttonExtPict_Click", null, EventArgs.Empty);
+                FormHarness.AssertAnswered();
+                FormHarness.Exit(form);
+                string cfg = File.ReadAllText(Path.Combine(FormHarness.ConfigPath, "config1.xml"));
+                Assert.Contains(".png", cfg);
+                Assert.DoesNotContain(".gif", cfg);
+            }
+            finally
+            {
+                if (before != null)
+                {
+                    WPFileNameExt.SetPictExts(before);
+                }
+            }
+        }
+
         // ---- 規則 ----
 
         [Fact]

@@ -18,12 +18,20 @@ namespace IxsaNix
         }
 
         /// <summary>
-        /// 表示するメッセージ
+        /// 表示するメッセージ(全部が見えるまでフォームを縦に伸ばす)
         /// </summary>
         public string Desc
         {
             get { return labelDesc.Text; }
-            set { labelDesc.Text = value; }
+            set
+            {
+                labelDesc.Text = value;
+                int h = labelDesc.GetPreferredSize(new System.Drawing.Size(labelDesc.Width, 0)).Height;
+                if (h > labelDesc.Height)
+                {
+                    this.Height += h - labelDesc.Height;
+                }
+            }
         }
 
         /// <summary>

@@ -124,7 +124,7 @@ namespace IxsaNix
 			    try{
 				    mTimerPeriod = double.Parse(mTimerPeriodStr)*60;
 			    }catch(Exception){
-				    mTimerPeriod = 1;
+				    mTimerPeriod = 60;
 				    mTimerPeriodStr = "1";
 			    }
 		    }

@@ -453,7 +453,7 @@ namespace IxsaNix
 
             if (mConfig.MinimizeStart)
             {
-                this.WindowState = FormWindowState.Minimized;
+                this.BeginInvoke((MethodInvoker)delegate { this.WindowState = FormWindowState.Minimized; });   // 表示後に最小化する(Monoでは表示前の最小化が効かない)
             }
 
             // 起動時に変更フラグが立ってたら、変更する
