@@ -87,6 +87,10 @@ namespace IxsaNix
                         new System.Drawing.Rectangle(0,0,bmptgt.Width,bmptgt.Height)
                         );
             }
+            else if (bmptgt != null)
+            {
+                bmptgt.Dispose();
+            }
         }
         
         public static void drawImageRoundFadeH(
@@ -125,6 +129,10 @@ namespace IxsaNix
                     bmptgt,
                     new System.Drawing.Rectangle(0, 0, bmptgt.Width, bmptgt.Height)
                     );
+            }
+            else if (bmptgt != null)
+            {
+                bmptgt.Dispose();
             }
         }
 
@@ -165,6 +173,10 @@ namespace IxsaNix
                     new System.Drawing.Rectangle(0, 0, bmptgt.Width, bmptgt.Height)
                     );
             }
+            else if (bmptgt != null)
+            {
+                bmptgt.Dispose();
+            }
         }
 
 
@@ -186,6 +198,11 @@ namespace IxsaNix
             }
             int W = (int)(dd * img.Width);
             int H = (int)(dd * img.Height);
+            if (W <= 0 || H <= 0)
+            {
+                tgtrect = Rectangle.Empty;
+                return null;
+            }
 
             // 中心
             int bW2 = W / 2;
@@ -203,6 +220,7 @@ namespace IxsaNix
                 g2.InterpolationMode = drawprm.Interpolation;
             }
             g2.DrawImage(img, destrect2);
+            g2.Dispose();
 
             // この辺でalphamask処理
             BitmapLock.LockAndBytes lab = new BitmapLock.LockAndBytes();
@@ -325,6 +343,8 @@ namespace IxsaNix
             // 元に戻す
             g.InterpolationMode = omode;
             g.Clip = hrgn;
+            hrgn.Dispose();
+            hrgn2.Dispose();
 
             return bmp;
         }

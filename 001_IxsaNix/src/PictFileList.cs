@@ -446,6 +446,10 @@ namespace IxsaNix
                         {
                             bmp = null;
                         }
+                        if (this.mPanelBmp != null)
+                        {
+                            this.mPanelBmp.Dispose();
+                        }
                         this.mPanelBmp = bmp;
                         this.mPanelMode = 0;
                         HideMovieCtrl();

@@ -57,16 +57,23 @@ namespace IxsaNix
             }
             if (maxdepth <= 1)
             {
-                foreach (string file in Directory.GetFiles(pathname))
+                try
                 {
-                    if (ext.checkFileExt(Path.GetExtension(file)))
+                    foreach (string file in Directory.GetFiles(pathname))
                     {
-                        mList.Add(file);
+                        if (ext.checkFileExt(Path.GetExtension(file))
+                            && (File.GetAttributes(file) & FileAttributes.Hidden) != FileAttributes.Hidden)
+                        {
+                            mList.Add(file);
+                        }
+                        if ((ret = CheckTimer()) < 0)
+                        {
+                            return ret;
+                        }
                     }
-                    if ((ret = CheckTimer()) < 0)
-                    {
-                        return ret;
-                    }
+                }
+                catch (UnauthorizedAccessException)
+                {
                 }
                 return 2;
             }

@@ -11,6 +11,7 @@ namespace IxsaNix
 		{
 			public int SetBitmap(Bitmap bmp)
 			{
+				UnlockBitmap();
 				mBmp = bmp;
 				mPixelFormat = mBmp.PixelFormat;
 				mBit1Pix = Image.GetPixelFormatSize(mPixelFormat);
@@ -79,6 +80,7 @@ namespace IxsaNix
 
 			public int Dispose()
 			{
+				UnlockBitmap();
 				mBmp = null;
 				mLockBmp = null;
 				mIsLocked = false;

@@ -68,6 +68,8 @@ namespace IxsaNix.Tests
         {
             FormHarness.NewConfigFolder();
             string file = Path.Combine(FormHarness.DataHome, "list-pic.png");
+            string before = Path.Combine(FormHarness.DataHome, "list-pic0.png");
+            using (Bitmap b = new Bitmap(20, 20)) { b.Save(before); }
             using (Bitmap b = new Bitmap(40, 30))
             using (Graphics g = Graphics.FromImage(b))
             {
@@ -76,22 +78,29 @@ namespace IxsaNix.Tests
             }
             Form1 f = FormHarness.OpenForm1();
             ListBox list = FormHarness.Field<ListBox>(f, "listBoxWp");
-            FormHarness.Call(f, "listBoxWp_DragDrop", list, new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { file }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+            FormHarness.Call(f, "listBoxWp_DragDrop", list, new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { before, file }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
             File.Delete(Program.GetBmpTmpPathName());
 
             int listed = -1;
+            bool released = false;
             FormHarness.AnswerNext<PictFileList>(DialogResult.Cancel, d =>
             {
                 ListView view = FormHarness.Field<ListView>(d, "listView1");
                 listed = view.Items.Count;
+                view.Items[view.Items.Count - 2].Selected = true;
+                FormHarness.Pump(300);
+                Bitmap shown = FormHarness.Field<Bitmap>(d, "mPanelBmp");
+                view.Items[view.Items.Count - 2].Selected = false;
                 view.Items[view.Items.Count - 1].Selected = true;
                 FormHarness.Pump(300);
+                released = Record.Exception(() => shown.Width) is ArgumentException;   // 前に選んだ画像は手放している
                 FormHarness.Field<ComboBox>(d, "comboBoxSetWP").SelectedIndex = 0;   // 中央
                 FormHarness.Call(d, "buttonSetWP_Click", d, EventArgs.Empty);
             });
             FormHarness.Call(f, "pictFileListToolStripMenuItem_Click", f, EventArgs.Empty);
 
             Assert.Equal(list.Items.Count, listed);
+            Assert.True(released);
             using (Bitmap wp = new Bitmap(new MemoryStream(File.ReadAllBytes(Program.GetBmpTmpPathName()))))
             {
                 Assert.Equal(new Size(40, 30), wp.Size);

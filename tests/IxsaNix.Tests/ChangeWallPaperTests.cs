@@ -156,6 +156,10 @@ namespace IxsaNix.Tests
             PictChMedia.PictWpData data = ChangeWallPaper.GetPictWpScreenList().ScreenList[0].DataList[0];
             Assert.Equal(name, data.EffectName);
             Assert.True(data.LayerCount() > 0 && data.GetPict(0, 0) != null);
+            // 画面の一覧は XML に保存できる
+            string xml = Path.Combine(FormHarness.DataHome, name + ".xml");
+            Assert.Equal(0, PictChMedia.SavePictWpScreenList(ChangeWallPaper.GetPictWpScreenList(), xml));
+            Assert.Contains(name, File.ReadAllText(xml));
         }
 
         [Fact]
@@ -173,6 +177,18 @@ namespace IxsaNix.Tests
                 Assert.True(c.R == c.G && c.G == c.B && c.R > 60, c.ToString());
             }
             Assert.Equal("veffgray", ChangeWallPaper.GetPictWpScreenList().ScreenList[0].DataList[1].EffectName);
+        }
+
+        [Fact]
+        public void RoundFadeIntoAnEmptyRectangle_DrawsNothing()
+        {
+            using (Bitmap img = new Bitmap(40, 30))
+            using (Bitmap dst = new Bitmap(100, 100))
+            using (Graphics g = Graphics.FromImage(dst))
+            {
+                DrawWallPaperF1.drawImageRoundFade(g, Rectangle.Empty, img, 0, 0, 1.0f, 0, null);
+                Assert.Equal(0, dst.GetPixel(50, 50).ToArgb());
+            }
         }
 
         [Fact]
@@ -208,6 +224,25 @@ namespace IxsaNix.Tests
             Assert.Equal(new Point(x, y), ChangeWallPaper.CalcCalendarPos(prm, area, new Size(16, 24)));
             // はみ出すなら領域に収める
             Assert.Equal(new Point(100, 100), ChangeWallPaper.CalcCalendarPos(prm, area, new Size(1100, 1100)));
+        }
+
+        [Fact]
+        public void CalendarRect_IsReadBackUnderACommaDecimalCulture()
+        {
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                SelRectParam prm = new SelRectParam(16, 32, 64, 64, 1024, 1024, SelRectParam.PosCode.Code_RB);
+                SelRectParam read = new SelRectParam();
+                Assert.Equal(0, read.SetValueByString(prm.GetValueString()));
+                Assert.Equal(prm.GetShowString(), read.GetShowString());
+                Assert.Equal(-1, read.SetValueByString("Norm,a,b,c,d,LT"));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -275,6 +310,11 @@ namespace IxsaNix.Tests
                 Assert.Subset(new HashSet<string> { "v2photo" }, new HashSet<string>(runs[1]));
                 Assert.Empty(runs[2]);
             }
+
+            // 一覧を作り直しても定義は重ならない
+            vp.SetupRuns();
+            vp.SetupRuns();
+            Assert.Equal(2, vp.WPCalcEnables().getWeightList(WPViewParams.typeViews).NumList());
         }
 
         [Fact]
@@ -302,6 +342,31 @@ namespace IxsaNix.Tests
             Color sharp = apply("veffsharp").GetPixel(3, 1);
             Assert.True(sharp.R < 100);
             Assert.Equal(Color.FromArgb(100, 150, 200), apply("veffsharp").GetPixel(1, 1));
+
+            // 1 行 3 列の行列: 右隣の画素を写す
+            byte[] src = { 10, 20, 30, 255, 40, 50, 60, 255, 70, 80, 90, 255 };
+            byte[] resi = new byte[12], resf = new byte[12];
+            EffectFilter.EffectFilterNxNi(src, 3, 1, 12, 4, resi, new int[,] { { 0, 0, 1 } }, 1, 0);
+            EffectFilter.EffectFilterNxNf(src, 3, 1, 12, 4, resf, new float[,] { { 0, 0, 1 } }, 1, 0);
+            Assert.Equal(new byte[] { 40, 50, 60, 255, 70, 80, 90, 255, 70, 80, 90, 255 }, resi);
+            Assert.Equal(resi, resf);
+        }
+
+        [Fact]
+        public void BitmapLock_IsReleasedOnDisposeAndOnANewBitmap()
+        {
+            using (Bitmap a = new Bitmap(8, 8))
+            using (Bitmap b = new Bitmap(8, 8))
+            {
+                BitmapLock.LockAndBytes lab = new BitmapLock.LockAndBytes();
+                lab.SetBmp(a, new Rectangle(0, 0, 8, 8));
+                lab.UseAsBytes();
+                lab.SetBmp(b, new Rectangle(0, 0, 8, 8));
+                a.UnlockBits(a.LockBits(new Rectangle(0, 0, 8, 8), ImageLockMode.ReadOnly, a.PixelFormat));
+                lab.UseAsBytes();
+                lab.Dispose();
+                b.UnlockBits(b.LockBits(new Rectangle(0, 0, 8, 8), ImageLockMode.ReadOnly, b.PixelFormat));
+            }
         }
 
         [Fact]

@@ -99,6 +99,22 @@ namespace IxsaNix.Tests
         }
 
         [Fact]
+        public void ProgressLog_TrimmedWhenLong_LeavesTheClipboardAlone()
+        {
+            using (ProgressLogForm f = new ProgressLogForm())
+            {
+                f.Show();
+                Clipboard.SetText("keep");
+                for (int i = 0; i < 140; i++)
+                {
+                    f.AddTextLine("{0}", new string('x', 1000));
+                }
+                Assert.InRange(Ctl<RichTextBox>(f, "richTextBox1").TextLength, 1, 128 * 1000);
+                Assert.Equal("keep", Clipboard.GetText());
+            }
+        }
+
+        [Fact]
         public void AboutMenu_ShowsItsTextAndTheConfigPath()
         {
             using (Form1 form = FormHarness.OpenForm1())

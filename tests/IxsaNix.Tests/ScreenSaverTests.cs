@@ -120,6 +120,68 @@ namespace IxsaNix.Tests
             Assert.Equal(90f, di.Angle);
             Assert.True(lines.IsEnd());
             Assert.Equal(-1, lines.Move(env, di));
+
+            // 途中で打ち切ると最後の点へ飛び、最終位置もそこになる
+            env.SetNowTime(new TimeCounter(0));
+            lines.Setup(env, new PictChEnv.PosInf());
+            env.SetNowTime(new TimeCounter(1.0));
+            lines.Move(env, di);
+            lines.SetCallFinally(lines.DefaultFinally);
+            lines.CallFinally(env, di, null);
+            PictChEnv.PosInf last = new PictChEnv.PosInf();
+            lines.GetLastPosInf(last);
+            Assert.Equal(new PointF(100, 50), di.CenterPointF);
+            Assert.Equal(100f, last.X);
+            Assert.Equal(90f, last.RotateZ);
+        }
+
+        [Fact]
+        public void CharacterSwitchedOnWithoutAMode_IsActiveAndAlive()
+        {
+            PictCh_V2Film ch = new PictCh_V2Film();
+            ch.SetActiveChara(true, -1);
+            Assert.True(ch.IsActiveChara() && ch.IsActiveMove() && ch.IsActiveRender());
+            Assert.True(ch.IsLiveChara());
+            ch.SetActiveChara(false, -1);
+            Assert.False(ch.IsActiveChara());
+        }
+
+        [Fact]
+        public void TileAndFilmMovedWithoutWrap_ShowTheShiftedPictures()
+        {
+            Bitmap red = new Bitmap(8, 8), green = new Bitmap(8, 8);
+            using (Graphics rg = Graphics.FromImage(red)) rg.Clear(Color.Red);
+            using (Graphics gg = Graphics.FromImage(green)) gg.Clear(Color.Lime);
+            // 紙の中心から左右に 2 枚並べ、右へ 1 枚分ずらす
+            PictChMedia.PictWp_ViewTile tile = new PictChMedia.PictWp_ViewTile();
+            tile.SetDestRect(0, 0, 200, 100);
+            tile.SetSubPictNum(2, 1);
+            tile.SetSubPictRect(0, 0, new Rectangle(-100, -50, 100, 100));
+            tile.SetSubPictRect(1, 0, new Rectangle(0, -50, 100, 100));
+            tile.SetSubPictBmp(0, 0, red, new Rectangle(0, 0, 8, 8));
+            tile.SetSubPictBmp(1, 0, green, new Rectangle(0, 0, 8, 8));
+            PictChMedia.PictWp_ViewFilm film = new PictChMedia.PictWp_ViewFilm();
+            film.SetDestRect(0, 0, 200, 100);
+            film.SetSubPictNum(2, 1);
+            film.SetSubPictRect(0, 0, new Rectangle(-100, -50, 100, 100));
+            film.SetSubPictRect(1, 0, new Rectangle(0, -50, 100, 100));
+            film.SetSubPictBmp(0, 0, red, new Rectangle(0, 0, 8, 8));
+            film.SetSubPictBmp(1, 0, green, new Rectangle(0, 0, 8, 8));
+            foreach (PictCh ch in new PictCh[] { new PictCh_ViewTile(), new PictCh_ViewFilm() })
+            {
+                ch.SetInitPictWp(ch is PictCh_ViewTile ? (PictChMedia.PictWpData)tile : film);
+                ch.GetInitDrawInf().SetCenterPos(100, 0, 0);
+                using (Bitmap bmp = new Bitmap(200, 100))
+                using (Graphics g = Graphics.FromImage(bmp))
+                {
+                    PictChEnv env = new PictChEnv();
+                    env.TgtGraphics = g;
+                    env.TgtRect = new Rectangle(0, 0, 200, 100);
+                    ch.RenderMain(env);
+                    Assert.Equal(Color.Lime.ToArgb(), bmp.GetPixel(50, 50).ToArgb());
+                    Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(150, 50).ToArgb());
+                }
+            }
         }
 
         [Fact]

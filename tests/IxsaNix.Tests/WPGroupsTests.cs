@@ -34,7 +34,7 @@ namespace IxsaNix.Tests
         {
             string dir = Path.Combine(Path.GetTempPath(), "ixsanix-find-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(dir, "sub", "sub2"));
-            foreach (string f in new[] { "a.png", "x.txt", Path.Combine("sub", "b.jpg"), Path.Combine("sub", "sub2", "c.png") })
+            foreach (string f in new[] { "a.png", ".hidden.png", "x.txt", Path.Combine("sub", "b.jpg"), Path.Combine("sub", "sub2", "c.png") })
             {
                 File.WriteAllText(Path.Combine(dir, f), "");
             }

@@ -113,7 +113,7 @@ namespace IxsaNix
             int wEnd = (ww + 1) / 2;
 
             int offi = wSt - wh;
-            int offj = wEnd - wh;
+            int offj = wEnd - ww;
 
             for (int y = 0; y < h; ++y)
             {
@@ -292,7 +292,7 @@ namespace IxsaNix
             int wEnd = (ww + 1) / 2;
 
             int offi = wSt - wh;
-            int offj = wEnd - wh;
+            int offj = wEnd - ww;
 
             for (int y = 0; y < h; ++y)
             {

@@ -139,7 +139,7 @@ namespace IxsaNix
 		{
 			StringBuilder clsName = new StringBuilder(64 * 32); // 256*8
 			GetClassName(owner.Handle, clsName, clsName.Capacity);
-			return WakeupWindow(clsName.ToString(), true);
+			return WakeupWindow(clsName.ToString(), true, owner.Handle);
 		}
 
 		public static int WakeupWindowBeforeInitializeComponent(IWin32Window owner)
@@ -150,7 +150,7 @@ namespace IxsaNix
 		}
 
 
-		private static int WakeupWindow(string classname, bool all)
+		private static int WakeupWindow(string classname, bool all, IntPtr self = default(IntPtr))
 		{
 			bool result = false;
 			if(!all) {
@@ -194,7 +194,8 @@ namespace IxsaNix
 					int loop_max = 10;
 					int loop = 0;
 					while(handle != IntPtr.Zero) {
-						process_window.Add(handle);
+						if(handle != self)	// 自分自身のウィンドウは除く
+							process_window.Add(handle);
 						if(loop > loop_max)
 							break;
 						handle = FindWindowEx(IntPtr.Zero, handle, classname, null);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using System.Drawing;//for RectangleF
 
@@ -88,10 +89,10 @@ namespace IxsaNix
         public string GetValueString()
         {
             return "Norm,"
-                + mRect.X.ToString() + ","
-                + mRect.Y.ToString() + ","
-                + mRect.Width.ToString() + ","
-                + mRect.Height.ToString() + ","
+                + mRect.X.ToString(CultureInfo.InvariantCulture) + ","
+                + mRect.Y.ToString(CultureInfo.InvariantCulture) + ","
+                + mRect.Width.ToString(CultureInfo.InvariantCulture) + ","
+                + mRect.Height.ToString(CultureInfo.InvariantCulture) + ","
                 + PosCodeToString(mPosType);
         }
 
@@ -100,10 +101,11 @@ namespace IxsaNix
             string[] slist = str.Split(',');
             if (slist.Length < 5) return -1;
             string sbasetype = slist[0];//"Norm"
-            float x = float.Parse(slist[1]);
-            float y = float.Parse(slist[2]);
-            float w = float.Parse(slist[3]);
-            float h = float.Parse(slist[4]);
+            float x, y, w, h;
+            if (!float.TryParse(slist[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+                || !float.TryParse(slist[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y)
+                || !float.TryParse(slist[3], NumberStyles.Float, CultureInfo.InvariantCulture, out w)
+                || !float.TryParse(slist[4], NumberStyles.Float, CultureInfo.InvariantCulture, out h)) return -1;
             mRect = new RectangleF(x, y, w, h);
             string styp = "";
             if (slist.Length >= 6)

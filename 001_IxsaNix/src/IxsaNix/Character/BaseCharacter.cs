@@ -178,7 +178,7 @@ namespace IxsaNix.Character
 		{
 			int live;
 			if(mode < 0)
-				live	= MaskLiveDead;
+				live	= MascActives;
 			else
 				live	= mode;
 

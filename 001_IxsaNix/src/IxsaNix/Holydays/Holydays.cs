@@ -417,9 +417,9 @@ namespace IxsaNix
 
         int isInYear(int year,int s, int e)
         {
-            if (s == 0)
+            if (s == 0 && e == 0)
             {
-                return (1);	// 開始年が 0 の場合
+                return (1);	// 開始年・終了年が 0 の場合
             }
             if (year < s )
             {
@@ -450,7 +450,12 @@ namespace IxsaNix
                 }
 
 
-                return ((7*(n-1) +1) + dec);
+                int day = (7*(n-1) +1) + dec;
+                if (day > DateTime.DaysInMonth(year, month))
+                {
+                    return (-1);    //月末を超える(第5週がない)
+                }
+                return (day);
             }catch( ArgumentOutOfRangeException )
             {
                 return (-1);    //処理せずに終了する
@@ -502,10 +507,18 @@ namespace IxsaNix
                         break;
                     case Holydays.CalcType.SyunbunSpring:
                         day2 = DayOfSyunbunSpring(year);
+                        if (day2 <= 0)
+                        {
+                            continue;   //生成できない場合。
+                        }
                         res.Add(Holydays.ResultType.HOLYDAY, year, elm.mMonth, day2, elm.mName);
                         break;
                     case Holydays.CalcType.SyubunAutumn:
                         day2 = DayOfSyubunAutumn(year);
+                        if (day2 <= 0)
+                        {
+                            continue;   //生成できない場合。
+                        }
                         res.Add(Holydays.ResultType.HOLYDAY, year, elm.mMonth, day2, elm.mName);
                         break;
                     case Holydays.CalcType.ForceFurikae:
@@ -1290,15 +1303,17 @@ namespace IxsaNix
             }
 
             //読み込みutf8固定、フォームの標準値であるshift-jisにはしない
-            StreamReader sr = new StreamReader(fname, System.Text.Encoding.GetEncoding("UTF-8"));
             string rst ;
             int cntrows = 0;
-            while ((rst = sr.ReadLine()) != null)
+            using (StreamReader sr = new StreamReader(fname, System.Text.Encoding.GetEncoding("UTF-8")))
             {
-                cntrows++;
-                AddRule(rst);
+                while ((rst = sr.ReadLine()) != null)
+                {
+                    cntrows++;
+                    AddRule(rst);
+                }
+                sr.Close();
             }
-            sr.Close();
 
             return (cntrows);
         }

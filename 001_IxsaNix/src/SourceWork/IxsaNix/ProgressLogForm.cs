@@ -191,7 +191,7 @@ namespace IxsaNix
                 {
                     //カーソルと選択文字列を解放
                     richTextBox1.Select(0, pos + Environment.NewLine.Length);
-                    richTextBox1.Cut();
+                    richTextBox1.SelectedText = "";
                 }
                 else
                 {

@@ -114,8 +114,9 @@ class PictCh_ViewFilm :PictCh
                         destinfo.Y -= clrect.Height;
                     }
                     if (pinfo.Bmp == null) {
-                        g.FillRectangle(new SolidBrush(pinfo.BoneColor), destinfo);
-                        g.DrawRectangle(new Pen(Color.FromArgb(0x80, cn<0?0xff:0x00, cn==0?0xff:0x00, cn>0?0xff:0x00)),
+                        using (Brush bonebrush = new SolidBrush(pinfo.BoneColor)) g.FillRectangle(bonebrush, destinfo);
+                        using (Pen pen = new Pen(Color.FromArgb(0x80, cn<0?0xff:0x00, cn==0?0xff:0x00, cn>0?0xff:0x00)))
+                        g.DrawRectangle(pen,
                                     destinfo.X,destinfo.Y,destinfo.Width,destinfo.Height);
                     }
                     else {
@@ -148,6 +149,7 @@ class PictCh_ViewFilm :PictCh
                     if (pinfo.Bmp == null) {
                         Brush bonebrush = new SolidBrush(pinfo.BoneColor);
                         g.FillRectangle(bonebrush, destinfo);
+                        bonebrush.Dispose();
                     }
                     else {
                         RectangleF srcinfo = new RectangleF(pinfo.SrcRect.X, pinfo.SrcRect.Y, pinfo.SrcRect.Width, pinfo.SrcRect.Height);
@@ -175,7 +177,8 @@ class PictCh_ViewFilm :PictCh
                     continue;
                 }
                 if (pinfo.Bmp == null) {
-                    g.DrawRectangle(new Pen(pinfo.BoneColor),
+                    using (Pen pen = new Pen(pinfo.BoneColor))
+                    g.DrawRectangle(pen,
                                 destinfo);
                 }
                 else {
@@ -208,13 +211,14 @@ class PictCh_ViewFilm :PictCh
                     if (orgpinfo == null) {
                         continue;
                     }
-                    if (pinfo.Bmp == null) {
+                    if (orgpinfo.Bmp == null) {
                         Brush bonebrush = new SolidBrush(orgpinfo.BoneColor);
                         g.FillRectangle(bonebrush, orgdestinfo);
+                        bonebrush.Dispose();
                     }
                     else {
-                        RectangleF srcinfo = new RectangleF(pinfo.SrcRect.X,pinfo.SrcRect.Y,pinfo.SrcRect.Width,pinfo.SrcRect.Height);
-                        g.DrawImage(pinfo.Bmp, orgdestinfo, srcinfo, GraphicsUnit.Pixel);
+                        RectangleF srcinfo = new RectangleF(orgpinfo.SrcRect.X,orgpinfo.SrcRect.Y,orgpinfo.SrcRect.Width,orgpinfo.SrcRect.Height);
+                        g.DrawImage(orgpinfo.Bmp, orgdestinfo, srcinfo, GraphicsUnit.Pixel);
                         renderpict = true;
                     }
                 }
@@ -222,7 +226,8 @@ class PictCh_ViewFilm :PictCh
         }
 
         if (!renderpict && mDrawInfo != null) {
-            g.DrawRectangle(new Pen(mDrawInfo.BoneColor),
+            using (Pen pen = new Pen(mDrawInfo.BoneColor))
+            g.DrawRectangle(pen,
                         destrect.X,destrect.Y,destrect.Width,destrect.Height);
         }
         g.Transform = mat;

@@ -104,6 +104,7 @@ class PictCh_ViewTile :PictCh
                     if (pinfo.Bmp == null) {
                         Brush bonebrush = new SolidBrush(pinfo.BoneColor);
                         g.FillRectangle(bonebrush, destinfo);
+                        bonebrush.Dispose();
                     }
                     else {
                         destinfo.Width += add_dot_comma;
@@ -120,6 +121,7 @@ class PictCh_ViewTile :PictCh
                         if (pinfo.Bmp == null) {
                             Brush bonebrush = new SolidBrush(pinfo.BoneColor);
                             g.FillRectangle(bonebrush, destinfo);
+                            bonebrush.Dispose();
                         }
                         else {
                             RectangleF srcinfo = new RectangleF(pinfo.SrcRect.X, pinfo.SrcRect.Y, pinfo.SrcRect.Width, pinfo.SrcRect.Height);
@@ -134,6 +136,7 @@ class PictCh_ViewTile :PictCh
                         if (pinfo.Bmp == null) {
                             Brush bonebrush = new SolidBrush(pinfo.BoneColor);
                             g.FillRectangle(bonebrush, destinfo);
+                            bonebrush.Dispose();
                         }
                         else {
                             RectangleF srcinfo = new RectangleF(pinfo.SrcRect.X, pinfo.SrcRect.Y, pinfo.SrcRect.Width, pinfo.SrcRect.Height);
@@ -148,6 +151,7 @@ class PictCh_ViewTile :PictCh
                         if (pinfo.Bmp == null) {
                             Brush bonebrush = new SolidBrush(pinfo.BoneColor);
                             g.FillRectangle(bonebrush, destinfo);
+                            bonebrush.Dispose();
                         }
                         else {
                             RectangleF srcinfo = new RectangleF(pinfo.SrcRect.X, pinfo.SrcRect.Y, pinfo.SrcRect.Width, pinfo.SrcRect.Height);
@@ -162,6 +166,7 @@ class PictCh_ViewTile :PictCh
                         if (pinfo.Bmp == null) {
                             Brush bonebrush = new SolidBrush(pinfo.BoneColor);
                             g.FillRectangle(bonebrush, destinfo);
+                            bonebrush.Dispose();
                         }
                         else {
                             RectangleF srcinfo = new RectangleF(pinfo.SrcRect.X, pinfo.SrcRect.Y, pinfo.SrcRect.Width, pinfo.SrcRect.Height);
@@ -176,6 +181,7 @@ class PictCh_ViewTile :PictCh
                         if (pinfo.Bmp == null) {
                             Brush bonebrush = new SolidBrush(pinfo.BoneColor);
                             g.FillRectangle(bonebrush, destinfo);
+                            bonebrush.Dispose();
                         }
                         else {
                             RectangleF srcinfo = new RectangleF(pinfo.SrcRect.X, pinfo.SrcRect.Y, pinfo.SrcRect.Width, pinfo.SrcRect.Height);
@@ -190,6 +196,7 @@ class PictCh_ViewTile :PictCh
                         if (pinfo.Bmp == null) {
                             Brush bonebrush = new SolidBrush(pinfo.BoneColor);
                             g.FillRectangle(bonebrush, destinfo);
+                            bonebrush.Dispose();
                         }
                         else {
                             RectangleF srcinfo = new RectangleF(pinfo.SrcRect.X, pinfo.SrcRect.Y, pinfo.SrcRect.Width, pinfo.SrcRect.Height);
@@ -204,6 +211,7 @@ class PictCh_ViewTile :PictCh
                         if (pinfo.Bmp == null) {
                             Brush bonebrush = new SolidBrush(pinfo.BoneColor);
                             g.FillRectangle(bonebrush, destinfo);
+                            bonebrush.Dispose();
                         }
                         else {
                             RectangleF srcinfo = new RectangleF(pinfo.SrcRect.X, pinfo.SrcRect.Y, pinfo.SrcRect.Width, pinfo.SrcRect.Height);
@@ -218,6 +226,7 @@ class PictCh_ViewTile :PictCh
                         if (pinfo.Bmp == null) {
                             Brush bonebrush = new SolidBrush(pinfo.BoneColor);
                             g.FillRectangle(bonebrush, destinfo);
+                            bonebrush.Dispose();
                         }
                         else {
                             RectangleF srcinfo = new RectangleF(pinfo.SrcRect.X, pinfo.SrcRect.Y, pinfo.SrcRect.Width, pinfo.SrcRect.Height);
@@ -255,22 +264,24 @@ class PictCh_ViewTile :PictCh
                     if (orgpinfo == null) {
                         continue;
                     }
-                    if (pinfo.Bmp == null) {
+                    if (orgpinfo.Bmp == null) {
                         Brush bonebrush = new SolidBrush(orgpinfo.BoneColor);
                         g.FillRectangle(bonebrush, orgdestinfo);
+                        bonebrush.Dispose();
                     }
                     else {
                         orgdestinfo.Width += add_dot_comma;
                         orgdestinfo.Height += add_dot_comma;
-                        RectangleF srcinfo = new RectangleF(pinfo.SrcRect.X,pinfo.SrcRect.Y,pinfo.SrcRect.Width,pinfo.SrcRect.Height);
-                        g.DrawImage(pinfo.Bmp, orgdestinfo, srcinfo, GraphicsUnit.Pixel);
+                        RectangleF srcinfo = new RectangleF(orgpinfo.SrcRect.X,orgpinfo.SrcRect.Y,orgpinfo.SrcRect.Width,orgpinfo.SrcRect.Height);
+                        g.DrawImage(orgpinfo.Bmp, orgdestinfo, srcinfo, GraphicsUnit.Pixel);
                         renderpict = true;
                     }
                 }
             }
         }
         if (!renderpict && mDrawInfo != null) {
-            g.DrawRectangle(new Pen(mDrawInfo.BoneColor),
+            using (Pen pen = new Pen(mDrawInfo.BoneColor))
+            g.DrawRectangle(pen,
                         destrect.X,destrect.Y,destrect.Width,destrect.Height);
         }
         g.Transform = mat;

@@ -283,6 +283,7 @@ namespace IxsaNix.Character
                     {
                         mCounter.Index = mDatas.Count - 1;
                         mCounter.StartPosInf = inf.ClonePosInf();
+                        mCounter.CurPosInf.Set(mCounter.StartPosInf);
                         mCounter.EndFlag = true;
                         PictChEnv.DrawInfo drinf = rinf as PictChEnv.DrawInfo;
                         if (drinf != null)

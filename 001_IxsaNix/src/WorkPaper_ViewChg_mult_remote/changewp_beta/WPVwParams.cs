@@ -209,6 +209,7 @@ namespace IxsaNix {
         // 選択をする前に、一覧・ワークを書き出しはじめに操作.
         public void SetupRuns() {
             mRunDefs.Clear();
+            mRunFlgs = new RunFlgList();
             AddRunDefine(RunType_None, "none", true);
 
             AddRunDefine(RunType_Views, "viewtile", false, 10.0f, 8.0f, 1.0f);

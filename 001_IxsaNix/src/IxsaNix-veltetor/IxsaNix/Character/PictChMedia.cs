@@ -169,6 +169,7 @@ namespace IxsaNix.Character {
 				return mPicts[layer][index];
 			}
 			public override int LayerCount() {
+				if (mPicts==null) { return 0; }
 				return mPicts.Length;
 			}
 			public override int PictCount(int layer) {
@@ -926,12 +927,15 @@ namespace IxsaNix.Character {
 		//================================================================================
 		public static int SavePictWpScreenList(PictWpScreenList list, string fname) {
 			Type[] types_for_data=new Type[] {
-				typeof(PictWp_ViewCenter),typeof(PictWp_ViewFilm),typeof(PictWp_ViewTile)
+				typeof(PictWp_ViewCenter),typeof(PictWp_ViewFilm),typeof(PictWp_ViewTile),
+				typeof(PictWp_ViewRoundFade),typeof(PictWp_V2Photo),typeof(PictWp_V2RoundFade),typeof(PictWp_V2Film),
+				typeof(PictWp_FirstFill),typeof(PictWp_LastFill)
 			};
-			StreamWriter srm=new StreamWriter(fname,false,System.Text.Encoding.GetEncoding("UTF-8"));
-			XmlSerializer xs=new XmlSerializer(typeof(PictWpScreenList),types_for_data);
-			xs.Serialize(srm,list);
-			srm.Close();
+			using (StreamWriter srm=new StreamWriter(fname,false,System.Text.Encoding.GetEncoding("UTF-8"))) {
+				XmlSerializer xs=new XmlSerializer(typeof(PictWpScreenList),types_for_data);
+				xs.Serialize(srm,list);
+				srm.Close();
+			}
 
 			return 0;
 		}

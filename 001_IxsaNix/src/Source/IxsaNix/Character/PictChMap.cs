@@ -516,7 +516,7 @@ namespace IxsaNix.Character
                 {
                     list.Sort(comparison);
                 }
-                catch (ArgumentException ex)
+                catch (Exception ex) when (ex is ArgumentException || ex is InvalidOperationException)
                 {
                     DateTime dtm = DateTime.Now;
                     MsgBoxLog.DebugSaveLog(dtm.ToString() + " " + ex.ToString() + System.Environment.NewLine, false);

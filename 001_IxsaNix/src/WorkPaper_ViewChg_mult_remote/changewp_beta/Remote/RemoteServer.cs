@@ -24,8 +24,10 @@ namespace IxsaNix.Remote {
             }
             int res;
             try {
-                LifetimeServices.LeaseTime = TimeSpan.Zero;
-                LifetimeServices.RenewOnCallTime = TimeSpan.Zero;
+                if (LifetimeServices.LeaseTime != TimeSpan.Zero) {    // 一度しか設定できない(Close 後の Setup では設定済み).
+                    LifetimeServices.LeaseTime = TimeSpan.Zero;
+                    LifetimeServices.RenewOnCallTime = TimeSpan.Zero;
+                }
                 MsgBoxLog.ShowRemoteLine(MsgBoxLog.Level.Info, "{0}Open Serve Channel {1}/{2}",
                     new object[] { DateTime.Now.ToString() + " ", mRemoteInfo.GetPortName(), mRemoteInfo.GetServiceName() });
                 IDictionary props = new Hashtable();
