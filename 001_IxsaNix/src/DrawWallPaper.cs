@@ -37,7 +37,7 @@ namespace IxsaNix
 
         public void FillAlpaColor(Graphics g, Rectangle rect, Color col)
         {
-            g.FillRectangle(new SolidBrush(col), rect);
+            using (SolidBrush xbrush = new SolidBrush(col)) g.FillRectangle(xbrush, rect);
         }
 
         public void drawImageCenter(Graphics g, Rectangle destrect, Image img, PictWp_ViewCenter pictwp = null)
@@ -199,6 +199,8 @@ namespace IxsaNix
 
             g.Clip = xclipsave;
 
+            if (pictwp == null)
+                xtmp.flmbmp.Dispose();
             xtmp.Dispose();
         }
 
@@ -311,6 +313,8 @@ namespace IxsaNix
 
             g.Clip = xclipsave;
 
+            if (pictwp == null)
+                xtmp.flmbmp.Dispose();
             xtmp.Dispose();
         }
 
@@ -416,6 +420,8 @@ namespace IxsaNix
             g.SmoothingMode = xs;
 
             g.Clip = xclipsave;
+            if (pictwp == null)
+                xtmp.flmbmp.Dispose();
             xtmp.Dispose();
         }
 
@@ -528,6 +534,8 @@ namespace IxsaNix
 
             g.Clip = xclipsave;
 
+            if (pictwp == null)
+                xtmp.flmbmp.Dispose();
             xtmp.Dispose();
         }
 
@@ -623,9 +631,9 @@ namespace IxsaNix
                     );
                 g.RotateTransform(angleF);
 
-                g.FillRectangle(new SolidBrush(Color.FromArgb(128,0,0,0)),
+                using (SolidBrush xbrush = new SolidBrush(Color.FromArgb(128,0,0,0))) g.FillRectangle(xbrush,
                         new RectangleF(xl_ex + xborder, xt_ex + xborder, xw2_ex, xh2_ex));
-                g.FillRectangle(new SolidBrush(Color.White),
+                using (SolidBrush xbrush = new SolidBrush(Color.White)) g.FillRectangle(xbrush,
                         new RectangleF(xl_ex, xt_ex, xw2_ex, xh2_ex));
 
                 MsgBoxLog.ShowLine(MsgBoxLog.Level.Debug, "draw photo card ofs {0},{1} sz {2},{3}",
@@ -656,9 +664,9 @@ namespace IxsaNix
             xg1.InterpolationMode = mInterplation;
             xg1.Clear(Color.FromArgb(0, 0, 0, 0));
             xg1.TranslateTransform(-xl_ex, -xt_ex);
-            xg1.FillRectangle(new SolidBrush(Color.FromArgb(128, 0, 0, 0)),
+            using (SolidBrush xbrush = new SolidBrush(Color.FromArgb(128, 0, 0, 0))) xg1.FillRectangle(xbrush,
                 new RectangleF(xl_ex + xborder, xt_ex + xborder, xw2_ex, xh2_ex));
-            xg1.FillRectangle(new SolidBrush(Color.White),
+            using (SolidBrush xbrush = new SolidBrush(Color.White)) xg1.FillRectangle(xbrush,
                     new RectangleF(xl_ex, xt_ex, xw2_ex, xh2_ex));
             xg1.DrawImage(img, new RectangleF(xl, xt, xw2, xh2));
             xg1.Dispose();
@@ -840,7 +848,9 @@ namespace IxsaNix
 
             public void Dispose()
             {
+                flmbrush.Dispose();
                 flmbrush = null;
+                flmbrush2.Dispose();
                 flmbrush2 = null;
 
                 flmbmp = null;
@@ -1068,6 +1078,8 @@ namespace IxsaNix
                         RectangleF(xz_x + xx1, xz_y + xx2,
                         xw2 + adddot_comma, xh2 + adddot_comma));
                     g.Clip = xr1;
+                    xr1.Dispose();
+                    xr2.Dispose();
                 }
             }
 
