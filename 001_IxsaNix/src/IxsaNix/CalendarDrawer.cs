@@ -490,6 +490,14 @@ namespace IxsaNix
                 dtm = dtm.AddDays(1);
             }
 
+            b_other.Dispose();
+            b_day.Dispose();
+            b_sat.Dispose();
+            b_holy.Dispose();
+            b_shadow.Dispose();
+            b_today.Dispose();
+            p_today.Dispose();
+
             g.TextRenderingHint = oldHint;
 
             return 0;

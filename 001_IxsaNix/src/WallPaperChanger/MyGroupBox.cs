@@ -61,18 +61,19 @@ namespace IxsaNix
             //塗りつぶしを行う
             if (this.innerColor.IsEmpty)
             {
-                e.Graphics.FillPath(new SolidBrush(this.BackColor), path);
+                using (SolidBrush brs = new SolidBrush(this.BackColor)) e.Graphics.FillPath(brs, path);
             }
             else
             {
-                e.Graphics.FillPath(new SolidBrush(this.innerColor), path);
+                using (SolidBrush brs = new SolidBrush(this.innerColor)) e.Graphics.FillPath(brs, path);
             }
 
             //枠線を描画する
             Color color = borderColor;
             if (color.IsEmpty)
                 color = defaultBorderColor;
-            e.Graphics.DrawPath(new Pen(color), path);
+            using (Pen pen = new Pen(color)) e.Graphics.DrawPath(pen, path);
+            path.Dispose();
 
             //テキストを塗りつぶす領域(テキストの先頭位置を少しずらす)
             Rectangle rctText = rctClient;
@@ -94,20 +95,20 @@ namespace IxsaNix
                 }
                 if (flgtext)
                 {
-                    e.Graphics.FillRectangle(new SolidBrush(bkcolor), rctText);
+                    using (SolidBrush brs = new SolidBrush(bkcolor)) e.Graphics.FillRectangle(brs, rctText);
                 }
             }
 
             //テキストを描画する
             if (this.ForeColor == SystemColors.ControlText)
             {
-                e.Graphics.DrawString(
+                using (SolidBrush brs = new SolidBrush(SystemColors.MenuHighlight)) e.Graphics.DrawString(
                             this.Text, this.Font,
-                            new SolidBrush(SystemColors.MenuHighlight), rctText);
+                            brs, rctText);
             }
             else
             {
-                e.Graphics.DrawString(this.Text, this.Font, new SolidBrush(this.ForeColor), rctText);
+                using (SolidBrush brs = new SolidBrush(this.ForeColor)) e.Graphics.DrawString(this.Text, this.Font, brs, rctText);
             }
         }
 

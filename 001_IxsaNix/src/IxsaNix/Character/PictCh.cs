@@ -166,11 +166,13 @@ namespace IxsaNix.Character
 				if(wp != null) {
 					System.Drawing.Brush brs	= new SolidBrush(mDrawInfo.BoneColor);
 					g.FillRectangle(brs, rc);
+					brs.Dispose();
 					sw = 1;
 				}
 				else {
 					Pen pen = new Pen(mDrawInfo.BoneColor);
 					g.DrawRectangle(pen, rc);
+					pen.Dispose();
 				}
 
 				//マトリクス初期化

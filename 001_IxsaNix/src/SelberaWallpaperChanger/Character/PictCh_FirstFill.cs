@@ -18,12 +18,12 @@ namespace IxsaNix.Character {
         protected override int RenderPict(Graphics g, Rectangle clientrect, PictChEnv env) {
             PictChMedia.PictWp_FirstFill pictwp = mPictWp;
             if (pictwp == null) {
-                g.FillRectangle(new SolidBrush(Color.Red), clientrect);
+                using (SolidBrush brs = new SolidBrush(Color.Red)) g.FillRectangle(brs, clientrect);
             } else {
                 int mode = pictwp.FillColorMode;
                 Color col = pictwp.FillColor;
                 if (mode == 0) { col = SystemColors.Desktop; }
-                g.FillRectangle(new SolidBrush(col), clientrect);
+                using (SolidBrush brs = new SolidBrush(col)) g.FillRectangle(brs, clientrect);
             }
             return 0;
         }

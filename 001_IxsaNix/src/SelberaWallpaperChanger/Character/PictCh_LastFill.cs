@@ -19,7 +19,7 @@ namespace IxsaNix.Character {
             PictChMedia.PictWp_LastFill pictwp = mPictWp;
             if (pictwp != null) {
                 Color col = pictwp.FillColor;
-                g.FillRectangle(new SolidBrush(col), clientrect);
+                using (SolidBrush brs = new SolidBrush(col)) g.FillRectangle(brs, clientrect);
             }
             return 0;
         }

@@ -103,6 +103,7 @@ namespace IxsaNix.Character {
                     if (child.Bmp == null) {
                         Brush b = new SolidBrush(child.BoneColor);
                         g.FillRectangle(b, drect);
+                        b.Dispose();
                     } else {
                         RectangleF src = new RectangleF(child.SrcRect.X, child.SrcRect.Y, child.SrcRect.Width, child.SrcRect.Height);
                         g.DrawImage(child.Bmp, drect, src, GraphicsUnit.Pixel);
