@@ -125,7 +125,8 @@ namespace QuataRen {
 				if( img != null ) {
 					Rectangle destRect = e.ClipRectangle;
 					Rectangle srcRect = new Rectangle( 0, 0, img.Width, img.Height );
-					e.Graphics.DrawImage( Resources.saverimg, destRect, srcRect, GraphicsUnit.Pixel );
+					e.Graphics.DrawImage( img, destRect, srcRect, GraphicsUnit.Pixel );
+					img.Dispose();
 				}
 			}
 		}
