@@ -454,8 +454,8 @@ namespace IxsaNix
     }
     private void buttonAdd_Click(object sender, EventArgs e)
     {
-    SelFileExtsAdd elgetair = new SelFileExtsAdd();
-
+    using (SelFileExtsAdd elgetair = new SelFileExtsAdd())
+    {
     elgetair.StartPosition = FormStartPosition.CenterParent;
     if (elgetair.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
     {
@@ -478,18 +478,23 @@ namespace IxsaNix
     }
     }
 
+    if (FindElem(ext) == null)
+    {
     AddExt(ext, true, desc);
+    }
     SelectExt(ext);
+    }
     }
     }
     DialogResult MsgOkCancel(Form parent, string text, string caption)
     {
-    MsgBoxOkCancel mbox = new MsgBoxOkCancel();
-
+    using (MsgBoxOkCancel mbox = new MsgBoxOkCancel())
+    {
     mbox.StartPosition = FormStartPosition.CenterParent;
     mbox.Text = caption;
     mbox.Desc = text;
     return (mbox.ShowDialog(parent));
+    }
     }
     private void buttonRemove_Click(object sender, EventArgs e)
     {
