@@ -185,7 +185,7 @@ namespace IxsaNix
 					}
 				}
 			}
-			catch (Exception) { mMediaDet = null; return -1; }
+			catch (Exception) { Close(); return -1; }
 			return nret;
 		}
 
