@@ -273,7 +273,7 @@ namespace IxsaNix
             movieexts[3] = new ExtElem(".divx", false);
             movieexts[4] = new ExtElem(".rm", false);
             movieexts[5] = new ExtElem(".flv", false);
-            movieexts[6] = new ExtElem(".mp4", false);
+            movieexts[6] = new ExtElem(".mov", false);
             movieexts[7] = new ExtElem(".mkv", false);
             DefaultMovieExts = movieexts;
         }
