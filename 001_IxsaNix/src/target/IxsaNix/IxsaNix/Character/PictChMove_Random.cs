@@ -415,7 +415,7 @@ namespace IxsaNix.Character
             }
             if ((flgs & ChgFlg_Scale) > 0)
             {
-                if (tmpDrawinf.Scale != 0.0f) isMove = true;
+                if (tmpDrawinf.Scale != 1.0f) isMove = true;
             }
             else
             {
