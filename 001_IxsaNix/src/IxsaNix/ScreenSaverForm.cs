@@ -132,6 +132,7 @@ namespace IxsaNix
                 if( flgDrawCharaDoing)
                 {
                     //すでに描画処理が動いている場合は何もしない
+                    g.Dispose();
                     return 0;
                 }
                 else
@@ -179,7 +180,10 @@ namespace IxsaNix
                 NoScreenTime = DateTime.Now;
 
                 //描画クリア
-                g.FillRectangle(new SolidBrush(this.BackColor), destrect);
+                using (SolidBrush backBrush = new SolidBrush(this.BackColor))
+                {
+                    g.FillRectangle(backBrush, destrect);
+                }
             }
             else
             {
@@ -190,7 +194,11 @@ namespace IxsaNix
                     NoScreenPhase = 0;
                 }
             }
-            g.DrawString(drawString, drawFont, new SolidBrush(this.ForeColor), NoScreenPos);
+            using (SolidBrush foreBrush = new SolidBrush(this.ForeColor))
+            {
+                g.DrawString(drawString, drawFont, foreBrush, NoScreenPos);
+            }
+            drawFont.Dispose();
             return;
         }
 
@@ -767,6 +775,9 @@ namespace IxsaNix
                             //エラーが発生したら、スクリーンセーバを終了する
                             ScreenSaverProgram.CloseScreenSaver();
 
+                            bmpLockAndBytes.UseAsBmp();
+                            bmpLockAndBytes.Dispose();
+                            panelg.Dispose();
                             return -1;
                         }
                         map.FirstList.RenderMain(env);
@@ -797,6 +808,9 @@ namespace IxsaNix
                             //エラーが発生したら、スクリーンセーバを終了する
                             ScreenSaverProgram.CloseScreenSaver();
 
+                            bmpLockAndBytes.UseAsBmp();
+                            bmpLockAndBytes.Dispose();
+                            panelg.Dispose();
                             return -1;
                         }
                         screen.RenderMain(screenenv);
@@ -813,6 +827,9 @@ namespace IxsaNix
                             //エラーが発生したら、スクリーンセーバを終了する
                             ScreenSaverProgram.CloseScreenSaver();
 
+                            bmpLockAndBytes.UseAsBmp();
+                            bmpLockAndBytes.Dispose();
+                            panelg.Dispose();
                             return -1;
                         }
                         map.AfterList.RenderMain(env);
@@ -839,8 +856,9 @@ namespace IxsaNix
             catch (Exception e1)
             {
                 TopMost = false;
+                flgDrawCharaDoing = false;
                 string emsg = e1.ToString();
-                throw new System.Exception(emsg);
+                throw;
             }
         }
         private void MoveFrameChara()
