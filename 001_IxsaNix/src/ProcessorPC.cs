@@ -182,6 +182,9 @@ namespace IxsaNix {
                mTimer.Dispose();
                 mTimer = null;
            }
+           if (mPC != null) {
+               mPC.Dispose();
+           }
            mPC = null;
 
            this.mPhase = 0;
