@@ -938,8 +938,9 @@ namespace IxsaNix
                         }
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    MsgBoxLog.ShowLine(MsgBoxLog.Level.Error, "Error {0}", ex.ToString());
                 }
                 finally
                 {
@@ -1010,6 +1011,7 @@ namespace IxsaNix
             {
                 if (index >= listbox.Items.Count)
                 {
+                    graphics.Dispose();
                     return;	// もう無い
                 }
                 string wk = listbox.Items[index].ToString();
@@ -1019,6 +1021,7 @@ namespace IxsaNix
                     listbox.HorizontalExtent = px;
                 }
             }
+            graphics.Dispose();
 
 
         }
@@ -1057,6 +1060,7 @@ namespace IxsaNix
             {
                 if (index >= listbox.Items.Count)
                 {
+                    graphics.Dispose();
                     return;	// もう無い
                 }
                 string wk = listBoxWpItem_DispString((listBoxWpItem)listbox.Items[index]);
@@ -1068,6 +1072,7 @@ namespace IxsaNix
                     listbox.HorizontalExtent = px;
                 }
             }
+            graphics.Dispose();
 
 
         }
