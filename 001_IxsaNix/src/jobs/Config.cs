@@ -509,10 +509,10 @@ namespace IxsaNix
 		    DataSet data = new DataSet("WPConfig");
 
 		    try{
-			    StreamReader reader = new StreamReader(fname, Encoding.GetEncoding(ConfigEncodingName));
-			    ReadXmlSafe(data, reader);
-			    reader.Close();
-		    }catch(IOException ex){
+			    using (StreamReader reader = new StreamReader(fname, Encoding.GetEncoding(ConfigEncodingName))){
+				    ReadXmlSafe(data, reader);
+			    }
+		    }catch(Exception ex){
 			    MsgBoxLog.ShowLine(MsgBoxLog.Level.Error, "Error {0}", ex.ToString());
 			    return -1;
 		    }
@@ -999,9 +999,9 @@ namespace IxsaNix
 
 		    // write Xml
 		    try{
-			    StreamWriter writer = new StreamWriter(fname, false, Encoding.GetEncoding(ConfigEncodingName));
-			    data.WriteXml(writer);
-			    writer.Close();
+			    using (StreamWriter writer = new StreamWriter(fname, false, Encoding.GetEncoding(ConfigEncodingName))){
+				    data.WriteXml(writer);
+			    }
 		    }catch(IOException ex){
 			    MsgBoxLog.ShowLine(MsgBoxLog.Level.Error, "Error {0}", ex.Message);
 		    }

@@ -453,6 +453,7 @@ namespace IxsaNix
                     XmlReaderSettings settings = new XmlReaderSettings();
                     settings.DtdProcessing = DtdProcessing.Prohibit;
                     settings.XmlResolver = null;
+                    settings.CloseInput = true;
                     using (XmlReader xr = XmlReader.Create(sr, settings))
                     {
                         dtset.ReadXml(xr);
@@ -694,6 +695,7 @@ namespace IxsaNix
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.DtdProcessing = DtdProcessing.Prohibit;
                 settings.XmlResolver = null;
+                settings.CloseInput = true;
                 using (XmlReader xr = XmlReader.Create(sr, settings))
                 {
                     dtSet.ReadXml(xr);
