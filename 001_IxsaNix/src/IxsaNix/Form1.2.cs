@@ -1109,6 +1109,7 @@ namespace IxsaNix
                 }
                 catch (System.Exception)
                 {
+                    srctext = "0";
                 }
             }
 

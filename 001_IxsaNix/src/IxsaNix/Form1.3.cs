@@ -61,6 +61,7 @@ namespace IxsaNix
                      mConfig.InitDirectory = f1;
                  }
              }
+             fbd.Dispose();
         }
 
         private void notifyIcon1_MouseDoubleClick(object sender, MouseEventArgs e)
@@ -81,7 +82,15 @@ namespace IxsaNix
             {
                 s = "0";
             }
-            int v = int.Parse(s);
+            int v;
+            try
+            {
+                v = int.Parse(s);
+            }
+            catch (OverflowException)
+            {
+                v = int.MaxValue;
+            }
             if (v > 16)
             {
                 v = 16;
@@ -745,6 +754,7 @@ namespace IxsaNix
                     }
                     catch (Exception)
                     {
+                        return -1;
                     }
                 }
             }
@@ -924,8 +934,11 @@ namespace IxsaNix
                     Color colorbg, colorfg;
                     colorbg = Color.FromArgb(bgcolor);
                     colorfg = Color.FromArgb(fgcolor);
-                    e.Graphics.FillRectangle(new SolidBrush(colorbg), e.Bounds);
-                    e.Graphics.DrawString(itemName, e.Font, new SolidBrush(colorfg), e.Bounds);
+                    using (SolidBrush bgbrush = new SolidBrush(colorbg), fgbrush = new SolidBrush(colorfg))
+                    {
+                        e.Graphics.FillRectangle(bgbrush, e.Bounds);
+                        e.Graphics.DrawString(itemName, e.Font, fgbrush, e.Bounds);
+                    }
                     return;
                 }
                 if (item.State == Form1.listBoxWpItem.STATE_COPY)
@@ -941,14 +954,20 @@ namespace IxsaNix
                     Color colorbg, colorfg;
                     colorbg = Color.FromArgb(bgcolor);
                     colorfg = Color.FromArgb(fgcolor);
-                    e.Graphics.FillRectangle(new SolidBrush(colorbg), e.Bounds);
-                    e.Graphics.DrawString(itemName, e.Font, new SolidBrush(colorfg), e.Bounds);
+                    using (SolidBrush bgbrush = new SolidBrush(colorbg), fgbrush = new SolidBrush(colorfg))
+                    {
+                        e.Graphics.FillRectangle(bgbrush, e.Bounds);
+                        e.Graphics.DrawString(itemName, e.Font, fgbrush, e.Bounds);
+                    }
                     return;
                 }
-                // 背景部分を描画する
-                e.Graphics.FillRectangle(new SolidBrush(e.BackColor), e.Bounds);
-                // 項目を描画する
-                e.Graphics.DrawString(itemName, e.Font, new SolidBrush(e.ForeColor), e.Bounds);
+                using (SolidBrush bgbrush = new SolidBrush(e.BackColor), fgbrush = new SolidBrush(e.ForeColor))
+                {
+                    // 背景部分を描画する
+                    e.Graphics.FillRectangle(bgbrush, e.Bounds);
+                    // 項目を描画する
+                    e.Graphics.DrawString(itemName, e.Font, fgbrush, e.Bounds);
+                }
             }
             else
             {
