@@ -268,6 +268,7 @@ namespace IxsaNix
 				mConfig.GetWallParams().CalendarRect = prm;
 				textBoxCalPos.Text = prm.GetShowString();
 			}
+			dlg.Dispose();
 		}
 		private string Font_ToDispString(Font font)
 		{
@@ -451,6 +452,7 @@ namespace IxsaNix
 			dlg.MessageText = msgtm;
 			dlg.UserConfigPath = GetConfigBasePath();
 			dlg.ShowDialog();    
+			dlg.Dispose();
 		}
 		// 背景画像配色の選択時
 		private void comboBoxBG_SelectedIndexChanged(object sender, System.EventArgs e)
