@@ -53,6 +53,23 @@ namespace IxsaNix.Tests
             }));
         }
 
+        /// <summary>
+        /// キャラクターを w x h の黒い画像に描く
+        /// </summary>
+        static Bitmap Render(PictCh ch, int w, int h)
+        {
+            Bitmap bmp = new Bitmap(w, h);
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.Black);
+                PictChEnv env = new PictChEnv();
+                env.TgtGraphics = g;
+                env.TgtRect = new Rectangle(0, 0, w, h);
+                ch.RenderMain(env);
+            }
+            return bmp;
+        }
+
         [Fact]
         public void SaverRunsIxsaNixScreenSaverAndBothCloseTogether()
         {
@@ -153,31 +170,26 @@ namespace IxsaNix.Tests
             using (Graphics rg = Graphics.FromImage(red)) rg.Clear(Color.Red);
             using (Graphics gg = Graphics.FromImage(green)) gg.Clear(Color.Lime);
             // 紙の中心から左右に 2 枚並べ、右へ 1 枚分ずらす
+            void TwoPictures(PictChMedia.PictWpData wp, Action<int, int, Rectangle> setRect, Action<int, int, Bitmap, Rectangle> setBmp)
+            {
+                wp.SetDestRect(0, 0, 200, 100);
+                setRect(0, 0, new Rectangle(-100, -50, 100, 100));
+                setRect(1, 0, new Rectangle(0, -50, 100, 100));
+                setBmp(0, 0, red, new Rectangle(0, 0, 8, 8));
+                setBmp(1, 0, green, new Rectangle(0, 0, 8, 8));
+            }
             PictChMedia.PictWp_ViewTile tile = new PictChMedia.PictWp_ViewTile();
-            tile.SetDestRect(0, 0, 200, 100);
             tile.SetSubPictNum(2, 1);
-            tile.SetSubPictRect(0, 0, new Rectangle(-100, -50, 100, 100));
-            tile.SetSubPictRect(1, 0, new Rectangle(0, -50, 100, 100));
-            tile.SetSubPictBmp(0, 0, red, new Rectangle(0, 0, 8, 8));
-            tile.SetSubPictBmp(1, 0, green, new Rectangle(0, 0, 8, 8));
+            TwoPictures(tile, tile.SetSubPictRect, tile.SetSubPictBmp);
             PictChMedia.PictWp_ViewFilm film = new PictChMedia.PictWp_ViewFilm();
-            film.SetDestRect(0, 0, 200, 100);
             film.SetSubPictNum(2, 1);
-            film.SetSubPictRect(0, 0, new Rectangle(-100, -50, 100, 100));
-            film.SetSubPictRect(1, 0, new Rectangle(0, -50, 100, 100));
-            film.SetSubPictBmp(0, 0, red, new Rectangle(0, 0, 8, 8));
-            film.SetSubPictBmp(1, 0, green, new Rectangle(0, 0, 8, 8));
+            TwoPictures(film, film.SetSubPictRect, film.SetSubPictBmp);
             foreach (PictCh ch in new PictCh[] { new PictCh_ViewTile(), new PictCh_ViewFilm() })
             {
                 ch.SetInitPictWp(ch is PictCh_ViewTile ? (PictChMedia.PictWpData)tile : film);
                 ch.GetInitDrawInf().SetCenterPos(100, 0, 0);
-                using (Bitmap bmp = new Bitmap(200, 100))
-                using (Graphics g = Graphics.FromImage(bmp))
+                using (Bitmap bmp = Render(ch, 200, 100))
                 {
-                    PictChEnv env = new PictChEnv();
-                    env.TgtGraphics = g;
-                    env.TgtRect = new Rectangle(0, 0, 200, 100);
-                    ch.RenderMain(env);
                     Assert.Equal(Color.Lime.ToArgb(), bmp.GetPixel(50, 50).ToArgb());
                     Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(150, 50).ToArgb());
                 }
@@ -200,14 +212,8 @@ namespace IxsaNix.Tests
             ch.SetInitPictWp(wp);
             ch.GetInitDrawInf().SetCenterPos(200, 0, 0);    // 右へ 200 動いた
 
-            using (Bitmap bmp = new Bitmap(400, 100))
-            using (Graphics g = Graphics.FromImage(bmp))
+            using (Bitmap bmp = Render(ch, 400, 100))
             {
-                g.Clear(Color.Black);
-                PictChEnv env = new PictChEnv();
-                env.TgtGraphics = g;
-                env.TgtRect = new Rectangle(0, 0, 400, 100);
-                ch.RenderMain(env);
                 Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(250, 50).ToArgb());
                 Assert.Equal(Color.Black.ToArgb(), bmp.GetPixel(50, 50).ToArgb());
             }
