@@ -853,11 +853,10 @@ namespace IxsaNix
                     }
                 }
             }
-            catch (Exception e1)
+            catch (Exception)
             {
                 TopMost = false;
                 flgDrawCharaDoing = false;
-                string emsg = e1.ToString();
                 throw;
             }
         }

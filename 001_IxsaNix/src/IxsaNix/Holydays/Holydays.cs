@@ -1312,7 +1312,6 @@ namespace IxsaNix
                     cntrows++;
                     AddRule(rst);
                 }
-                sr.Close();
             }
 
             return (cntrows);

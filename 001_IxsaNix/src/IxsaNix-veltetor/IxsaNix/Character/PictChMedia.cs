@@ -934,7 +934,6 @@ namespace IxsaNix.Character {
 			using (StreamWriter srm=new StreamWriter(fname,false,System.Text.Encoding.GetEncoding("UTF-8"))) {
 				XmlSerializer xs=new XmlSerializer(typeof(PictWpScreenList),types_for_data);
 				xs.Serialize(srm,list);
-				srm.Close();
 			}
 
 			return 0;
