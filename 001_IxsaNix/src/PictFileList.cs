@@ -618,19 +618,26 @@ namespace IxsaNix
                 }
 
                 this.Enabled = false;
-                switch (mode)
+                try
                 {
-                    case 0: // Center
-                    case 1: // Tile
-                    case 2: // Stretch
-                        SetWallPaper(bmp, mode);
-                        break;
+                    switch (mode)
+                    {
+                        case 0: // Center
+                        case 1: // Tile
+                        case 2: // Stretch
+                            SetWallPaper(bmp, mode);
+                            break;
 
-                    case 3: // Selbera
-                        DoChangeWP(bmp);
-                        break;
+                        case 3: // Selbera
+                            DoChangeWP(bmp);
+                            break;
+                    }
                 }
-                this.Enabled = true;
+                finally
+                {
+                    this.Enabled = true;
+                    mDoChangeWPing = false;
+                }
             }
             mDoChangeWPing = false;
         }
