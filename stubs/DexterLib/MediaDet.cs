@@ -1,5 +1,5 @@
 // DexterLib の代役: DirectShow 編集サービス (qedit.dll) の MediaDet COM ライブラリ (DexterLib 相互運用) の代わり。
-// Core/MovieBmpDexter.cs が使うものだけを持ち、動画の調査は ffprobe、フレームの取り出しは ffmpeg (Debian の ffmpeg パッケージ) に任せる。
+// MovieBmpDexter.cs が使うものだけを持ち、動画の調査は ffprobe、フレームの取り出しは ffmpeg (Debian の ffmpeg パッケージ) に任せる。
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

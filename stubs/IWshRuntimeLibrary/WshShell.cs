@@ -1,5 +1,5 @@
 // IWshRuntimeLibrary の代役: Windows Script Host のオブジェクトモデル (wshom.ocx) の WshShell / IWshShortcut の代わり。
-// Form1.2.cs が使うものだけを持ち、Save はショートカットを .lnk バイナリではなく読める "名前=値" の UTF-8 テキストで指定パスに書く。
+// Form1.Groups.cs が使うものだけを持ち、Save はショートカットを .lnk バイナリではなく読める "名前=値" の UTF-8 テキストで指定パスに書く。
 using System;
 using System.IO;
 using System.Text;
