@@ -8,7 +8,7 @@ using Xunit;
 namespace IxsaNix.Tests
 {
     /// <summary>
-    /// 窓からの壁紙変更・タイマー・画像ファイル一覧（ジョブ 5, 6, 12）
+    /// 窓からの壁紙変更・タイマー・画像ファイル一覧
     /// </summary>
     public class ChangeFromWindowTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace IxsaNix.Tests
 {
     /// <summary>
-    /// Form1 から開くダイアログ (issue 4) と、その結果の行き先
+    /// Form1 から開くダイアログと、その結果の行き先
     /// </summary>
     public class DialogsTests : IDisposable
     {

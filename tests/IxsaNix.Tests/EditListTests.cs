@@ -7,7 +7,7 @@ using Xunit;
 namespace IxsaNix.Tests
 {
     /// <summary>
-    /// 壁紙リストへの追加と編集（ジョブ 3, 4）
+    /// 壁紙リストへの追加と編集
     /// </summary>
     public class EditListTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 namespace IxsaNix.Tests
 {
     /// <summary>
-    /// 起動・終了時の保存・トレイ（ジョブ 1, 14）
+    /// 起動・終了時の保存・トレイ
     /// </summary>
     public class StartTests
     {
