@@ -323,11 +323,11 @@ namespace IxsaNix
             viewVToolStripMenuItem.DropDownItems.Add(new ToolStripSeparator());
             viewVToolStripMenuItem.DropDownItems.Add(strScreenSaver, null, ScreenSaverClick);
 
-            ToolStripMenuItem ToolMenu;
-            ToolMenu = new ToolStripMenuItem();
-            ToolMenu.Text = strScreenSaver;
-            ToolMenu.Click += new System.EventHandler(ScreenSaverClick);
-            contextMenuStrip1.Items.Insert(1, ToolMenu);
+            ToolStripMenuItem screenSaverMenuItem;
+            screenSaverMenuItem = new ToolStripMenuItem();
+            screenSaverMenuItem.Text = strScreenSaver;
+            screenSaverMenuItem.Click += new System.EventHandler(ScreenSaverClick);
+            contextMenuStrip1.Items.Insert(1, screenSaverMenuItem);
             contextMenuStrip1.Items.Insert(1, new ToolStripSeparator());
         }
 
@@ -492,7 +492,7 @@ namespace IxsaNix
         {
             if (mTimer != null)
             {
-                return ((double)mTimer.Interval) / 1000.0; // 単位が ms なので、秒に変換。
+                return mTimer.Interval / 1000.0; // 単位が ms なので、秒に変換。
             }
             return 5;
         }
@@ -500,18 +500,18 @@ namespace IxsaNix
         public void MyClock(object sender, System.EventArgs e)
         {
             DateTime now = System.DateTime.Now;
-            double md = getTimerInterval() * 2.0;
-            double td0 = (now - mPrevTime).TotalSeconds;
-            if (td0 > md)
+            double maxStepSec = getTimerInterval() * 2.0;
+            double stepSec = (now - mPrevTime).TotalSeconds;
+            if (stepSec > maxStepSec)
             {
-                td0 = md;
+                stepSec = maxStepSec;
             }
-            mTotalTime += td0;
-            double ttd = mConfig.TimePeriodValue - mTotalTime;
+            mTotalTime += stepSec;
+            double remainSec = mConfig.TimePeriodValue - mTotalTime;
             string timeStr0;
-            if (ttd < 65)
+            if (remainSec < 65)
             {
-                int iinsec = ((int)ttd + 4) / 5 * 5;
+                int iinsec = ((int)remainSec + 4) / 5 * 5;
                 if (iinsec < 0)
                 {
                     iinsec = 0;
@@ -520,17 +520,17 @@ namespace IxsaNix
             }
             else
             {
-                double inmin0 = Math.Ceiling(ttd / 30) * 0.5;
+                double inmin0 = Math.Ceiling(remainSec / 30) * 0.5;
                 inmin0 = Math.Round(inmin0, 1);
                 timeStr0 = string.Format(Properties.Resources.FormWaitMinite, inmin0);
             }
-            string text1 = mFormTitleBase + " " + timeStr0;
-            this.Text = text1;
+            string title = mFormTitleBase + " " + timeStr0;
+            this.Text = title;
             if (this.WindowState == FormWindowState.Minimized)
             {
-                this.notifyIcon1.Text = text1;
+                this.notifyIcon1.Text = title;
             }
-            if (ttd < mPerformanceStartDur)
+            if (remainSec < mPerformanceStartDur)
             {
                 if (mPerformCounter == null)
                 {
@@ -542,7 +542,7 @@ namespace IxsaNix
                 }
                 else
                 {
-                    if (mPerformCounter.Status == 2)
+                    if (mPerformCounter.Status == ProcessorPC.STAT_PAUSE)
                     {
                         mPerformCounter.StartPerformanceCount();
                     }
@@ -552,7 +552,7 @@ namespace IxsaNix
             {
                 textBoxTimer_updateToConfig();
                 textBoxTm_updateToConfig();
-                int flg0 = 1; // 1=changeWP,0=nothng,-1=notChange
+                int chgAction = 1; // 1=changeWP,0=nothng,-1=notChange
                 if (mConfig.StopBusyFlg)
                 {
                     if (mPerformCounter != null)
@@ -561,19 +561,19 @@ namespace IxsaNix
                         {
                             if (mConfig.StopBusyValue <= mPerformCounter.GetAveragePC())
                             {
-                                flg0 = -1;
+                                chgAction = -1;
                             }
                         }
                         else
                         {
                             if (mPerformCounter.Status > 0)
                             {
-                                flg0 = 0;
+                                chgAction = 0;
                             }
                         }
                     }
                 }
-                if (flg0 > 0)
+                if (chgAction > 0)
                 {
                     if (mPerformCounter != null)
                     {
@@ -622,15 +622,15 @@ namespace IxsaNix
                 }
                 else
                 {
-                    if (flg0 < 0)
+                    if (chgAction < 0)
                     {
                         if (CheckNotRunChangeWP())
                         {
                             string msg1 = string.Format(Properties.Resources.msgStopBusy, Math.Round(mConfig.StopBusyValue, 1));
                             string msg0 = string.Format("{0} : {1}", DateTime.Now.ToString(), msg1);
-                            bool os0 = MsgBoxLog.SaveLogFile(true);
+                            bool oldsaveflg = MsgBoxLog.SaveLogFile(true);
                             MsgBoxLog.ShowLine(MsgBoxLog.Level.Log, msg0);
-                            MsgBoxLog.SaveLogFile(os0);
+                            MsgBoxLog.SaveLogFile(oldsaveflg);
                             AppendNewLogToLogText(msg0 + Environment.NewLine, false);
                             GC.Collect(2);
                         }
@@ -686,8 +686,7 @@ namespace IxsaNix
         private void listBoxWp_DragEnter(object sender, DragEventArgs e)
         {
             if (e.Data.GetDataPresent(DataFormats.FileDrop) ||
-            e.Data.GetDataPresent(DataFormats.Text) ||
-            false)
+            e.Data.GetDataPresent(DataFormats.Text))
             {
                 e.Effect = DragDropEffects.Copy;
             }
@@ -697,17 +696,17 @@ namespace IxsaNix
             }
         }
 
-        private Form1.listBoxWpItem listBoxWp_Add(string name)
+        private listBoxWpItem listBoxWp_Add(string name)
         {
-            Form1.listBoxWpItem tmpItem = new Form1.listBoxWpItem(name);
+            listBoxWpItem tmpItem = new listBoxWpItem(name);
             tmpItem.Index = listBoxWp.Items.Count;
             listBoxWp.Items.Add(tmpItem);
             return tmpItem;
 
         }
-        private Form1.listBoxWpItem listBoxWp_Insert(int index, string name)
+        private listBoxWpItem listBoxWp_Insert(int index, string name)
         {
-            Form1.listBoxWpItem tmpItem = new Form1.listBoxWpItem(name);
+            listBoxWpItem tmpItem = new listBoxWpItem(name);
             tmpItem.Index = index;
             listBoxWp.Items.Insert(index, tmpItem);
             return tmpItem;
@@ -716,7 +715,7 @@ namespace IxsaNix
         {
             foreach (string name in names)
             {
-                Form1.listBoxWpItem tmpItem = new Form1.listBoxWpItem(name);
+                listBoxWpItem tmpItem = new listBoxWpItem(name);
                 tmpItem.Index = index;
                 listBoxWp.Items.Insert(index, tmpItem);
                 index++;
@@ -725,7 +724,7 @@ namespace IxsaNix
 
         // string listBoxWpItem.ToString()
         // override した時の代替動作
-        private string listBoxWpItem_DispString(Form1.listBoxWpItem item)
+        private string listBoxWpItem_DispString(listBoxWpItem item)
         {
             return item.FileName;
         }
