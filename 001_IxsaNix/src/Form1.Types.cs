@@ -14,9 +14,6 @@ namespace IxsaNix
 {
     public partial class Form1 : Form
     {
-    static Form1()
-    {
-    }
     private class MsgBox
     {
     public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons btn = MessageBoxButtons.OK)
@@ -454,19 +451,19 @@ namespace IxsaNix
     }
     private void buttonAdd_Click(object sender, EventArgs e)
     {
-    using (SelFileExtsAdd elgetair = new SelFileExtsAdd())
+    using (SelFileExtsAdd addDlg = new SelFileExtsAdd())
     {
-    elgetair.StartPosition = FormStartPosition.CenterParent;
-    if (elgetair.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
+    addDlg.StartPosition = FormStartPosition.CenterParent;
+    if (addDlg.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
     {
-    string ext = elgetair.ExtName;
+    string ext = addDlg.ExtName;
     if (ext == null || ext == "")
     {
     return;
     }
     ext = ext.ToLower();
 
-    string desc = elgetair.Desc;
+    string desc = addDlg.Desc;
     if (desc == null || desc == "")
     {
     if (mDescDictionaly != null)
