@@ -329,10 +329,8 @@ namespace IxsaNix
         // スタートアップショートカットパスを得る
         private string StartupShortcutPath()
         {
-            string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Startup),
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Startup),
                     Application.ProductName + ".lnk");
-
-            return path;
         }
 
         // ショートカットの存在を調べ、ボタン表示を更新
@@ -375,9 +373,7 @@ namespace IxsaNix
             else
             {
                 // 新規作成の確認
-                string f = Resources.msgStartupEntry;
-
-                if (MsgBoxOkCancel.Show(this, f, Resources.msgStartupEntryCaption, false) != DialogResult.OK)
+                if (MsgBoxOkCancel.Show(this, Resources.msgStartupEntry, Resources.msgStartupEntryCaption, false) != DialogResult.OK)
                 {
                     return;
                 }
@@ -411,10 +407,8 @@ namespace IxsaNix
         private void RemoveStartupShortcut(bool askflg)
         {
 
-            string f = Resources.msgStartupDelete;
-
             if (askflg != true
-                || MsgBoxOkCancel.Show(this, f, Resources.msgStartupDeleteCaption, false) == DialogResult.OK)
+                || MsgBoxOkCancel.Show(this, Resources.msgStartupDelete, Resources.msgStartupDeleteCaption, false) == DialogResult.OK)
             {
                 string path = StartupShortcutPath();
 
@@ -597,33 +591,33 @@ namespace IxsaNix
         // リストグループ削除
         private void deleteToolStripMenuItem1_Click(object sender, EventArgs e)
         {
-            string items = (string)listBoxWpGrp.SelectedItem;
-            if (items == null) { return; }
+            string grpName = (string)listBoxWpGrp.SelectedItem;
+            if (grpName == null) { return; }
 
             // デフォルトの場合、終了。
-            if (mConfig.IsDefaultGrpName(items))
+            if (mConfig.IsDefaultGrpName(grpName))
             {
                 return;
             }
 
             int selectIndex = listBoxWpGrp.SelectedIndex;
 
-            string deleteMsg = string.Format(Resources.wpgrpDeleteFmt, items);
+            string deleteMsg = string.Format(Resources.wpgrpDeleteFmt, grpName);
             if (MsgBoxOkCancel.Show(this, deleteMsg, Resources.wpgrpDeleteCaption, false) == DialogResult.OK)
             {
                 // 現在のグループ名を削除するかどうか
                 bool isSameAsCurrent = false;
-                if (items == mConfig.getCurrentWpGrpName())
+                if (grpName == mConfig.getCurrentWpGrpName())
                 {
                     isSameAsCurrent = true;
                 }
 
 
                 // グループを削除
-                mConfig.DeleteWpGrp(items);
+                mConfig.DeleteWpGrp(grpName);
 
                 // グループリストを削除
-                mConfig.DeleteConfigWpGrp(getConfigWpListPathName(), items);
+                mConfig.DeleteConfigWpGrp(getConfigWpListPathName(), grpName);
 
                 // リストボックスから削除
                 listBoxWpGrp.Items.RemoveAt(selectIndex);
@@ -665,7 +659,7 @@ namespace IxsaNix
 
 
                 // グループ削除に伴うグループ名コンボボックスの再設定
-                clearGrpNameCombBoxes(items);
+                clearGrpNameCombBoxes(grpName);
                 setupGrpNameCombBoxes();
 
             }
@@ -684,9 +678,9 @@ namespace IxsaNix
             table.Columns.Add(columnValue);
             table.Columns.Add(columnDisp);
 
-            table.Rows.Add(new object[] { 0, Resources.selwp0_1Grp });
-            table.Rows.Add(new object[] { 1, Resources.selwp1_Week });
-            table.Rows.Add(new object[] { 2, Resources.selwp2_Time });
+            table.Rows.Add(new object[] { (int)Config.SelwpCodeType.Selwp_Default, Resources.selwp0_1Grp });
+            table.Rows.Add(new object[] { (int)Config.SelwpCodeType.Selwp_Week, Resources.selwp1_Week });
+            table.Rows.Add(new object[] { (int)Config.SelwpCodeType.Selwp_Time, Resources.selwp2_Time });
 
 
 
@@ -721,7 +715,7 @@ namespace IxsaNix
         {
             if (comboBoxSelwp.SelectedIndex < 0)
             {
-                mConfig.SelwpCode = 0; // 未選択異常時0に戻し
+                mConfig.SelwpCode = (int)Config.SelwpCodeType.Selwp_Default; // 未選択異常時0に戻し
             }
             else
             {
@@ -752,9 +746,9 @@ namespace IxsaNix
             table.Columns.Add(columnValue);
             table.Columns.Add(columnDisp);
 
-            table.Rows.Add(new object[] { 0, Resources.selorder0_random });
-            table.Rows.Add(new object[] { 1, Resources.selorder1_ascend });
-            table.Rows.Add(new object[] { 2, Resources.selorder2_descend });
+            table.Rows.Add(new object[] { (int)WallParams.SelwpOrderType.Order_Random, Resources.selorder0_random });
+            table.Rows.Add(new object[] { (int)WallParams.SelwpOrderType.Order_Increment, Resources.selorder1_ascend });
+            table.Rows.Add(new object[] { (int)WallParams.SelwpOrderType.Order_Decrement, Resources.selorder2_descend });
 
 
 
@@ -789,7 +783,7 @@ namespace IxsaNix
         {
             if (comboBoxWpOrder.SelectedIndex < 0)
             {
-                mConfig.SelwpOrder = 0; // 未選択異常時0に戻し
+                mConfig.SelwpOrder = (int)WallParams.SelwpOrderType.Order_Random; // 未選択異常時0に戻し
                 return;
             }
             mConfig.SelwpOrder = (int)comboBoxWpOrder.SelectedValue;
@@ -873,28 +867,28 @@ namespace IxsaNix
 
             switch (code)
             {
-                case 0:// 0=1ｸﾞﾙｰﾌﾟ:
+                case (int)Config.SelwpCodeType.Selwp_Default:// 0=1ｸﾞﾙｰﾌﾟ:
                     groupBox1Group.BorderColor = mGroupHilight;
                     groupBox1Group.InnerColor = mGroupBGHi;
                     groupBox1Group.ForeColor = mGroupForeHi;
 
                     groupBoxWeek.BorderColor = mGroupNormal;
                     groupBoxWeek.InnerColor = mGroupBGNormal;
-                    groupBoxWeek.ForeColor = mGroupForeNormal; ;
+                    groupBoxWeek.ForeColor = mGroupForeNormal;
 
                     groupBoxHour.BorderColor = mGroupNormal;
                     groupBoxHour.InnerColor = mGroupBGNormal;
-                    groupBoxHour.ForeColor = mGroupForeNormal; ;
+                    groupBoxHour.ForeColor = mGroupForeNormal;
                     break;
 
-                case 2:// 2=時刻:
+                case (int)Config.SelwpCodeType.Selwp_Time:// 2=時刻:
                     groupBox1Group.BorderColor = mGroupNormal;
                     groupBox1Group.InnerColor = mGroupBGNormal;
-                    groupBox1Group.ForeColor = mGroupForeNormal; ;
+                    groupBox1Group.ForeColor = mGroupForeNormal;
 
                     groupBoxWeek.BorderColor = mGroupNormal;
                     groupBoxWeek.InnerColor = mGroupBGNormal;
-                    groupBoxWeek.ForeColor = mGroupForeNormal; ;
+                    groupBoxWeek.ForeColor = mGroupForeNormal;
 
 
                     groupBoxHour.BorderColor = mGroupHilight;
@@ -902,10 +896,10 @@ namespace IxsaNix
                     groupBoxHour.ForeColor = mGroupForeHi;
                     break;
 
-                case 1:// 1=曜日時刻:
+                case (int)Config.SelwpCodeType.Selwp_Week:// 1=曜日時刻:
                     groupBox1Group.BorderColor = mGroupNormal;
                     groupBox1Group.InnerColor = mGroupBGNormal;
-                    groupBox1Group.ForeColor = mGroupForeNormal; ;
+                    groupBox1Group.ForeColor = mGroupForeNormal;
 
                     groupBoxWeek.InnerColor = mGroupBGHi;
                     groupBoxWeek.BorderColor = mGroupHilight;
