@@ -15,15 +15,15 @@ namespace IxsaNix
             // ---------------------------------
             // System.Windows.Forms名前空間のFolderBrowserDialogクラスを
             // インスタンス化して[ShowDialog]メソッドを呼び出す。
-             string f;
-             f = null;
+             string initdir;
+             initdir = null;
              if (mConfig.InitDirectory != null)
              {
-                 f = mConfig.InitDirectory;
+                 initdir = mConfig.InitDirectory;
              }
-             if (f == null || f == "")
+             if (initdir == null || initdir == "")
              {
-                 f = System.Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
+                 initdir = System.Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
              }
              
              string name = mConfig.getCurrentWpGrpName();
@@ -32,19 +32,19 @@ namespace IxsaNix
              // [フォルダの参照]ダイアログで最初に選択されるフォルダの設定
              // （システム定義のフォルダを指定したい場合は
              //   Environment.SpecialFolderの値を使用する）
-             fbd.SelectedPath = f;
+             fbd.SelectedPath = initdir;
              // ダイアログのタイトルを設定
              fbd.Description = String.Format(Properties.Resources.addWPDirMsgFmt, name);
              
              // ダイアログを表示する
              if (fbd.ShowDialog(this) == DialogResult.OK)
              {
-                 string f1;
-                 f1 = fbd.SelectedPath;
-                 WPGroups.WPList l = mConfig.getCurrentWpList();
+                 string selpath;
+                 selpath = fbd.SelectedPath;
+                 WPGroups.WPList wplist = mConfig.getCurrentWpList();
                  int numwp = listBoxWp.Items.Count;
-                 l.Add(f1);
-                 listBoxWp_Add(f1);
+                 wplist.Add(selpath);
+                 listBoxWp_Add(selpath);
 
                  // ディレクトリ追加表示
                  listBoxWp_DisplayHScroll(numwp, listBoxWp.Items.Count);
@@ -53,12 +53,12 @@ namespace IxsaNix
                  int opt_file_refresh = 1;
                  if (opt_file_refresh > 0)
                  {
-                    l.Cache_Clear();
+                    wplist.Cache_Clear();
                  }
                  // 初期表示ディレクトリ名の記憶
-                 if (f1 != null)
+                 if (selpath != null)
                  {
-                     mConfig.InitDirectory = f1;
+                     mConfig.InitDirectory = selpath;
                  }
              }
              fbd.Dispose();
@@ -150,10 +150,10 @@ namespace IxsaNix
             f.Desc = IxsaNix.Properties.Resources.extMovieSelMsg;
             SelFileExts.ElemMap desc;
             desc = GetDefaultDescsMovie();
-            WPFileNameExt.ExtElem[] es = WPFileNameExt.GetMovieExts();
-            if (es != null)
+            WPFileNameExt.ExtElem[] curExts = WPFileNameExt.GetMovieExts();
+            if (curExts != null)
             {
-                foreach (WPFileNameExt.ExtElem e1 in es)
+                foreach (WPFileNameExt.ExtElem e1 in curExts)
                 {
                     string desc1 = null;
                     if (desc.ContainsKey(e1.ext))
@@ -163,11 +163,11 @@ namespace IxsaNix
                     f.AddExt(e1.ext, e1.enable, desc1);
                 }
             }
-            WPFileNameExt.ExtElem[] es2;
-            es2 = WPFileNameExt.DefaultMovieExts;
-            if (es2 != null)
+            WPFileNameExt.ExtElem[] defaultExts;
+            defaultExts = WPFileNameExt.DefaultMovieExts;
+            if (defaultExts != null)
             {
-                foreach (WPFileNameExt.ExtElem e1 in es2)
+                foreach (WPFileNameExt.ExtElem e1 in defaultExts)
                 {
                     f.AddDefaultElem(new SelFileExts.Elem(e1.ext, e1.enable, ""));
                 }
@@ -175,17 +175,17 @@ namespace IxsaNix
             f.SetDescDictionary(desc);
             if (f.ShowDialog(this) == DialogResult.OK)
             {
-                SelFileExts.ElemList es1;
-                es1 = f.ResultList;
-                WPFileNameExt.ExtElem[] es3;
-                es3 = new WPFileNameExt.ExtElem[es1.Count];
+                SelFileExts.ElemList resultList;
+                resultList = f.ResultList;
+                WPFileNameExt.ExtElem[] newExts;
+                newExts = new WPFileNameExt.ExtElem[resultList.Count];
                 int i = 0;
-                foreach (SelFileExts.Elem e1 in es1)
+                foreach (SelFileExts.Elem e1 in resultList)
                 {
-                    es3[i] = new WPFileNameExt.ExtElem(e1.ext, e1.enable);
+                    newExts[i] = new WPFileNameExt.ExtElem(e1.ext, e1.enable);
                     i++;
                 }
-                if (WPFileNameExt.SetMovieExts(es3) > 0)
+                if (WPFileNameExt.SetMovieExts(newExts) > 0)
                 {
                     mConfig.SetConfigEdited();
                     mConfig.ClearAllWPFileCache();
@@ -200,10 +200,10 @@ namespace IxsaNix
             f.Desc = IxsaNix.Properties.Resources.extPictSelMsg;
             SelFileExts.ElemMap desc;
             desc = GetDefaultDescsPict();
-            WPFileNameExt.ExtElem[] es = WPFileNameExt.GetPictExts();
-            if (es != null)
+            WPFileNameExt.ExtElem[] curExts = WPFileNameExt.GetPictExts();
+            if (curExts != null)
             {
-                foreach(WPFileNameExt.ExtElem e1 in es)
+                foreach(WPFileNameExt.ExtElem e1 in curExts)
                 {
                     string desc1 = null;
                     if (desc.ContainsKey(e1.ext))
@@ -213,11 +213,11 @@ namespace IxsaNix
                     f.AddExt(e1.ext, e1.enable, desc1);
                 }
             }
-            WPFileNameExt.ExtElem[] es2;
-            es2 = WPFileNameExt.DefaultPictExts;
-            if (es2 != null)
+            WPFileNameExt.ExtElem[] defaultExts;
+            defaultExts = WPFileNameExt.DefaultPictExts;
+            if (defaultExts != null)
             {
-                foreach (WPFileNameExt.ExtElem e1 in es2)
+                foreach (WPFileNameExt.ExtElem e1 in defaultExts)
                 {
                     f.AddDefaultElem(new SelFileExts.Elem(e1.ext, e1.enable, ""));
                 }
@@ -225,17 +225,17 @@ namespace IxsaNix
             f.SetDescDictionary(desc);
             if (f.ShowDialog(this) == DialogResult.OK)
             {
-                SelFileExts.ElemList es1;
-                es1 = f.ResultList;
-                WPFileNameExt.ExtElem[] es3;
-                es3 = new WPFileNameExt.ExtElem[es1.Count];
+                SelFileExts.ElemList resultList;
+                resultList = f.ResultList;
+                WPFileNameExt.ExtElem[] newExts;
+                newExts = new WPFileNameExt.ExtElem[resultList.Count];
                 int i = 0;
-                foreach (SelFileExts.Elem e1 in es1)
+                foreach (SelFileExts.Elem e1 in resultList)
                 {
-                    es3[i] = new WPFileNameExt.ExtElem(e1.ext, e1.enable);
+                    newExts[i] = new WPFileNameExt.ExtElem(e1.ext, e1.enable);
                     i++;
                 }
-                if (WPFileNameExt.SetPictExts(es3) > 0)
+                if (WPFileNameExt.SetPictExts(newExts) > 0)
                 {
                     mConfig.SetConfigEdited();
                     mConfig.ClearAllWPFileCache();
@@ -305,7 +305,7 @@ namespace IxsaNix
         {
             string s;
             s = tabControl1.SelectedTab.Name;
-            bool isWpList = (s == "tabWPList") ? true : false;
+            bool isWpList = s == "tabWPList";
         }
 
         private void timerFlgToolStripMenuItem_Click(object sender, EventArgs e)
@@ -648,7 +648,7 @@ namespace IxsaNix
             string msg;
             string cap;
             DialogResult ret;
-            if (overwrite_all == 0)
+            if (overwrite_all == Overwrite_All_Init)
             {
                 msg = "ファイルがすでに存在します。それらを上書きしますか？" + Environment.NewLine;
                 msg += Path.GetDirectoryName(fname);
@@ -657,43 +657,43 @@ namespace IxsaNix
                 if (ret == DialogResult.Yes)
                 {
                     overwrite_all = Overwrite_All_Yes;
-                    return 1;
+                    return Overwrite_One_Yes;
                 }
                 if (ret == DialogResult.No)
                 {
                     overwrite_all = Overwrite_All_No;
-                    return 2;
+                    return Overwrite_One_No;
                 }
                 if (ret == DialogResult.Cancel)
                 {
-                    return -1;
+                    return Overwrite_Cancel;
                 }
                 if (ret == DialogResult.OK)
                 {
-                    return 1;
+                    return Overwrite_One_Yes;
                 }
-                return 2;
+                return Overwrite_One_No;
             }
             msg = String.Format("ファイル{0}がすでに存在します。上書きしますか？", fname);
             cap = "上書き確認";
             ret = MsgBox.Show(this, msg, cap, MessageBoxButtons.YesNoCancel);
             if (ret == DialogResult.Yes)
             {
-                return 1;
+                return Overwrite_One_Yes;
             }
             if (ret == DialogResult.No)
             {
-                return 2;
+                return Overwrite_One_No;
             }
             if (ret == DialogResult.Cancel)
             {
-                return -1;
+                return Overwrite_Cancel;
             }
             if (ret == DialogResult.OK)
             {
-                return 1;
+                return Overwrite_One_Yes;
             }
-            return 2;
+            return Overwrite_One_No;
         }
 
         private int Copy_ConfigDatas(string curpath, string newpath)
@@ -717,7 +717,7 @@ namespace IxsaNix
             Directory.CreateDirectory(newpath);
             string[] fs = Directory.GetFiles(curpath);
             int copy_num = 0;
-            int overwrite = 0;
+            int overwrite = Overwrite_All_Init;
             foreach (string f in fs)
             {
                 string fname = Path.GetFileName(f);
@@ -735,7 +735,7 @@ namespace IxsaNix
                         {
                             int overwrite_ret;
                             overwrite_ret = Copy_OverWrite(fname2, ref overwrite);
-                            if (overwrite_ret == 2)
+                            if (overwrite_ret == Overwrite_One_No)
                             {
                                 // No
                                 continue;
@@ -821,15 +821,15 @@ namespace IxsaNix
             if (cp.Y < scrollSlow)
             {
                 // 上に 
-                if ((double)cp.Y < scrollTop)
+                if (cp.Y < scrollTop)
                 {
                     // 早く対処 
-                    SendMessage(listbox.Handle, Form1.WM_VSCROLL, 2, 0);
+                    SendMessage(listbox.Handle, WM_VSCROLL, SB_PAGEUP, 0);
                 }
                 else
                 {
                     // ゆっくり対処 
-                    SendMessage(listbox.Handle, Form1.WM_VSCROLL, 0, 0);
+                    SendMessage(listbox.Handle, WM_VSCROLL, SB_LINEUP, 0);
                 }
             }
             // つかんだマウスがListBoxの下部であれば 
@@ -839,12 +839,12 @@ namespace IxsaNix
                 if (cp.Y >= listbox.Height - scrollTop)
                 {
                     // 早く対処 
-                    SendMessage(listbox.Handle, Form1.WM_VSCROLL, 3, 0);
+                    SendMessage(listbox.Handle, WM_VSCROLL, SB_PAGEDOWN, 0);
                 }
                 else
                 {
                     // ゆっくり対処 
-                    SendMessage(listbox.Handle, Form1.WM_VSCROLL, 1, 0);
+                    SendMessage(listbox.Handle, WM_VSCROLL, SB_LINEDOWN, 0);
                 }
             }
         }
@@ -892,11 +892,11 @@ namespace IxsaNix
                     if (i >= 0)
                     {
                         string text = (string)lbox.Items[i];
-                        WpGrpDragItem di = new Form1.WpGrpDragItem();
+                        WpGrpDragItem di = new WpGrpDragItem();
                         di.mSrcList = this.listBoxWpGrp;
                         di.mData = text;
                         di.mIndex = i;
-                        DragDropEffects stat = lbox.DoDragDrop
+                        lbox.DoDragDrop
                             (
                                 di,
                                 DragDropEffects.Copy |
@@ -917,12 +917,12 @@ namespace IxsaNix
             // つまり、カーソルが項目上にもある。
             if (e.Index >= 0)
             {
-                Form1.listBoxWpItem item;
-                item = (Form1.listBoxWpItem) listBoxWp.Items[e.Index];
+                listBoxWpItem item;
+                item = (listBoxWpItem) listBoxWp.Items[e.Index];
 
                 String itemName;
                 itemName = listBoxWpItem_DispString(item);
-                if (item.State == Form1.listBoxWpItem.STATE_CUT)
+                if (item.State == listBoxWpItem.STATE_CUT)
                 {
                     // 反転色
                     int bgcolor;
@@ -941,7 +941,7 @@ namespace IxsaNix
                     }
                     return;
                 }
-                if (item.State == Form1.listBoxWpItem.STATE_COPY)
+                if (item.State == listBoxWpItem.STATE_COPY)
                 {
                     // 反転色 50%
                     int bgcolor;
