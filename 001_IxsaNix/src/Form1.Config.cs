@@ -133,8 +133,7 @@ namespace IxsaNix
         /// </summary>
         private string getConfigWpListPathName()
         {
-          string pathname = Path.Combine(GetConfigWpListBasePath(),GetConfigWpLisBaseName());
-          return pathname;
+          return Path.Combine(GetConfigWpListBasePath(),GetConfigWpLisBaseName());
         }
 
         private void setupWeekComboBox(ComboBox combo, int index, string[] grpnames)
@@ -438,7 +437,7 @@ namespace IxsaNix
             panelBgCol.BackColor = mConfig.GetWallParams().WP_BGColor;
 
             {
-                checkBoxChgBmpInEffect.Checked = (mConfig.ExtMethod_ChgBmpInEffect > 0 ? true : false);
+                checkBoxChgBmpInEffect.Checked = mConfig.ExtMethod_ChgBmpInEffect > 0;
             }
 
             checkBoxStopBusy.Checked = mConfig.StopBusyFlg;
@@ -460,8 +459,7 @@ namespace IxsaNix
             // Program での呼び出しではSetupConfig後に、即、DoChangeWPしてしまうのでここに移動
             if (mConfig.ChgWhenStart)
             {
-                int ret = DoChangeWP(1);
-                if (ret > 0)
+                if (DoChangeWP(1) > 0)
                 {
                     System.GC.Collect(2);
                 }
@@ -865,8 +863,7 @@ namespace IxsaNix
                 MsgBoxLog.ShowLine(MsgBoxLog.Level.Log, "Invoke DoChangeWP");
 
                 DoChangWPDelegate del = new DoChangWPDelegate(DoChangeWP);
-                int ret= (int)Invoke(del, mode);
-                return ret;
+                return (int)Invoke(del, mode);
             }
            
             //何か、変更中ならリターン
