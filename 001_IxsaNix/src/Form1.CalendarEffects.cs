@@ -364,8 +364,8 @@ namespace IxsaNix
 		{
 			if (md != null)
 			{
-				PortableExecutableKinds pek = PortableExecutableKinds.NotAPortableExecutableImage;
-				ImageFileMachine ifm = 0;
+				PortableExecutableKinds pek;
+				ImageFileMachine ifm;
 				md.GetPEKind(out pek, out ifm);
 				string str = "";
 				str += "--[ " + md.Name + " ]--";
@@ -420,7 +420,7 @@ namespace IxsaNix
 			Module md = asm.GetModule(name);
 			return GetModulePE(md);
 		}
-		private string GetAllModeleInfo()
+		private string GetAllModuleInfo()
 		{
 			Assembly asm = System.Reflection.Assembly.GetExecutingAssembly();
 			Module[] mdlist = asm.GetModules();
@@ -441,7 +441,7 @@ namespace IxsaNix
 			msgtm += Environment.NewLine;
 			msgtm += IxsaNix.Properties.Resources.aboutUseMovie;
 			msgtm += Environment.NewLine;
-			msgtm += GetAllModeleInfo();
+			msgtm += GetAllModuleInfo();
 			string clname = SetForeMultiProcess.GetFormClassName(this);
 			if (clname != null){
 				msgtm += string.Format("ClassName : {0}", clname);
