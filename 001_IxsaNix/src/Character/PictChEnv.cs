@@ -71,22 +71,21 @@ namespace IxsaNix.Character {
             double tm_diff_peek, tm_diff_prev;
             tm_diff_peek = new System.TimeSpan(tm.Ticks - mCurDateTime.Ticks).TotalMilliseconds / 1000.0;
             tm_diff_prev = new System.TimeSpan(tm.Ticks - mPrevDateTime.Ticks).TotalMilliseconds / 1000.0;
-            if (tm_diff_prev < 0.0) {//😡参照位置が戻った時
+            if (tm_diff_prev < 0.0) {//参照位置が戻った時
                 tm_diff_prev = 0.0;
             }
-            if (tm_diff_peek < 0.0) {//😡一時停止が有効な場合などでtmsの参照位置が戻った時
+            if (tm_diff_peek < 0.0) {//一時停止が有効な場合などでtmsの参照位置が戻った時
                 tm_diff_peek = 0d;
                 mCurTime = mNowTime.Time;
                 mCurDateTime = tm;
             }
             if (tm_diff_prev < 0.2) {       //200ms以内の間隔で呼ばれたなら
-                double f = mCurTime + tm_diff_peek;
-                mNowTime.Time = f;
+                mNowTime.Time = mCurTime + tm_diff_peek;
                 if (tm_diff_peek > 60.0) {  //基準時間刻みは1分間に限定する
                     mCurTime = mNowTime.Time;
                     mCurDateTime = tm;
-                    if (mCurTime >= 1.17440512e+08) {
-                        mCurTime -= 1.17440512e+08;
+                    if (mCurTime >= 117440512.0) {
+                        mCurTime -= 117440512.0;
                         mNowTime.Time = mCurTime;
                     }
                 }
@@ -94,8 +93,8 @@ namespace IxsaNix.Character {
                 mNowTime.Time += 0.2;          //200ms以上の間隔で呼ばれたなら0.2秒だけ進めて、現在時刻の基準を更新する
                 mCurTime = mNowTime.Time;
                 mCurDateTime = tm;
-                if (mCurTime >= 1.17440512e+08) {
-                    mCurTime -= 1.17440512e+08;
+                if (mCurTime >= 117440512.0) {
+                    mCurTime -= 117440512.0;
                     mNowTime.Time = mCurTime;
                 }
             }
@@ -109,10 +108,10 @@ namespace IxsaNix.Character {
             if (mMapRules == null) {
                 return null;
             }
-            if (rulename.Equals((object)PictChMove.CallerInf.Empty)) {
+            if (rulename.Equals(PictChMove.CallerInf.Empty)) {
                 return null;
             }
-            if (rulename.Caller == 1) {
+            if (rulename.Caller == (int)PictChMove.CallerInf.Mode.Name) {
                 string n = rulename.Name;
                 if (n == null) {
                     return null;
@@ -120,7 +119,7 @@ namespace IxsaNix.Character {
                 if (mMapRules.ContainsKey(n)) {
                     return mMapRules[n].CreateMyContent(this, rulename, rinf, parent);
                 }
-            } else if (rulename.Caller == 2) {
+            } else if (rulename.Caller == (int)PictChMove.CallerInf.Mode.FactoryFunc) {
                 PictChMove.PictChMoveFactoryFunc f = rulename.Factory;
                 if (f == null) {
                     return null;
