@@ -19,7 +19,7 @@ namespace IxsaNix.Character
 		public static int MaskActiveRender	= 0x04;
 		public static int MaskActiveMove	= 0x08;
 		public static int MaskActiveChara	= 0x10;
-		public static int MascActives	= MaskActiveRender | MaskActiveMove | MaskActiveChara;
+		public static int MaskActives	= MaskActiveRender | MaskActiveMove | MaskActiveChara;
 
 		public static int MaskEntryRender	= 0x20;
 
@@ -178,7 +178,7 @@ namespace IxsaNix.Character
 		{
 			int live;
 			if(mode < 0)
-				live	= MascActives;
+				live	= MaskActives;
 			else
 				live	= mode;
 

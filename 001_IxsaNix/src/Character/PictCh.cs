@@ -135,7 +135,7 @@ namespace IxsaNix.Character
 		{
 			if(mMoveExe != null) {
 				mMoveExe.Move(ienv);
-				mMoveExe.GetCurrenRenderInf(mDrawInfo);
+				mMoveExe.GetCurrentRenderInf(mDrawInfo);
 			}
 			return 0;
 		}

@@ -77,7 +77,7 @@ namespace IxsaNix.Character
 				mDrawInf = parent.GetInitDrawInf();
 			if (mDrawInf == null)
 				mDrawInf = new PictChEnv.DrawInfo();
-			mMove = env.MakeMoveRule(mStartMoveName, mDrawInf, parent); ;
+			mMove = env.MakeMoveRule(mStartMoveName, mDrawInf, parent);
 			if (mMove == null) {
 				return ExecStat_NONE;
 			}
@@ -148,10 +148,9 @@ namespace IxsaNix.Character
 		/// </summary>
 		/// <param name="inf"></param>
 		/// <returns></returns>
-		public int GetCurrenRenderInf(PictChEnv.DrawInfo inf)
+		public int GetCurrentRenderInf(PictChEnv.DrawInfo inf)
 		{
-			var rinf = mDrawInf;
-			inf.Set(rinf);
+			inf.Set(mDrawInf);
 			return 1;
 		}
 
