@@ -180,9 +180,7 @@ namespace IxsaNix.Character {
         public int GoToNextPhase(IEnviron ienv,ExeCaller actname) {
             var env = ienv as PictChEnv;
             if (env != null) {
-                ExeFunc exe = env.MakeExeFuncOfScreen(actname, this);
-
-                mMove = exe;
+                mMove = env.MakeExeFuncOfScreen(actname, this);
 
                 if (mMove != null) {
                     mMove.SetupFirst(ienv);
@@ -196,8 +194,7 @@ namespace IxsaNix.Character {
 
         public BaseCharacter GetPictCh() {
             if (mPictCh != null) {
-                var ch = mPictCh.Target as BaseCharacter;
-                return ch;
+                return mPictCh.Target as BaseCharacter;
             }
             return null;
         }

@@ -17,14 +17,13 @@ namespace IxsaNix.Character {
 
 
 
-        #region IPictChRuleCtrl メンバ
+        #region PictChMapCtrl.ExeFunc メンバ
 
         public override int SetupFirst(IEnviron ienv) {
             var env = ienv as PictChEnv;
             if (env != null) {
                 mPrevTime = env.NowTime();
                 mPhase = 0;
-                mPrevTime = env.NowTime();
                 mEndFlag = false;
             }
 

@@ -47,7 +47,7 @@ namespace IxsaNix.Character {
 
         #endregion
 
-        #region OReederAppObject
+        #region MoveMain
 
         public int MoveMain(IEnviron ienv) {
             var env = ienv as PictChEnv;
