@@ -14,18 +14,17 @@ namespace IxsaNix.Character
             public float Scale;
             public float RotateZ;
             public float Duration;//ある位置にとどまる時間（単位秒）。
-            public int MaksChange;//〇マスク値
+            public int MaskChange;//〇マスク値
             public static readonly int MASK_X = 1;
             public static readonly int MASK_Y = 2;
             public static readonly int MASK_Z = 4;
             public static readonly int MASK_POS = MASK_X | MASK_Y | MASK_Z;
-            public static readonly int MASK_Rad = 16;
+            public static readonly int MASK_Scale = 16;
             public static readonly int MASK_RotZ = 32;
 
             public PictChEnv.PosInf ClonePosInf()
             {
-                PictChEnv.PosInf inf = new PictChEnv.PosInf(X, Y, Z, Scale, RotateZ);
-                return inf;
+                return new PictChEnv.PosInf(X, Y, Z, Scale, RotateZ);
             }
         }
 
@@ -60,8 +59,7 @@ namespace IxsaNix.Character
         {
 
             //#複製(浅いコピー)します(もともとの設定の複製。)
-            PictChMoveLines content = new PictChMoveLines(this);
-            return content;
+            return new PictChMoveLines(this);
         }
 
         public bool IsEnd()
@@ -79,7 +77,7 @@ namespace IxsaNix.Character
             mv.Z = z;
             mv.RotateZ = angle;
             mv.Scale = scale;
-            mv.MaksChange = MoveInf.MASK_POS | MoveInf.MASK_Rad | MoveInf.MASK_RotZ;
+            mv.MaskChange = MoveInf.MASK_POS | MoveInf.MASK_Scale | MoveInf.MASK_RotZ;
             if (mDatas == null) mDatas = new List<MoveInf>();
             mDatas.Add(mv);
             return 1;
@@ -102,7 +100,7 @@ namespace IxsaNix.Character
                 mv.Scale = 1.0f;
                 mv.RotateZ = 0.0f;
             }
-            mv.MaksChange = MoveInf.MASK_POS;
+            mv.MaskChange = MoveInf.MASK_POS;
             if (mDatas == null) mDatas = new List<MoveInf>();
             mDatas.Add(mv);
             return 1;
@@ -127,7 +125,7 @@ namespace IxsaNix.Character
                 mv.Z = 0.0f;
                 mv.Scale = 1.0f;
             }
-            mv.MaksChange = MoveInf.MASK_RotZ;
+            mv.MaskChange = MoveInf.MASK_RotZ;
             if (mDatas == null) mDatas = new List<MoveInf>();
             mDatas.Add(mv);
             return 1;
@@ -152,7 +150,7 @@ namespace IxsaNix.Character
                 mv.Z = 0.0f;
                 mv.RotateZ = 0.0f;
             }
-            mv.MaksChange = MoveInf.MASK_Rad;
+            mv.MaskChange = MoveInf.MASK_Scale;
             if (mDatas == null) mDatas = new List<MoveInf>();
             mDatas.Add(mv);
             return 1;
