@@ -81,19 +81,19 @@ namespace IxsaNix.Character
         public static int ChgFlg_XYAS = ChgFlg_All & ~ChgFlg_PosZ;  //ZをのぞいたX,Y,Angle,Scale
 
         //----基本動作パーツ
-        protected PointF ramdom_movepos_x( Rectangle cliprect,Rectangle base_rect,Point base_center)
+        protected PointF random_movepos_x( Rectangle cliprect,Rectangle base_rect,Point base_center)
         {
             float x = ((float)rnd.NextDouble() * cliprect.Width) + cliprect.X;
             float ax = x - base_center.X;
             return new PointF(ax, 0);
         }
-        protected PointF ramdom_movepos_y(Rectangle cliprect, Rectangle base_rect, Point base_center)
+        protected PointF random_movepos_y(Rectangle cliprect, Rectangle base_rect, Point base_center)
         {
             float y = ((float)rnd.NextDouble() * cliprect.Height) + cliprect.Y;
             float ay = y - base_center.Y;
             return new PointF(0, ay);
         }
-        protected PointF ramdom_movepos_xy(Rectangle cliprect, Rectangle cur_rect, Point base_center)
+        protected PointF random_movepos_xy(Rectangle cliprect, Rectangle cur_rect, Point base_center)
         {
             float x = ((float)rnd.NextDouble() * cliprect.Width) + cliprect.X;
             float y = ((float)rnd.NextDouble() * cliprect.Height) + cliprect.Y;
@@ -105,8 +105,7 @@ namespace IxsaNix.Character
         protected float random_rotate(float base_angle,float cur_angle,float range=90f)
         {
             float d = ((float)(rnd.NextDouble() - 0.5)) *2.0f* range;
-            float angle = d - base_angle;
-            return angle;
+            return d - base_angle;
         }
         private static Point[] num2dir9 = null;
         private static void setup_num2dir9()
@@ -158,8 +157,8 @@ namespace IxsaNix.Character
         }
         protected PointF random_movepos_outclip4(Rectangle cliprect, Rectangle cur_rect, Point base_center)
         {
-            int nod = rnd.Next(4);
-            int dir = nod < 3 ? nod+1:6;
+            int pick = rnd.Next(4);
+            int dir = pick < 3 ? pick+1:6;
             return random_movepos_dir9(cliprect, cur_rect, base_center, dir);
         }
 
@@ -178,14 +177,14 @@ namespace IxsaNix.Character
             float x, y, z, dur;
 
             //最初の位置
-            float scrpos = (float)(dcenter.X - scenter.X);
+            float scrpos = dcenter.X - scenter.X;
             float pitch = (float)cliprect.Width;
             x = (float)(cliprect.X - scenter.X - drlen * 0.5);
-            y = (float)(tmpDrawinf.CenterPointF.Y);
+            y = tmpDrawinf.CenterPointF.Y;
             z = tmpDrawinf.Z;
             if (pitch != 0)
             {
-                dur = (float)Math.Abs(scrpos - x) / pitch * basetime;
+                dur = Math.Abs(scrpos - x) / pitch * basetime;
             }
             else
             {
@@ -198,7 +197,7 @@ namespace IxsaNix.Character
             x = (float)(cliprect.X - scenter.X + cliprect.Width + drlen * 0.5);
             if (pitch != 0)
             {
-                dur = (float)Math.Abs(scrpos - x) / pitch * basetime;
+                dur = Math.Abs(scrpos - x) / pitch * basetime;
             }
             else
             {
@@ -208,10 +207,10 @@ namespace IxsaNix.Character
 
             //target
             scrpos = x;
-            x = (float)(dcenter.X - scenter.X);
+            x = dcenter.X - scenter.X;
             if (pitch != 0)
             {
-                dur = (float)Math.Abs(scrpos - x) / pitch * basetime;
+                dur = Math.Abs(scrpos - x) / pitch * basetime;
             }
             else
             {
@@ -231,14 +230,14 @@ namespace IxsaNix.Character
             float x, y, z, dur;
 
             //最初の位置
-            float scrpos = (float)(dcenter.X - scenter.X);
+            float scrpos = dcenter.X - scenter.X;
             float pitch = (float)cliprect.Width;
             x = (float)(cliprect.X - scenter.X - drlen * 0.5);
-            y = (float)(tmpDrawinf.CenterPointF.Y);
+            y = tmpDrawinf.CenterPointF.Y;
             z = tmpDrawinf.Z;
             if (pitch != 0)
             {
-                dur = (float)Math.Abs(scrpos - x) / pitch * basetime;
+                dur = Math.Abs(scrpos - x) / pitch * basetime;
             }
             else
             {
@@ -248,10 +247,10 @@ namespace IxsaNix.Character
 
             //target
             scrpos = x;
-            x = (float)(dcenter.X - scenter.X);
+            x = dcenter.X - scenter.X;
             if (pitch != 0)
             {
-                dur = (float)Math.Abs(scrpos - x) / pitch * basetime;
+                dur = Math.Abs(scrpos - x) / pitch * basetime;
             }
             else
             {
@@ -271,14 +270,14 @@ namespace IxsaNix.Character
             float x, y, z, dur;
 
             //最初の位置
-            float scrpos = (float)(dcenter.X - scenter.X);
+            float scrpos = dcenter.X - scenter.X;
             float pitch = (float)cliprect.Width;
-            y = (float)(tmpDrawinf.CenterPointF.Y);
+            y = tmpDrawinf.CenterPointF.Y;
             z = tmpDrawinf.Z;
             x = (float)(cliprect.X - scenter.X + cliprect.Width + drlen * 0.5);
             if (pitch != 0)
             {
-                dur = (float)Math.Abs(scrpos - x) / pitch * basetime;
+                dur = Math.Abs(scrpos - x) / pitch * basetime;
             }
             else
             {
@@ -288,10 +287,10 @@ namespace IxsaNix.Character
 
             //target
             scrpos = x;
-            x = (float)(dcenter.X - scenter.X);
+            x = dcenter.X - scenter.X;
             if (pitch != 0)
             {
-                dur = (float)Math.Abs(scrpos - x) / pitch * basetime;
+                dur = Math.Abs(scrpos - x) / pitch * basetime;
             }
             else
             {
@@ -310,14 +309,14 @@ namespace IxsaNix.Character
             float x, y, z, dur;
 
             //最初の位置
-            float scrpos = (float)(dcenter.Y - scenter.Y);
+            float scrpos = dcenter.Y - scenter.Y;
             float pitch = (float)cliprect.Height;
-            x = (tmpDrawinf.CenterPointF.X);
+            x = tmpDrawinf.CenterPointF.X;
             z = tmpDrawinf.Z;
             y = (float)(cliprect.Y - scenter.Y - drlen * 0.5);
             if (pitch != 0)
             {
-                dur = (float)Math.Abs(scrpos - y) / pitch * basetime;
+                dur = Math.Abs(scrpos - y) / pitch * basetime;
             }
             else
             {
@@ -327,10 +326,10 @@ namespace IxsaNix.Character
 
             //target
             scrpos = y;
-            y = (float)(dcenter.Y - scenter.Y);
+            y = dcenter.Y - scenter.Y;
             if (pitch != 0)
             {
-                dur = (float)Math.Abs(scrpos - y) / pitch * basetime;
+                dur = Math.Abs(scrpos - y) / pitch * basetime;
             }
             else
             {
@@ -349,14 +348,14 @@ namespace IxsaNix.Character
             float x, y, z, dur;
 
             //最初の位置
-            float scrpos = (float)(dcenter.Y - scenter.Y);
+            float scrpos = dcenter.Y - scenter.Y;
             float pitch = (float)cliprect.Height;
-            x = (tmpDrawinf.CenterPointF.X);
+            x = tmpDrawinf.CenterPointF.X;
             z = tmpDrawinf.Z;
             y = (float)(cliprect.Y - scenter.Y + cliprect.Height + drlen * 0.5);
             if (pitch != 0)
             {
-                dur = (float)Math.Abs(scrpos - y) / pitch * basetime;
+                dur = Math.Abs(scrpos - y) / pitch * basetime;
             }
             else
             {
@@ -366,10 +365,10 @@ namespace IxsaNix.Character
 
             //target
             scrpos = y;
-            y = (float)(dcenter.Y - scenter.Y);
+            y = dcenter.Y - scenter.Y;
             if (pitch != 0)
             {
-                dur = (float)Math.Abs(scrpos - y) / pitch * basetime;
+                dur = Math.Abs(scrpos - y) / pitch * basetime;
             }
             else
             {
@@ -381,7 +380,7 @@ namespace IxsaNix.Character
         //おわり
         protected void add_Wait(PictChMoveLines mvlines, Rectangle cliprect, PictChEnv.DrawInfo tmpDrawinf, float dur)
         {
-            mvlines.AddData(tmpDrawinf.CenterPointF.X, tmpDrawinf.CenterPointF.Y, tmpDrawinf.Z, tmpDrawinf.Angle, tmpDrawinf.Scale, (float)dur);
+            mvlines.AddData(tmpDrawinf.CenterPointF.X, tmpDrawinf.CenterPointF.Y, tmpDrawinf.Z, tmpDrawinf.Angle, tmpDrawinf.Scale, dur);
         }
         protected void add_MoveCenter(PictChMoveLines mvlines, Rectangle cliprect, PictChEnv.DrawInfo tmpDrawinf, float dur, int flgs)
         {
@@ -438,17 +437,17 @@ namespace IxsaNix.Character
 
         protected void add_ZMove(PictChMoveLines mvlines, Rectangle cliprect, PictChEnv.DrawInfo tmpDrawinf, float addz, float dur)
         {
-            float x, y, z, an, sc;
+            float x, y, z, baseScale, frontZ;
             x = tmpDrawinf.CenterPointF.X;
             y = tmpDrawinf.CenterPointF.Y;
             z = tmpDrawinf.Z;
-            an = tmpDrawinf.Scale;
-            sc = z + 100.0f;
-            float sca;
-            sca = tmpDrawinf.Scale + 2.0f;
-            mvlines.AddData(x, y, sc, tmpDrawinf.Angle, sca, dur * 0.45f);
-            mvlines.AddData(x, y, sc, tmpDrawinf.Angle, sca, dur * 0.10f);
-            mvlines.AddData(x, y, z + addz, tmpDrawinf.Angle, an, dur * 0.45f);
+            baseScale = tmpDrawinf.Scale;
+            frontZ = z + 100.0f;
+            float zoomScale;
+            zoomScale = tmpDrawinf.Scale + 2.0f;
+            mvlines.AddData(x, y, frontZ, tmpDrawinf.Angle, zoomScale, dur * 0.45f);
+            mvlines.AddData(x, y, frontZ, tmpDrawinf.Angle, zoomScale, dur * 0.10f);
+            mvlines.AddData(x, y, z + addz, tmpDrawinf.Angle, baseScale, dur * 0.45f);
             tmpDrawinf.SetZ(z + addz);
         }
 
@@ -490,24 +489,24 @@ namespace IxsaNix.Character
             {
                 case 0:     //srcからtablet全体randomに
                 case 1:
-                    PointF pt = ramdom_movepos_xy(cliprect, tmpDrawInf.TargetRect(), base_center);
+                    PointF pt = random_movepos_xy(cliprect, tmpDrawInf.TargetRect(), base_center);
                     mvlines.AddData(pt.X, pt.Y, z, tmpDrawInf.Angle, 1.0f, speed);
                     tmpDrawInf.SetCenterPos(pt, z);
                     break;
                 case 2:     //srcの角度baseangle+-90°
-                    PointF pt2 = ramdom_movepos_xy(cliprect, tmpDrawInf.TargetRect(), base_center);
+                    PointF pt2 = random_movepos_xy(cliprect, tmpDrawInf.TargetRect(), base_center);
                     float angle = random_rotate(baseangle, tmpDrawInf.TargetAngle(), 90f);
                     mvlines.AddData(pt2.X, pt2.Y, z, angle, 1.0f, speed);
                     tmpDrawInf.SetCenterPos(pt2, z);
                     tmpDrawInf.SetAngle(angle);
                     break;
                 case 3: //横move
-                    PointF pt3 = ramdom_movepos_x(cliprect, tmpDrawInf.TargetRect(), base_center);
+                    PointF pt3 = random_movepos_x(cliprect, tmpDrawInf.TargetRect(), base_center);
                     mvlines.AddData(pt3.X, pt3.Y, z, tmpDrawInf.Angle, 1.0f, speed);
                     tmpDrawInf.SetCenterPos(pt3, z);
                     break;
                 case 4: //縦move
-                    PointF pt4 = ramdom_movepos_y(cliprect, tmpDrawInf.TargetRect(), base_center);
+                    PointF pt4 = random_movepos_y(cliprect, tmpDrawInf.TargetRect(), base_center);
                     mvlines.AddData(pt4.X, pt4.Y, z, tmpDrawInf.Angle, 1.0f, speed);
                     tmpDrawInf.SetCenterPos(pt4, z);
                     break;
@@ -524,12 +523,12 @@ namespace IxsaNix.Character
             {
                 case 0:     //srcからtablet全体randomに
                 case 1:
-                    PointF pt = ramdom_movepos_xy(cliprect, tmpDrawInf.TargetRect(), base_center);
+                    PointF pt = random_movepos_xy(cliprect, tmpDrawInf.TargetRect(), base_center);
                     mvlines.AddData(pt.X, pt.Y, z, tmpDrawInf.Angle, 1.0f, speed);
                     tmpDrawInf.SetCenterPos(pt, z);
                     break;
                 case 2:     //srcの角度baseangle+-90°
-                    PointF pt2 = ramdom_movepos_xy(cliprect, tmpDrawInf.TargetRect(), base_center);
+                    PointF pt2 = random_movepos_xy(cliprect, tmpDrawInf.TargetRect(), base_center);
                     float angle = random_rotate(baseangle, tmpDrawInf.TargetAngle(), 90f);
                     mvlines.AddData(pt2.X, pt2.Y, z, angle, 1.0f, speed);
                     tmpDrawInf.SetCenterPos(pt2, z);
@@ -556,7 +555,6 @@ namespace IxsaNix.Character
             PictChMoveLines m = new PictChMoveLines();
             if (env != null)
             {
-                Rectangle clientRect = env.TgtRect;
                 if (drawinf != null)
                 {
                     PictChEnv.DrawInfo tmpDrawinf = drawinf.CloneDrawInfo();
@@ -565,8 +563,8 @@ namespace IxsaNix.Character
                     if (r < 0.9)
                     {
                         //3sec-13sec
-                        float di = (float)(rnd.NextDouble() * 10.0f + 3.0f);
-                        add_RandomMove(m, cliprect, tmpDrawinf, di);
+                        float dur = (float)(rnd.NextDouble() * 10.0f + 3.0f);
+                        add_RandomMove(m, cliprect, tmpDrawinf, dur);
                     }
                     else
                     {
@@ -595,7 +593,6 @@ namespace IxsaNix.Character
             PictChMoveLines m = new PictChMoveLines();
             if (env != null)
             {
-                Rectangle clientRect = env.TgtRect;
                 if (drawinf != null)
                 {
                     PictChEnv.DrawInfo tmpDrawinf = drawinf.CloneDrawInfo();
@@ -604,8 +601,8 @@ namespace IxsaNix.Character
                     if (r < 0.9)
                     {
                         //3sec-13sec
-                        float di = (float)(rnd.NextDouble() * 10.0f + 3.0f);
-                        add_RandomMoveV2(m, cliprect, tmpDrawinf, di);
+                        float dur = (float)(rnd.NextDouble() * 10.0f + 3.0f);
+                        add_RandomMoveV2(m, cliprect, tmpDrawinf, dur);
                     }
                     else
                     {
@@ -633,7 +630,6 @@ namespace IxsaNix.Character
             PictChMoveLines m = new PictChMoveLines();
             if (env != null)
             {
-                Rectangle clientRect = env.TgtRect;
                 if (drawinf != null)
                 {
                     PictChEnv.DrawInfo tmpDrawinf = drawinf.CloneDrawInfo();
@@ -658,7 +654,6 @@ namespace IxsaNix.Character
             PictChMoveLines m = new PictChMoveLines();
             if (env != null)
             {
-                Rectangle clientRect = env.TgtRect;
                 if (drawinf != null)
                 {
                     PictChEnv.DrawInfo tmpDrawinf = drawinf.CloneDrawInfo();
