@@ -16,13 +16,13 @@ namespace IxsaNix.Character {
         public static PictChBase CreateViewTile(PictChMedia.PictWpData pwdata) {
             PictCh_ViewTile pcb = new PictCh_ViewTile();
             pcb.SetInitPictWp(pwdata);
-            pcb.SetubSubBoneColor(rnd);
+            pcb.SetupSubBoneColor(rnd);
             return pcb;
         }
         public static PictChBase CreateViewFilm(PictChMedia.PictWpData pwdata) {
             PictCh_ViewFilm pcb = new PictCh_ViewFilm();
             pcb.SetInitPictWp(pwdata);
-            pcb.SetubSubBoneColor(rnd);
+            pcb.SetupSubBoneColor(rnd);
             return pcb;
         }
         public static PictChBase CreateViewRoundFade(PictChMedia.PictWpData pwdata) {
@@ -38,7 +38,7 @@ namespace IxsaNix.Character {
         public static PictChBase CreateV2Film(PictChMedia.PictWpData pwdata) {
             PictCh_V2Film pcb = new PictCh_V2Film();
             pcb.SetInitPictWp(pwdata);
-            pcb.SetubSubBoneColor(rnd);
+            pcb.SetupSubBoneColor(rnd);
             return pcb;
         }
         public static PictChBase CreateV2RoundFade(PictChMedia.PictWpData pwdata) {

@@ -41,7 +41,6 @@ namespace IxsaNix.Character {
 
             RectangleF paperrect = pw.DestRect;
 
-            PointF paperCenter = PictChEnv.DrawInfo.GetRectCenterF(clientrect);
             PointF filmCenter = PictChEnv.DrawInfo.GetRectCenterF(paperrect);
 
             int paperOffX = (int)((destrect.X + destrect.Width / 2) - (paperrect.X + paperrect.Width / 2));
@@ -115,7 +114,7 @@ namespace IxsaNix.Character {
 
             return 0;
         }
-        public void SetubSubBoneColor(Random rnd) {
+        public void SetupSubBoneColor(Random rnd) {
             PictChMedia.PictWp_V2Film pw = mPictWp;
             if (pw != null) {
                 int childnum = pw.SubPictNum;

@@ -66,8 +66,6 @@ class PictCh_ViewFilm :PictCh
         int fnum = pictwp.FilmLineCount;
         int subpnx = pictwp.SubPictNX;
         int subpny = pictwp.SubPictNY;
-        int subenx = pictwp .SubPictCnX;
-        int subeny = pictwp .SubPictCnY;
         int horv = pictwp.GetHorV();
         bool renderpict = false;
         Rectangle clrect = pictwp.SubWrapRect;
@@ -235,7 +233,7 @@ class PictCh_ViewFilm :PictCh
     }
 
 
-    public void SetubSubBoneColor(Random rnd)
+    public void SetupSubBoneColor(Random rnd)
     {
         PictWp_ViewFilm pictwp = mPictWp;
         if (pictwp != null) {

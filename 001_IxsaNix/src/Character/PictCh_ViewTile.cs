@@ -74,16 +74,12 @@ class PictCh_ViewTile :PictCh
         }
         int subpnx = pictwp.SubPictNX;
         int subpny = pictwp.SubPictNY;
-        int subenx = pictwp .SubPictCnX;
-        int subeny = pictwp .SubPictCnY;
         Rectangle clrect = pictwp.SubWrapRect;
         bool renderpict = false;
         if (clrect != Rectangle.Empty) {
             for (int ly=0; ly<subpny; ly++) {
-                int lty = ly;
                 for (int lx=0; lx<subpnx; lx++) {
-                    int ltx = lx;
-                    PictInfo pinfo = pictwp.GetSubPictInfo(ltx, lty);
+                    PictInfo pinfo = pictwp.GetSubPictInfo(lx, ly);
                     if (pinfo == null) {
                         continue;
                     }
@@ -113,10 +109,10 @@ class PictCh_ViewTile :PictCh
                         g.DrawImage(pinfo.Bmp, destinfo, srcinfo, GraphicsUnit.Pixel);
                         renderpict = true;
                     }
-                    int jbit = 0;
-                    RectangleF morgdestinfo = destinfo;
-                    if (destinfo.Left < clrect.Left-0 && clrect.Left-0 <= destinfo.Right) {
-                        jbit |= 0x01;
+                    int wrapEdges = 0;
+                    RectangleF savedDestInfo = destinfo;
+                    if (destinfo.Left < clrect.Left && clrect.Left <= destinfo.Right) {
+                        wrapEdges |= 0x01;
                         destinfo.X += clrect.Width;
                         if (pinfo.Bmp == null) {
                             Brush bonebrush = new SolidBrush(pinfo.BoneColor);
@@ -129,9 +125,9 @@ class PictCh_ViewTile :PictCh
                             renderpict = true;
                         }
                     }
-                    destinfo = morgdestinfo;
-                    if (destinfo.Left-0 <= clrect.Right && clrect.Right < destinfo.Right-0) {
-                        jbit |= 0x02;
+                    destinfo = savedDestInfo;
+                    if (destinfo.Left <= clrect.Right && clrect.Right < destinfo.Right) {
+                        wrapEdges |= 0x02;
                         destinfo.X -= clrect.Width;
                         if (pinfo.Bmp == null) {
                             Brush bonebrush = new SolidBrush(pinfo.BoneColor);
@@ -144,9 +140,9 @@ class PictCh_ViewTile :PictCh
                             renderpict = true;
                         }
                     }
-                    destinfo = morgdestinfo;
+                    destinfo = savedDestInfo;
                     if (destinfo.Top < clrect.Top && clrect.Top <= destinfo.Bottom) {
-                        jbit |= 0x04;
+                        wrapEdges |= 0x04;
                         destinfo.Y += clrect.Height;
                         if (pinfo.Bmp == null) {
                             Brush bonebrush = new SolidBrush(pinfo.BoneColor);
@@ -159,9 +155,9 @@ class PictCh_ViewTile :PictCh
                             renderpict = true;
                         }
                     }
-                    destinfo = morgdestinfo;
+                    destinfo = savedDestInfo;
                     if (destinfo.Top <= clrect.Bottom && clrect.Bottom < destinfo.Bottom) {
-                        jbit |= 0x08;
+                        wrapEdges |= 0x08;
                         destinfo.Y -= clrect.Height;
                         if (pinfo.Bmp == null) {
                             Brush bonebrush = new SolidBrush(pinfo.BoneColor);
@@ -174,8 +170,8 @@ class PictCh_ViewTile :PictCh
                             renderpict = true;
                         }
                     }
-                    if ((jbit&0x05) == 0x05) {
-                        destinfo = morgdestinfo;
+                    if ((wrapEdges&0x05) == 0x05) {
+                        destinfo = savedDestInfo;
                         destinfo.X += clrect.Width;
                         destinfo.Y += clrect.Height;
                         if (pinfo.Bmp == null) {
@@ -189,8 +185,8 @@ class PictCh_ViewTile :PictCh
                             renderpict = true;
                         }
                     }
-                    if ((jbit&0x09) == 0x09) {
-                        destinfo = morgdestinfo;
+                    if ((wrapEdges&0x09) == 0x09) {
+                        destinfo = savedDestInfo;
                         destinfo.X += clrect.Width;
                         destinfo.Y -= clrect.Height;
                         if (pinfo.Bmp == null) {
@@ -204,8 +200,8 @@ class PictCh_ViewTile :PictCh
                             renderpict = true;
                         }
                     }
-                    if ((jbit&0x06) == 0x06) {
-                        destinfo = morgdestinfo;
+                    if ((wrapEdges&0x06) == 0x06) {
+                        destinfo = savedDestInfo;
                         destinfo.X -= clrect.Width;
                         destinfo.Y += clrect.Height;
                         if (pinfo.Bmp == null) {
@@ -219,8 +215,8 @@ class PictCh_ViewTile :PictCh
                             renderpict = true;
                         }
                     }
-                    if ((jbit&0x0a) == 0x0a) {
-                        destinfo = morgdestinfo;
+                    if ((wrapEdges&0x0a) == 0x0a) {
+                        destinfo = savedDestInfo;
                         destinfo.X -= clrect.Width;
                         destinfo.Y -= clrect.Height;
                         if (pinfo.Bmp == null) {
@@ -288,7 +284,7 @@ class PictCh_ViewTile :PictCh
         return 0;
     }
 
-    public void SetubSubBoneColor(Random rnd)
+    public void SetupSubBoneColor(Random rnd)
     {
         PictWp_ViewTile pictwp = mPictWp;
         if (pictwp != null) {
