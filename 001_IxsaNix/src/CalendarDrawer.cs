@@ -330,12 +330,12 @@ namespace IxsaNix
                 Resources.CalWeekSat,
             };
 
-            for (int i4 = 0; i4 < 7; i4++)
+            for (int wd = 0; wd < 7; wd++)
             {
-                dt = weeks[i4];
+                dt = weeks[wd];
                 if (this.holy != null)
                 {
-                    string disp = this.holy.GetDispWeek(i4);
+                    string disp = this.holy.GetDispWeek(wd);
                     if (disp != null && disp != string.Empty)
                     {
                         dt = disp;
@@ -344,9 +344,9 @@ namespace IxsaNix
 
                 for (i = 0; i < shadof.Length; i++)
                 {
-                    g.DrawString(dt, this.WeekFont, b_shadow, wkx + 1 + (i4 * prms.magx) + (shadof[i].X), wky + (shadof[i].Y));
+                    g.DrawString(dt, this.WeekFont, b_shadow, wkx + 1 + (wd * prms.magx) + (shadof[i].X), wky + (shadof[i].Y));
                 }
-                g.DrawString(dt, this.WeekFont, b_day, wkx + 1 + (i4 * prms.magx), wky);
+                g.DrawString(dt, this.WeekFont, b_day, wkx + 1 + (wd * prms.magx), wky);
             }
 
             int x0 = x + prms.marginl;
@@ -355,7 +355,7 @@ namespace IxsaNix
             int locx = 0;
             int locy = 0;
 
-            for (int it2 = 0; it2 < offset; it2++)
+            for (int iprev = 0; iprev < offset; iprev++)
             {
                 if (dtm.Day < 10)
                 {
@@ -393,7 +393,7 @@ namespace IxsaNix
                 dtm = dtm.AddDays(1);
             }
 
-            for (int i5 = 0; i5 < daysnum; i5++)
+            for (int iday = 0; iday < daysnum; iday++)
             {
                 if (dtm.Day < 10)
                 {
@@ -448,7 +448,7 @@ namespace IxsaNix
             }
 
             int endofs = (int)dtm.DayOfWeek;
-            for (int it5 = endofs; it5 < 7; it5++)
+            for (int inext = endofs; inext < 7; inext++)
             {
                 if (dtm.Day < 10)
                 {
