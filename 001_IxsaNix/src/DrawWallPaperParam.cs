@@ -237,11 +237,11 @@ namespace IxsaNix
                         int Stride = lab.GetStride();
                         int pixsize = lab.PixelBytes();
                         {
-                            int imgHH = (int)img_height / 2;
-                            int imgWW = (int)img_width / 2;
+                            int imgHH = img_height / 2;
+                            int imgWW = img_width / 2;
 
-                            float xscale_base = 1.0f / (float)imgHH;
-                            float yscale_base = 1.0f / (float)imgWW;
+                            float yscale_base = 1.0f / (float)imgHH;
+                            float xscale_base = 1.0f / (float)imgWW;
 
                             float aspectScaleX = 0.6f;
                             float aspectScaleY = 0.6f;
@@ -266,7 +266,7 @@ namespace IxsaNix
                             {
                                 int addx = Stride * j;
 
-                                float cy = Math.Abs(j - imgHH) * xscale_base;
+                                float cy = Math.Abs(j - imgHH) * yscale_base;
 
                                 cy = Math.Max(((cy - aspectScaleY) * yscaleB), 0.0f);
 
@@ -274,7 +274,7 @@ namespace IxsaNix
 
                                 for (int i = 0; i < img_width; i++)
                                 {
-                                    float cx = Math.Abs(i - imgWW) * yscale_base;
+                                    float cx = Math.Abs(i - imgWW) * xscale_base;
 
                                     cx = Math.Max(((cx - aspectScaleX) * xscaleB), 0.0f);
 
@@ -309,9 +309,7 @@ namespace IxsaNix
 
             int destcx = destrect.X + destrect.Width / 2;
             int destcy = destrect.Y + destrect.Height / 2;
-            int tgtw = W;
-            int tgth = H;
-            tgtrect = new Rectangle(destcx + ofsx - bW2, destcy + ofsy - bH2, tgtw, tgth);
+            tgtrect = new Rectangle(destcx + ofsx - bW2, destcy + ofsy - bH2, W, H);
 
 
             // 転送先の有効領域の設定
