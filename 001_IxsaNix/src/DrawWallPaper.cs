@@ -672,8 +672,8 @@ namespace IxsaNix
             xg1.Dispose();
             xg1 = null;
 
-            float xx1 = (float)(destrect.X + destrect.Width / 2);
-            float xy1 = (float)(destrect.Y + destrect.Height / 2);
+            float xx1 = destrect.X + destrect.Width / 2;
+            float xy1 = destrect.Y + destrect.Height / 2;
             RectangleF xrectd = new RectangleF(xx1 + ofspos.X + xl_ex, xy1 + ofspos.Y + xt_ex, xww, xhh);
 
             MsgBoxLog.ShowLine(MsgBoxLog.Level.Debug, "draw photo card xy {0}, {1} wh {2}, {3} rotate {4}",
@@ -1021,7 +1021,7 @@ namespace IxsaNix
 
                         if (xnn > allow_in_n2)
                         {
-                            xnn = (int)allow_in_n2;
+                            xnn = allow_in_n2;
                             if (xnn != 0)
                             {
                                 xyy = (xx2 + xnn - 1) / xnn;
@@ -1034,7 +1034,7 @@ namespace IxsaNix
                         else
                             xyy = xh2;
 
-                        for (int xp = (int)-xnn; xp <= xnn; xp++)
+                        for (int xp = -xnn; xp <= xnn; xp++)
                         {
                             if (xp == 0)
                                 continue;
@@ -1049,7 +1049,7 @@ namespace IxsaNix
                         int xyy;
                         if (xnn > allow_in_n2)
                         {
-                            xnn = (int)allow_in_n2;
+                            xnn = allow_in_n2;
                             if (xnn != 0)
                             {
                                 xyy = (xx1 + xnn - 1) / xnn;
@@ -1062,7 +1062,7 @@ namespace IxsaNix
                         else
                             xyy = xw2;
 
-                        for (int xp = (int)-xnn; xp <= xnn; xp++)
+                        for (int xp = -xnn; xp <= xnn; xp++)
                         {
                             if (xp == 0)
                                 continue;
@@ -1135,7 +1135,7 @@ namespace IxsaNix
 
                         if (xnn > allow_in_n2)
                         {
-                            xnn = (int)allow_in_n2;
+                            xnn = allow_in_n2;
                             if (xnn != 0)
                             {
                                 xyy = (xx2 + xnn - 1) / xnn;
@@ -1148,7 +1148,7 @@ namespace IxsaNix
                         else
                             xyy = xh2;
 
-                        for (int xp = (int)-xnn; xp <= xnn; xp++)
+                        for (int xp = -xnn; xp <= xnn; xp++)
                         {
                             if (xp == 0)
                                 continue;
@@ -1164,7 +1164,7 @@ namespace IxsaNix
                         int xyy;
                         if (xnn > allow_in_n2)
                         {
-                            xnn = (int)allow_in_n2;
+                            xnn = allow_in_n2;
                             if (xnn != 0)
                             {
                                 xyy = (xx1 + xnn - 1) / xnn;
@@ -1177,7 +1177,7 @@ namespace IxsaNix
                         else
                             xyy = xw2;
 
-                        for (int xp = (int)-xnn; xp <= xnn; xp++)
+                        for (int xp = -xnn; xp <= xnn; xp++)
                         {
                             if (xp == 0)
                                 continue;
@@ -1267,7 +1267,7 @@ namespace IxsaNix
             if (frame_bar_per1000 >= 0)
                 xprm.SetRate1000(frame_bar_per1000);
             
-            int xofsx = 0*4;
+            int xofsx = 0;
             int xofsy = 0;
             xprm.setupTileH(destrect, img.Width,img.Height, divF, rotateF, xofsx, xofsy);
 
@@ -1373,7 +1373,7 @@ namespace IxsaNix
             if (frame_bar_per1000 >= 0)
                 xprm.SetRate1000(frame_bar_per1000);
 
-            int xofsx = 0*4;
+            int xofsx = 0;
             int xofsy = 0;
             xprm.setupTileV(destrect, img.Width, img.Height, divF, rotateF, xofsx, xofsy);
 
@@ -1651,7 +1651,7 @@ namespace IxsaNix
 
                             if (xnn > allow_in_n2)
                             {
-                                xnn = (int)allow_in_n2;
+                                xnn = allow_in_n2;
                                 if (xnn != 0)
                                 {
                                     xyy = (xy2 + xnn - 1) / xnn;
@@ -1680,7 +1680,7 @@ namespace IxsaNix
                             int xyy;
                             if (xnn > allow_in_n2)
                             {
-                                xnn = (int)allow_in_n2;
+                                xnn = allow_in_n2;
                                 if (xnn != 0)
                                 {
                                     xyy = (xx2 + xnn - 1) / xnn;
@@ -1762,7 +1762,7 @@ namespace IxsaNix
 
                             if (xnn > allow_in_n2)
                             {
-                                xnn = (int)allow_in_n2;
+                                xnn = allow_in_n2;
                                 if (xnn != 0)
                                 {
                                     xyy = (xy2 + xnn - 1) / xnn;
@@ -1791,7 +1791,7 @@ namespace IxsaNix
                             int xyy;
                             if (xnn > allow_in_n2)
                             {
-                                xnn = (int)allow_in_n2;
+                                xnn = allow_in_n2;
                                 if (xnn != 0)
                                 {
                                     xyy = (xx2 + xnn - 1) / xnn;
