@@ -559,7 +559,7 @@ namespace IxsaNix
         /// 祝日オブジェクトを登録する
         /// </summary>
         /// <param name="holydays">祝日オブジェクト</param>
-        public void SetHoldays(Holydays holydays)
+        public void SetHolydays(Holydays holydays)
         {
             this.holy = holydays;
         }

@@ -244,7 +244,7 @@ namespace IxsaNix
                 lastfill.SetFillColor(prms.LastAlphaColorWP);
                 lastfill.SetDestRect(vbounds.X, vbounds.Y, vbounds.Width, vbounds.Height);
                 scrlist.AfterAdd(lastfill);
-                drawwp.FillAlpaColor(g, vbounds, prms.LastAlphaColorWP);
+                drawwp.FillAlphaColor(g, vbounds, prms.LastAlphaColorWP);
             }
 
             // カレンダー
@@ -263,7 +263,7 @@ namespace IxsaNix
                 cal.ColorTodayFrame = prms.ColorTodayFrame;
                 cal.TargetDate = prms.GetNowDateTime();
                 cal.NowDate = prms.GetNowDateTime();
-                cal.SetHoldays(prms.Holys);
+                cal.SetHolydays(prms.Holys);
                 Size calsize = cal.PrecalcDrawSize(g);
                 for (int i = 0; i < screens.Length; i++)
                 {

@@ -13,10 +13,10 @@ namespace IxsaNix
         private Color ColorFilmKey = Color.White;
         private float FilmAlphaF = 0.8f;
 
-        InterpolationMode mInterplation;
+        InterpolationMode mInterpolation;
         public void SetInterpolation(InterpolationMode val)
         {
-            mInterplation = val;
+            mInterpolation = val;
         }
 
         PixelOffsetMode mPixelOffsetMode;
@@ -27,7 +27,7 @@ namespace IxsaNix
 
         public InterpolationMode Interpolation
         {
-            get { return mInterplation; }
+            get { return mInterpolation; }
         }
 
         public PixelOffsetMode PixelOffsetMode
@@ -35,7 +35,7 @@ namespace IxsaNix
             get { return mPixelOffsetMode; }
         }
 
-        public void FillAlpaColor(Graphics g, Rectangle rect, Color col)
+        public void FillAlphaColor(Graphics g, Rectangle rect, Color col)
         {
             using (SolidBrush xbrush = new SolidBrush(col)) g.FillRectangle(xbrush, rect);
         }
@@ -67,7 +67,7 @@ namespace IxsaNix
 
                 Bitmap xb = new Bitmap(xw,xh,g);
                 Graphics xg = Graphics.FromImage(xb);
-                xg.InterpolationMode = mInterplation;
+                xg.InterpolationMode = mInterpolation;
                 xg.PixelOffsetMode = mPixelOffsetMode;
                 xg.SmoothingMode = mSmoothingMode;
                 xg.TranslateTransform(-xr.X, -xr.Y);
@@ -87,7 +87,7 @@ namespace IxsaNix
             {
                 MsgBoxLog.ShowLine(MsgBoxLog.Level.Debug, "draw center rect {0},{1},{2},{3}", xr.X, xr.Y, xr.Width, xr.Height);
 
-                g.InterpolationMode = mInterplation;
+                g.InterpolationMode = mInterpolation;
                 g.PixelOffsetMode = mPixelOffsetMode;
                 g.DrawImage(img, xr);
             }
@@ -128,7 +128,7 @@ namespace IxsaNix
 
             // draw
             InterpolationMode xi = g.InterpolationMode;
-            g.InterpolationMode = mInterplation;
+            g.InterpolationMode = mInterpolation;
 
             PixelOffsetMode xp = g.PixelOffsetMode;
             g.PixelOffsetMode = mPixelOffsetMode;
@@ -240,7 +240,7 @@ namespace IxsaNix
 
             // draw
             InterpolationMode xi = g.InterpolationMode;
-            g.InterpolationMode = mInterplation;
+            g.InterpolationMode = mInterpolation;
 
             PixelOffsetMode xp = g.PixelOffsetMode;
             g.PixelOffsetMode = mPixelOffsetMode;
@@ -351,7 +351,7 @@ namespace IxsaNix
 
             // draw
             InterpolationMode xi = g.InterpolationMode;
-            g.InterpolationMode = mInterplation;
+            g.InterpolationMode = mInterpolation;
 
             PixelOffsetMode xp = g.PixelOffsetMode;
             g.PixelOffsetMode = mPixelOffsetMode;
@@ -461,7 +461,7 @@ namespace IxsaNix
 
             // draw
             InterpolationMode xi = g.InterpolationMode;
-            g.InterpolationMode = mInterplation;
+            g.InterpolationMode = mInterpolation;
 
             PixelOffsetMode xp = g.PixelOffsetMode;
             g.PixelOffsetMode = mPixelOffsetMode;
@@ -616,7 +616,7 @@ namespace IxsaNix
 
                 // draw
                 InterpolationMode xi = g.InterpolationMode;
-                g.InterpolationMode = mInterplation;
+                g.InterpolationMode = mInterpolation;
 
                 PixelOffsetMode xp = g.PixelOffsetMode;
                 g.PixelOffsetMode = mPixelOffsetMode;
@@ -661,7 +661,7 @@ namespace IxsaNix
             int xhh = (int)Math.Round(xh2_ex + xborder);
             Bitmap xb1 = new Bitmap(xww, xhh, PixelFormat.Format32bppArgb);
             Graphics xg1 = Graphics.FromImage(xb1);
-            xg1.InterpolationMode = mInterplation;
+            xg1.InterpolationMode = mInterpolation;
             xg1.Clear(Color.FromArgb(0, 0, 0, 0));
             xg1.TranslateTransform(-xl_ex, -xt_ex);
             using (SolidBrush xbrush = new SolidBrush(Color.FromArgb(128, 0, 0, 0))) xg1.FillRectangle(xbrush,
@@ -1289,7 +1289,7 @@ namespace IxsaNix
 
             // draw
             InterpolationMode xi = g.InterpolationMode;
-            g.InterpolationMode = mInterplation;
+            g.InterpolationMode = mInterpolation;
 
             PixelOffsetMode xp = g.PixelOffsetMode;
             g.PixelOffsetMode = mPixelOffsetMode;
@@ -1395,7 +1395,7 @@ namespace IxsaNix
 
             // draw
             InterpolationMode xi = g.InterpolationMode;
-            g.InterpolationMode = mInterplation;
+            g.InterpolationMode = mInterpolation;
 
             PixelOffsetMode xp = g.PixelOffsetMode;
             g.PixelOffsetMode = mPixelOffsetMode;
