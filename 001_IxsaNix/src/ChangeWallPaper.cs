@@ -694,13 +694,13 @@ namespace IxsaNix
 
             public Bitmap GetBmpInEffecter(int offset)
             {
-                int num = mBase.NumFiles;
-                if (num <= 0)
+                int numfiles = mBase.NumFiles;
+                if (numfiles <= 0)
                 {
                     return null;
                 }
                 WPListIndexState index = mBase.Clone();
-                index.MoveToIndex(((mBase.Index + offset) % num + num) % num);
+                index.MoveToIndex(((mBase.Index + offset) % numfiles + numfiles) % numfiles);
                 return mLister.GetBitmap(index);
             }
 
