@@ -284,7 +284,7 @@ namespace IxsaNix
 			}
 			public void LockCopy()
 			{
-				int retl = mLocker.LockBitmap( ImageLockMode.ReadWrite);
+				mLocker.LockBitmap( ImageLockMode.ReadWrite);
 				if( mPhase <= 1 ){
 					mPixs.AllocBytes();
 					mPhase = 2;
