@@ -13,11 +13,9 @@ namespace IxsaNix
             if (bmp == null) return -1;
             if (bmp.PixelFormat != PixelFormat.Format32bppArgb) return -2;
 
-            //ロックする矩形の位置
-            Rectangle fromtrg = rect;
             //対象の領域をロックし、書き込み用ビットマップデータを取得
             BitmapLock.LockAndBytes lockSrc = new BitmapLock.LockAndBytes();
-            lockSrc.SetBmp(bmp, fromtrg);
+            lockSrc.SetBmp(bmp, rect);
             lockSrc.LockCopy();
             byte[] bytSrc = lockSrc.GetBytes();
 
@@ -30,9 +28,9 @@ namespace IxsaNix
             //透過色
             bool flgtrans = false;
             if (transparent.Equals(Color.Empty) == false) flgtrans = true;
-            int tora = transparent.R;
-            int trog = transparent.G;
-            int trob = transparent.B;
+            int transR = transparent.R;
+            int transG = transparent.G;
+            int transB = transparent.B;
 
             for (int y = 0; y < heightsrc; y++)
             {
@@ -40,7 +38,7 @@ namespace IxsaNix
                 for (int x = 0; x < widthsrc; x++)
                 {
                     //透過色の値が入っていれば透過色扱い
-                    if (flgtrans && (bytSrc[po] == trob) && (bytSrc[po + 1] == trog) && (bytSrc[po + 2] == tora))
+                    if (flgtrans && (bytSrc[po] == transB) && (bytSrc[po + 1] == transG) && (bytSrc[po + 2] == transR))
                     {
                         bytSrc[po + 3] = 0; // alpha = 0
                     }
