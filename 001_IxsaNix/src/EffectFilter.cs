@@ -124,9 +124,9 @@ namespace IxsaNix
                     //アルファ値はコピー
                     res[pos + 3] = src[pos + 3];
 
-                    int rB = 0;
-                    int rG = 0;
                     int rR = 0;
+                    int rG = 0;
+                    int rB = 0;
 
                     for (int i = offi; i < wSt; ++i)
                     {
@@ -193,47 +193,29 @@ namespace IxsaNix
                             int p = y2 * stride + x2 * pixbytes;
                             int weig = weight[i - offi, j - offj];
 
-                            rB += weig * src[p + 2];
+                            rR += weig * src[p + 2];
                             rG += weig * src[p + 1];
-                            rR += weig * src[p];
+                            rB += weig * src[p];
                         }
                     }
 
                     if (absolute)
                     {
-                        rB = Math.Abs(rB);
-                        rG = Math.Abs(rG);
                         rR = Math.Abs(rR);
+                        rG = Math.Abs(rG);
+                        rB = Math.Abs(rB);
                     }
                     if (div != 1)
                     {
-                        rB /= div;
-                        rG /= div;
                         rR /= div;
+                        rG /= div;
+                        rB /= div;
                     }
                     if (offset != 0)
                     {
-                        rB += offset;
-                        rG += offset;
                         rR += offset;
-                    }
-
-                    if (rB > 255)
-                    {
-                        rB = 255;
-                    }
-                    else if (rB < 0)
-                    {
-                        rB = 0;
-                    }
-
-                    if (rG > 255)
-                    {
-                        rG = 255;
-                    }
-                    else if (rG < 0)
-                    {
-                        rG = 0;
+                        rG += offset;
+                        rB += offset;
                     }
 
                     if (rR > 255)
@@ -245,9 +227,27 @@ namespace IxsaNix
                         rR = 0;
                     }
 
-                    res[pos + 2] = (Byte)rB;
+                    if (rG > 255)
+                    {
+                        rG = 255;
+                    }
+                    else if (rG < 0)
+                    {
+                        rG = 0;
+                    }
+
+                    if (rB > 255)
+                    {
+                        rB = 255;
+                    }
+                    else if (rB < 0)
+                    {
+                        rB = 0;
+                    }
+
+                    res[pos + 2] = (Byte)rR;
                     res[pos + 1] = (Byte)rG;
-                    res[pos] = (Byte)rR;
+                    res[pos] = (Byte)rB;
 
                     pos += pixbytes;
                 }
@@ -303,9 +303,9 @@ namespace IxsaNix
                     //アルファ値はコピー
                     res[pos + 3] = src[pos + 3];
 
-                    float rB = 0.0f;
-                    float rG = 0.0f;
                     float rR = 0.0f;
+                    float rG = 0.0f;
+                    float rB = 0.0f;
 
                     for (int i = offi; i < wSt; ++i)
                     {
@@ -372,39 +372,39 @@ namespace IxsaNix
                             int p = y2 * stride + x2 * pixbytes;
                             float weig = weight[i - offi, j - offj];
 
-                            rB += weig * src[p + 2];
+                            rR += weig * src[p + 2];
                             rG += weig * src[p + 1];
-                            rR += weig * src[p];
+                            rB += weig * src[p];
                         }
                     }
 
                     if (absolute)
                     {
-                        rB = Math.Abs(rB);
-                        rG = Math.Abs(rG);
                         rR = Math.Abs(rR);
+                        rG = Math.Abs(rG);
+                        rB = Math.Abs(rB);
                     }
                     if (div != 1.0f)
                     {
-                        rB /= div;
-                        rG /= div;
                         rR /= div;
+                        rG /= div;
+                        rB /= div;
                     }
                     if (offset != 0.0f)
                     {
-                        rB += offset;
-                        rG += offset;
                         rR += offset;
+                        rG += offset;
+                        rB += offset;
                     }
 
                     //丸めと飽和
-                    if (rB > 255.0f)
+                    if (rR > 255.0f)
                     {
-                        rB = 255.0f;
+                        rR = 255.0f;
                     }
-                    else if (rB < 0.0f)
+                    else if (rR < 0.0f)
                     {
-                        rB = 0.0f;
+                        rR = 0.0f;
                     }
 
                     if (rG > 255.0f)
@@ -416,18 +416,18 @@ namespace IxsaNix
                         rG = 0.0f;
                     }
 
-                    if (rR > 255.0f)
+                    if (rB > 255.0f)
                     {
-                        rR = 255.0f;
+                        rB = 255.0f;
                     }
-                    else if (rR < 0.0f)
+                    else if (rB < 0.0f)
                     {
-                        rR = 0.0f;
+                        rB = 0.0f;
                     }
 
-                    res[pos + 2] = (Byte)rB;
+                    res[pos + 2] = (Byte)rR;
                     res[pos + 1] = (Byte)rG;
-                    res[pos] = (Byte)rR;
+                    res[pos] = (Byte)rB;
 
                     pos += pixbytes;
                 }
@@ -464,25 +464,25 @@ namespace IxsaNix
                     //アルファ値はコピー
                     res[pos + 3] = src1[pos + 3];
 
-                    int rB = src1[pos + 2] - src2[pos + 2];
+                    int rR = src1[pos + 2] - src2[pos + 2];
                     int rG = src1[pos + 1] - src2[pos + 1];
-                    int rR = src1[pos] - src2[pos];
+                    int rB = src1[pos] - src2[pos];
 
                     if (absolute)
                     {
-                        rB = Math.Abs(rB);
-                        rG = Math.Abs(rG);
                         rR = Math.Abs(rR);
+                        rG = Math.Abs(rG);
+                        rB = Math.Abs(rB);
                     }
 
                     //丸めと飽和
-                    if (rB > 255)
+                    if (rR > 255)
                     {
-                        rB = 255;
+                        rR = 255;
                     }
-                    else if (rB < 0)
+                    else if (rR < 0)
                     {
-                        rB = 0;
+                        rR = 0;
                     }
 
                     if (rG > 255)
@@ -494,18 +494,18 @@ namespace IxsaNix
                         rG = 0;
                     }
 
-                    if (rR > 255)
+                    if (rB > 255)
                     {
-                        rR = 255;
+                        rB = 255;
                     }
-                    else if (rR < 0)
+                    else if (rB < 0)
                     {
-                        rR = 0;
+                        rB = 0;
                     }
 
-                    res[pos + 2] = (Byte)rB;
+                    res[pos + 2] = (Byte)rR;
                     res[pos + 1] = (Byte)rG;
-                    res[pos] = (Byte)rR;
+                    res[pos] = (Byte)rB;
 
                     pos += pixbytes;
                 }
@@ -541,25 +541,25 @@ namespace IxsaNix
                     //アルファ値はコピー
                     res[pos + 3] = src1[pos + 3];
 
-                    int rB = src1[pos + 2] - src2[pos + 2];
+                    int rR = src1[pos + 2] - src2[pos + 2];
                     int rG = src1[pos + 1] - src2[pos + 1];
-                    int rR = src1[pos] - src2[pos];
+                    int rB = src1[pos] - src2[pos];
 
                     if (absolute)
                     {
-                        rB = Math.Abs(rB);
-                        rG = Math.Abs(rG);
                         rR = Math.Abs(rR);
+                        rG = Math.Abs(rG);
+                        rB = Math.Abs(rB);
                     }
 
                     //丸めと飽和
-                    if (rB > 32767)
+                    if (rR > 32767)
                     {
-                        rB = 32767;
+                        rR = 32767;
                     }
-                    else if (rB < -32768)
+                    else if (rR < -32768)
                     {
-                        rB = -32768;
+                        rR = -32768;
                     }
 
                     if (rG > 32767)
@@ -571,18 +571,18 @@ namespace IxsaNix
                         rG = -32768;
                     }
 
-                    if (rR > 32767)
+                    if (rB > 32767)
                     {
-                        rR = 32767;
+                        rB = 32767;
                     }
-                    else if (rR < -32768)
+                    else if (rB < -32768)
                     {
-                        rR = -32768;
+                        rB = -32768;
                     }
 
-                    res[pos + 2] = (Int16)rB;
+                    res[pos + 2] = (Int16)rR;
                     res[pos + 1] = (Int16)rG;
-                    res[pos] = (Int16)rR;
+                    res[pos] = (Int16)rB;
 
                     pos += pixbytes;
                 }
@@ -669,17 +669,17 @@ namespace IxsaNix
                 for (int x = 0; x < w; ++x)
                 {
                     //丸めと飽和
-                    short rB = res[pos + 2];
+                    short rR = res[pos + 2];
                     short rG = res[pos + 1];
-                    short rR = res[pos];
+                    short rB = res[pos];
 
-                    if (rB > 255)
+                    if (rR > 255)
                     {
-                        rB = 255;
+                        rR = 255;
                     }
-                    else if (rB < 0)
+                    else if (rR < 0)
                     {
-                        rB = 0;
+                        rR = 0;
                     }
 
                     if (rG > 255)
@@ -691,18 +691,18 @@ namespace IxsaNix
                         rG = 0;
                     }
 
-                    if (rR > 255)
+                    if (rB > 255)
                     {
-                        rR = 255;
+                        rB = 255;
                     }
-                    else if (rR < 0)
+                    else if (rB < 0)
                     {
-                        rR = 0;
+                        rB = 0;
                     }
 
-                    res[pos + 2] = rB;
+                    res[pos + 2] = rR;
                     res[pos + 1] = rG;
-                    res[pos] = rR;
+                    res[pos] = rB;
 
                     pos += pixbytes;
                 }
@@ -768,11 +768,11 @@ namespace IxsaNix
 
                 for (int x = 0; x < w; ++x)
                 {
-                    int rB = res[pos + 2];
+                    int rR = res[pos + 2];
                     int rG = res[pos + 1];
-                    int rR = res[pos];
+                    int rB = res[pos];
 
-                    if (rB >= min1 && rB <= max1 && rG >= min1 && rG <= max1 && rR >= min1 && rR <= max1)
+                    if (rR >= min1 && rR <= max1 && rG >= min1 && rG <= max1 && rB >= min1 && rB <= max1)
                     {
                         res[pos + 2] = 0;
                         res[pos + 1] = 0;
