@@ -109,11 +109,11 @@ namespace IxsaNix
             int wh = weight.GetLength(0);
             int ww = weight.GetLength(1);
 
-            int wSt = (wh + 1) / 2;
-            int wEnd = (ww + 1) / 2;
+            int iEnd = (wh + 1) / 2;
+            int jEnd = (ww + 1) / 2;
 
-            int offi = wSt - wh;
-            int offj = wEnd - ww;
+            int offi = iEnd - wh;
+            int offj = jEnd - ww;
 
             for (int y = 0; y < h; ++y)
             {
@@ -128,7 +128,7 @@ namespace IxsaNix
                     int rG = 0;
                     int rB = 0;
 
-                    for (int i = offi; i < wSt; ++i)
+                    for (int i = offi; i < iEnd; ++i)
                     {
                         int y2 = y + i;
 
@@ -159,7 +159,7 @@ namespace IxsaNix
                             }
                         }
 
-                        for (int j = offj; j < wEnd; ++j)
+                        for (int j = offj; j < jEnd; ++j)
                         {
                             int x2 = x + j;
 
@@ -288,11 +288,11 @@ namespace IxsaNix
             int wh = weight.GetLength(0);
             int ww = weight.GetLength(1);
 
-            int wSt = (wh + 1) / 2;
-            int wEnd = (ww + 1) / 2;
+            int iEnd = (wh + 1) / 2;
+            int jEnd = (ww + 1) / 2;
 
-            int offi = wSt - wh;
-            int offj = wEnd - ww;
+            int offi = iEnd - wh;
+            int offj = jEnd - ww;
 
             for (int y = 0; y < h; ++y)
             {
@@ -307,7 +307,7 @@ namespace IxsaNix
                     float rG = 0.0f;
                     float rB = 0.0f;
 
-                    for (int i = offi; i < wSt; ++i)
+                    for (int i = offi; i < iEnd; ++i)
                     {
                         int y2 = y + i;
 
@@ -338,7 +338,7 @@ namespace IxsaNix
                             }
                         }
 
-                        for (int j = offj; j < wEnd; ++j)
+                        for (int j = offj; j < jEnd; ++j)
                         {
                             int x2 = x + j;
 
@@ -986,11 +986,11 @@ namespace IxsaNix
 
             float[,] matrix = new float[whAll, whAll];
 
-            int wSt = (whAll + 1) / 2;
-            int wEnd = (whAll + 1) / 2;
+            int iEnd = (whAll + 1) / 2;
+            int jEnd = (whAll + 1) / 2;
 
-            int offi = wSt - whAll;
-            int offj = wEnd - whAll;
+            int offi = iEnd - whAll;
+            int offj = jEnd - whAll;
 
             float offset = 0.0f;
             float divAll = 0.0f;
