@@ -64,21 +64,20 @@ namespace IxsaNix
 
             switch (exttype)
             {
-                case 1:
+                case WPFileExtType.typePict:
                 default:
                     try
                     {
                         MsgBoxLog.ShowLine(MsgBoxLog.Level.DEBUG, "pict : {0} :: {1}", index.Index, fname);
                         index.FileExtType = exttype;
-                        Bitmap bmp = new Bitmap(fname);
-                        return bmp;
+                        return new Bitmap(fname);
                     }
                     catch (Exception)
                     {
                         return null;
                     }
 
-                case 2:
+                case WPFileExtType.typeMovie:
                     try
                     {
                         MsgBoxLog.ShowLine(MsgBoxLog.Level.DEBUG, "movie: {0} :: {1}", index.Index, fname);
@@ -121,14 +120,14 @@ namespace IxsaNix
         private int checkExtType(string lowext)
         {
             if (mExtChecker != null) return mExtChecker.CheckExtType(lowext);
-            if (lowext == ".avi") return 2;
-            if (lowext == ".mp4") return 2;
-            if (lowext == ".wmv") return 2;
-            if (lowext == ".divx") return 2;
-            if (lowext == ".flv") return 2;
-            if (lowext == ".mpeg") return 2;
-            if (lowext == ".mov") return 2;
-            return 1;
+            if (lowext == ".avi") return WPFileExtType.typeMovie;
+            if (lowext == ".mp4") return WPFileExtType.typeMovie;
+            if (lowext == ".wmv") return WPFileExtType.typeMovie;
+            if (lowext == ".divx") return WPFileExtType.typeMovie;
+            if (lowext == ".flv") return WPFileExtType.typeMovie;
+            if (lowext == ".mpeg") return WPFileExtType.typeMovie;
+            if (lowext == ".mov") return WPFileExtType.typeMovie;
+            return WPFileExtType.typePict;
         }
 
         public void CloseMovie()
@@ -164,31 +163,31 @@ namespace IxsaNix
             }
 
 
-            double dud = mDexter.Duration();
-            double dd;
+            double durationSec = mDexter.Duration();
+            double getSec;
             if (index.SubPosState > 0)
             {
-                dd = index.SubPos;
-                if ((index.SubPosState & 0x02) == 0x02)
+                getSec = index.SubPos;
+                if ((index.SubPosState & WPListIndexState.SubPosState_Normalize) == WPListIndexState.SubPosState_Normalize)
                 {
-                    dd = dd * dud;
+                    getSec = getSec * durationSec;
                 }
-                if (dd > dud) dd = dud;
-                if (dd < 0) dd = 0;
+                if (getSec > durationSec) getSec = durationSec;
+                if (getSec < 0) getSec = 0;
             }
             else
             {
                 //乱数につかいます
-                dd = mRnd.NextDouble() * dud * 0.99;
+                getSec = mRnd.NextDouble() * durationSec * 0.99;
             }
 
-            rbmp = mDexter.GetBmp(dd);
+            rbmp = mDexter.GetBmp(getSec);
             
-            index.SubPos = dd;
-            index.SubPosState = 1;
-            index.SubPosDuration = dud;
+            index.SubPos = getSec;
+            index.SubPosState = WPListIndexState.SubPosState_DirectPos;
+            index.SubPosDuration = durationSec;
             index.SubPosFrameRate = mDexter.FrameRate();
-            index.FileExtType = 2;
+            index.FileExtType = WPFileExtType.typeMovie;
 
             return rbmp;
         }
@@ -200,32 +199,32 @@ namespace IxsaNix
             {
                 if (dexter.OpenFile(fname) > 0)
                 {
-                    double dud = dexter.Duration();
-                    double dd;
+                    double durationSec = dexter.Duration();
+                    double getSec;
                     if (index.SubPosState > 0)
                     {
-                        dd = index.SubPos;
-                        if ((index.SubPosState & 0x02) == 0x02)
+                        getSec = index.SubPos;
+                        if ((index.SubPosState & WPListIndexState.SubPosState_Normalize) == WPListIndexState.SubPosState_Normalize)
                         {
-                            dd = dd * dud;
+                            getSec = getSec * durationSec;
                         }
-                        if (dd > dud) dd = dud;
-                        if (dd < 0) dd = 0;
+                        if (getSec > durationSec) getSec = durationSec;
+                        if (getSec < 0) getSec = 0;
                     }
                     else
                     {
                         //乱数につかいます
-                        dd = mRnd.NextDouble() * dud * 0.99;
+                        getSec = mRnd.NextDouble() * durationSec * 0.99;
                     }
 
-                    rbmp = dexter.GetBmp(dd);
+                    rbmp = dexter.GetBmp(getSec);
 
-                    index.SubPos = dd;
-                    index.SubPosState = 1;
-                    index.SubPosDuration = dud;
+                    index.SubPos = getSec;
+                    index.SubPosState = WPListIndexState.SubPosState_DirectPos;
+                    index.SubPosDuration = durationSec;
                     index.SubPosFrameRate = dexter.FrameRate();
                     dexter.Close();
-                    index.FileExtType=2;
+                    index.FileExtType=WPFileExtType.typeMovie;
                 }
             }
 
@@ -236,8 +235,8 @@ namespace IxsaNix
         {
             //Thread で別スレッド処理にして、タイムアウトを発生させてみる。
             MyThreadDexter thr = new MyThreadDexter();
-            int rint = thr.DoThread(this, fname, index);
-            if (rint > 0)
+            int started = thr.DoThread(this, fname, index);
+            if (started > 0)
             {
                 if (thr.MyAutoEvent.WaitOne(30000,false))
                 {
