@@ -25,12 +25,9 @@ namespace IxsaNix
         [STAThread]
         static void Main(string[] args)
         {
-            int argc = args.Length;
-
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Form1 frm = new Form1();
-            Application.Run(frm);
+            Application.Run(new Form1());
 
             // リソース解放
             if (mMutex != null)
@@ -139,7 +136,7 @@ namespace IxsaNix
             return mConfigBase.CalcConfigBasePath(userpath, useflg);
         }
 
-        public static Program.OSVer GetOSVersion()
+        public static OSVer GetOSVersion()
         {
             int mjr = Environment.OSVersion.Version.Major;
             if (mjr == 5) return OSVer.XPSeries;

@@ -99,8 +99,7 @@ namespace IxsaNix
             {
                 if (mPictExts.ContainsKey(elem.ext))
                 {
-                    bool enable = mPictExts[elem.ext];
-                    if (enable == elem.enable)
+                    if (mPictExts[elem.ext] == elem.enable)
                     {
                         continue;
                     }
@@ -125,8 +124,7 @@ namespace IxsaNix
             {
                 if (mMovieExts.ContainsKey(elem.ext))
                 {
-                    bool enable = mMovieExts[elem.ext];
-                    if (enable == elem.enable)
+                    if (mMovieExts[elem.ext] == elem.enable)
                     {
                         continue;
                     }
@@ -180,11 +178,11 @@ namespace IxsaNix
                 {
                     if (kv.Value && lower == kv.Key)
                     {
-                        return 2;
+                        return WPFileExtType.typeMovie;
                     }
                 }
             }
-            return 1;
+            return WPFileExtType.typePict;
         }
 
         public static void AddPictExt(string str, bool flg = true)
@@ -302,7 +300,7 @@ namespace IxsaNix
             {
                 foreach (KeyValuePair<string, bool> kv in mPictExts)
                 {
-                    if (kv.Key != null && !(kv.Key == "") && kv.Value)
+                    if (kv.Key != null && kv.Key != "" && kv.Value)
                     {
                         return false;
                     }
@@ -312,7 +310,7 @@ namespace IxsaNix
             {
                 foreach (KeyValuePair<string, bool> kv in mMovieExts)
                 {
-                    if (kv.Key != null && !(kv.Key == "") && kv.Value)
+                    if (kv.Key != null && kv.Key != "" && kv.Value)
                     {
                         return false;
                     }

@@ -14,7 +14,7 @@ namespace IxsaNix
         private bool mFlgChanged;
         private SortedList<string, WPList> mMap = new SortedList<string, WPList>();
         private List<string> mGrpNames = new List<string>();
-        private string mCurWpGprname = defaultGrpName;
+        private string mCurWpGrpname = defaultGrpName;
 
         public bool IsWpGrp(string name)
         {
@@ -55,9 +55,9 @@ namespace IxsaNix
         {
             mGrpNames.Remove(name);
             mMap.Remove(name);
-            if (mCurWpGprname == name)
+            if (mCurWpGrpname == name)
             {
-                mCurWpGprname = null;
+                mCurWpGrpname = null;
             }
             mFlgChanged = true;
         }
@@ -99,7 +99,7 @@ namespace IxsaNix
 
         public WPList getCurrentWpList()
         {
-            return getWpGrp(mCurWpGprname);
+            return getWpGrp(mCurWpGrpname);
         }
 
         public WPList getWpGrp(string name)
@@ -142,12 +142,12 @@ namespace IxsaNix
 
         public string getCurrentWpGrpName()
         {
-            return mCurWpGprname;
+            return mCurWpGrpname;
         }
 
         public void setCurrentWpGrpName(string str)
         {
-            mCurWpGprname = str;
+            mCurWpGrpname = str;
         }
 
         public bool IsChangedWpGrp()
