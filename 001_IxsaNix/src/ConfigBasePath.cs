@@ -71,8 +71,7 @@ namespace IxsaNix
         /// <returns></returns>
         private string Exec_LocalUserPath()
         {
-            string ret = Path.Combine(GetApplicationPath(), Path.Combine("Settings", Environment.UserName));
-            return ret;
+            return Path.Combine(GetApplicationPath(), Path.Combine("Settings", Environment.UserName));
         }
 
         /// <summary>
@@ -272,15 +271,14 @@ namespace IxsaNix
         /// </summary>
         /// <param name="str"></param>
         /// <returns></returns>
-        private string convertUserDefilePath(string str)
+        private string convertUserDefinePath(string str)
         {
             if (str != null)
             {
                 string mydocPath = GetMyDocuments();
                 if (str.IndexOf(mydocPath) == 0)
                 {
-                    string converted = mydocuments + str.Substring(mydocPath.Length);
-                    return converted;
+                    return mydocuments + str.Substring(mydocPath.Length);
                 }
             }
             return str;
@@ -295,7 +293,7 @@ namespace IxsaNix
         {
             if (str != null)
             {
-                mUserDefinePath_local = convertUserDefilePath(str);
+                mUserDefinePath_local = convertUserDefinePath(str);
                 return;
             }
             mUserDefinePath_local = str;
@@ -533,7 +531,7 @@ namespace IxsaNix
         /// LocalUserAppDataPathのconfig0を削除する。
         /// アンインストール時などに使用すること。
         /// </summary>
-        public void DeleteConfig0_LoalUserAppDataPath()
+        public void DeleteConfig0_LocalUserAppDataPath()
         {
             string filename = UserDefine_Config0FileName();
             if (File.Exists(filename))
@@ -806,8 +804,7 @@ namespace IxsaNix
         {
             if (mExec_UseExecLocal)
             {
-                string ret = Exec_LocalUserPath();
-                return ret;
+                return Exec_LocalUserPath();
             }
             return null;
         }
@@ -849,7 +846,7 @@ namespace IxsaNix
         {
             if (mPathMode != PathMode_ExecLocal)
             {
-                DeleteConfig0_LoalUserAppDataPath();
+                DeleteConfig0_LocalUserAppDataPath();
             }
             else
             {
