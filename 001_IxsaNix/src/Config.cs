@@ -85,7 +85,7 @@ namespace IxsaNix
 	    {
 		    mflgEditConfig = true;
 	    }
-	    public void ClearConfigEditied()
+	    public void ClearConfigEdited()
 	    {
 		    mflgEditConfig = false;
 		    mWallParams.ClearEdited();
@@ -233,11 +233,11 @@ namespace IxsaNix
 						    int index = int.Parse(rowIndex);
 						    bool useFlg = bool.Parse(rowUseFlg);
 						    // change Element
-						    TmGrpElm mValue = TmGrp(index);
-						    if (mValue != null){
-							    mValue.UseFlg = useFlg;
-							    mValue.TimeStr = rowTimeStr;
-							    mValue.Grpname = rowGrpname;
+						    TmGrpElm tmGrp = TmGrp(index);
+						    if (tmGrp != null){
+							    tmGrp.UseFlg = useFlg;
+							    tmGrp.TimeStr = rowTimeStr;
+							    tmGrp.Grpname = rowGrpname;
 						    }
 					    }catch(FormatException){
 						    // noretry
@@ -317,7 +317,7 @@ namespace IxsaNix
 
 	    public void SetupAfterConfig()
 	    {
-		    AddIfNewWpGrp("Default");
+		    AddIfNewWpGrp(WPGroups.defaultGrpName);
 	    }
 
 
@@ -396,15 +396,14 @@ namespace IxsaNix
 	    /////////////////////////////////////////
 	    // serializer as member function
 	    
-	    private string Font_serializeToString(Font obj)
+	    private string Font_serializeToString(Font font)
 	    {
-		    if (obj == null){
+		    if (font == null){
 			    return null;
 		    }
 		    // font support xml serialize but return string only
 		    TypeConverter converter = TypeDescriptor.GetConverter(typeof(Font));
-		    string str = converter.ConvertToString(obj);
-		    return str;
+		    return converter.ConvertToString(font);
 	    }
 	    private Font Font_deserialize(string str, Font default_font)
 	    {
@@ -413,25 +412,22 @@ namespace IxsaNix
 		    }
 		    try{
 			    TypeConverter converter = TypeDescriptor.GetConverter(typeof(Font));
-			    Font newobj = (Font)converter.ConvertFromString(str);
-			    return newobj;
+			    return (Font)converter.ConvertFromString(str);
 		    }catch(Exception){
 			    return default_font;
 		    }
 	    }
 	    /// color serialize
-	    private string Color_serializeToString(Color obj)
+	    private string Color_serializeToString(Color color)
 	    {
 		    TypeConverter converter = TypeDescriptor.GetConverter(typeof(Color));
-		    string str = converter.ConvertToString(obj);
-		    return str;
+		    return converter.ConvertToString(color);
 	    }
 	    private Color Color_deserialize(string str, Color default_color)
 	    {
 		    try{
 			    TypeConverter converter = TypeDescriptor.GetConverter(typeof(Color));
-			    Color newobj = (Color)converter.ConvertFromString(str);
-			    return newobj;
+			    return (Color)converter.ConvertFromString(str);
 		    }catch(Exception){
 			    return default_color;
 		    }
@@ -553,7 +549,7 @@ namespace IxsaNix
 					    if (str_curwpgrpname != null && str_curwpgrpname != ""){
 						    mGrps.setCurrentWpGrpName(str_curwpgrpname);
 					    }else{
-						    mGrps.setCurrentWpGrpName("Default");
+						    mGrps.setCurrentWpGrpName(WPGroups.defaultGrpName);
 					    }
 				    }else if (rowName == "Sel1Grpname"){
 					    if (row.IsNull("VALUE")){
@@ -807,7 +803,7 @@ namespace IxsaNix
 								flg = GetRowBool(row, "VALUE", false);
 							}
 							if (ext != null){
-								this.AddMoiveExt(ext, flg);
+								this.AddMovieExt(ext, flg);
 							}
 						}else if (rowName == "PictExt"){
 							string ext = null;
@@ -825,7 +821,7 @@ namespace IxsaNix
 					}
 				}
 		    }
-		    ClearConfigEditied();
+		    ClearConfigEdited();
 		    return 0;
 	    }
 
@@ -906,81 +902,81 @@ namespace IxsaNix
 		    }
 
 		    // calendar object
-		    DataTable tbl2;
-		    tbl2 = data.Tables.Add("Calendar");
-		    tbl2.Columns.Add("NAME");
-		    tbl2.Columns.Add("KEY");
-		    tbl2.Columns.Add("VALUE");
+		    DataTable tblCalendar;
+		    tblCalendar = data.Tables.Add("Calendar");
+		    tblCalendar.Columns.Add("NAME");
+		    tblCalendar.Columns.Add("KEY");
+		    tblCalendar.Columns.Add("VALUE");
 
 		    // bool
-		    addConfigRow(tbl2, "ShowCalendar", mWallParams.ShowCalenderFlg);
+		    addConfigRow(tblCalendar, "ShowCalendar", mWallParams.ShowCalenderFlg);
 		    // color
-		    addConfigRow(tbl2, "ColorDay", Color_serializeToString(mWallParams.ColorDay));
-		    addConfigRow(tbl2, "ColorShadow", Color_serializeToString(mWallParams.ColorShadow));
-		    addConfigRow(tbl2, "ColorSat", Color_serializeToString(mWallParams.ColorSat));
-		    addConfigRow(tbl2, "ColorHolyday", Color_serializeToString(mWallParams.ColorHolyday));
-		    addConfigRow(tbl2, "ColorOtherday", Color_serializeToString(mWallParams.ColorOtherday));
-		    addConfigRow(tbl2, "ColorTodayFrame", Color_serializeToString(mWallParams.ColorTodayFrame));
-		    addConfigRow(tbl2, "BgColorToday", Color_serializeToString(mWallParams.BgColorToday));
-		    addConfigRow(tbl2, "BaseFont", Font_serializeToString(mWallParams.BaseFont));
-		    addConfigRow(tbl2, "CalendarRect", mWallParams.CalendarRect.GetValueString());
+		    addConfigRow(tblCalendar, "ColorDay", Color_serializeToString(mWallParams.ColorDay));
+		    addConfigRow(tblCalendar, "ColorShadow", Color_serializeToString(mWallParams.ColorShadow));
+		    addConfigRow(tblCalendar, "ColorSat", Color_serializeToString(mWallParams.ColorSat));
+		    addConfigRow(tblCalendar, "ColorHolyday", Color_serializeToString(mWallParams.ColorHolyday));
+		    addConfigRow(tblCalendar, "ColorOtherday", Color_serializeToString(mWallParams.ColorOtherday));
+		    addConfigRow(tblCalendar, "ColorTodayFrame", Color_serializeToString(mWallParams.ColorTodayFrame));
+		    addConfigRow(tblCalendar, "BgColorToday", Color_serializeToString(mWallParams.BgColorToday));
+		    addConfigRow(tblCalendar, "BaseFont", Font_serializeToString(mWallParams.BaseFont));
+		    addConfigRow(tblCalendar, "CalendarRect", mWallParams.CalendarRect.GetValueString());
 
 		    // v1photov2film
 		    if (WallParams.VersionViewParams <= 101){
 				if (mWallParams.RefWPVwPrmsA1() != null){
-					DataTable tbl3;
-					tbl3 = data.Tables.Add("WPViewParams");
-					tbl3.Columns.Add("NAME");
-					tbl3.Columns.Add("KEY");
-					tbl3.Columns.Add("VALUE");
+					DataTable tblViewParams;
+					tblViewParams = data.Tables.Add("WPViewParams");
+					tblViewParams.Columns.Add("NAME");
+					tblViewParams.Columns.Add("KEY");
+					tblViewParams.Columns.Add("VALUE");
 
 					WPVwPrmsA1 prms = mWallParams.RefWPVwPrmsA1();
 
-					addConfigRow(tbl3, "viewcenter", prms.viewcenter);
-					addConfigRow(tbl3, "viewtile", prms.viewtile);
-					addConfigRow(tbl3, "viewfilm", prms.viewfilm);
-					addConfigRow(tbl3, "v2photo", prms.v2photo);
-					addConfigRow(tbl3, "v2film", prms.v2film);
-					addConfigRow(tbl3, "veffemboss", prms.veffemboss);
-					addConfigRow(tbl3, "veffgray", prms.veffgray);
-					addConfigRow(tbl3, "veffsepia", prms.veffsepia);
-					addConfigRow(tbl3, "veffsharp", prms.veffsharp);
-					addConfigRow(tbl3, "veffsmooth", prms.veffsmooth);
-					addConfigRow(tbl3, "vallrandom", prms.vallrandom);
-					addConfigRow(tbl3, "LastAlphaColorFlg", mWallParams.LastAlphaColorFlg);
-					addConfigRow(tbl3, "LastAlphaColorWP", Color_serializeToString(mWallParams.LastAlphaColorWP));
+					addConfigRow(tblViewParams, "viewcenter", prms.viewcenter);
+					addConfigRow(tblViewParams, "viewtile", prms.viewtile);
+					addConfigRow(tblViewParams, "viewfilm", prms.viewfilm);
+					addConfigRow(tblViewParams, "v2photo", prms.v2photo);
+					addConfigRow(tblViewParams, "v2film", prms.v2film);
+					addConfigRow(tblViewParams, "veffemboss", prms.veffemboss);
+					addConfigRow(tblViewParams, "veffgray", prms.veffgray);
+					addConfigRow(tblViewParams, "veffsepia", prms.veffsepia);
+					addConfigRow(tblViewParams, "veffsharp", prms.veffsharp);
+					addConfigRow(tblViewParams, "veffsmooth", prms.veffsmooth);
+					addConfigRow(tblViewParams, "vallrandom", prms.vallrandom);
+					addConfigRow(tblViewParams, "LastAlphaColorFlg", mWallParams.LastAlphaColorFlg);
+					addConfigRow(tblViewParams, "LastAlphaColorWP", Color_serializeToString(mWallParams.LastAlphaColorWP));
 
-					addConfigRow(tbl3, "WP_BGColorType", mWallParams.WP_BGColorType);
-					addConfigRow(tbl3, "WP_BGColor", Color_serializeToString(mWallParams.WP_BGColor));
+					addConfigRow(tblViewParams, "WP_BGColorType", mWallParams.WP_BGColorType);
+					addConfigRow(tblViewParams, "WP_BGColor", Color_serializeToString(mWallParams.WP_BGColor));
 				}
 		    }else{
 				WPViewParams prms = this.WPViewParams;
 				// v2photo v2film
 				if (prms != null){
-					DataTable tbl3;
-					tbl3 = data.Tables.Add("WPViewParams");
-					tbl3.Columns.Add("NAME");
-					tbl3.Columns.Add("KEY");
-					tbl3.Columns.Add("VALUE");
+					DataTable tblViewParams;
+					tblViewParams = data.Tables.Add("WPViewParams");
+					tblViewParams.Columns.Add("NAME");
+					tblViewParams.Columns.Add("KEY");
+					tblViewParams.Columns.Add("VALUE");
 
-					addConfigRow(tbl3, "viewcenter", prms.getEnableFlgOfRun("viewcenter"));
-					addConfigRow(tbl3, "viewtile", prms.getEnableFlgOfRun("viewtile"));
-					addConfigRow(tbl3, "viewfilm", prms.getEnableFlgOfRun("viewfilm"));
-					addConfigRow(tbl3, "viewroundFade", prms.getEnableFlgOfRun("viewroundFade"));
-					addConfigRow(tbl3, "v2photo", prms.getEnableFlgOfRun("v2photo"));
-					addConfigRow(tbl3, "v2film", prms.getEnableFlgOfRun("v2film"));
-					addConfigRow(tbl3, "v2roundFade", prms.getEnableFlgOfRun("v2roundFade"));
-					addConfigRow(tbl3, "veffemboss", prms.getEnableFlgOfRun("veffemboss"));
-					addConfigRow(tbl3, "veffgray", prms.getEnableFlgOfRun("veffgray"));
-					addConfigRow(tbl3, "veffsepia", prms.getEnableFlgOfRun("veffsepia"));
-					addConfigRow(tbl3, "veffsharp", prms.getEnableFlgOfRun("veffsharp"));
-					addConfigRow(tbl3, "veffsmooth", prms.getEnableFlgOfRun("veffsmooth"));
-					addConfigRow(tbl3, "vallrandom", prms.getEnableFlgOfRun("vallrandom"));
-					addConfigRow(tbl3, "LastAlphaColorFlg", mWallParams.LastAlphaColorFlg);
-					addConfigRow(tbl3, "LastAlphaColorWP", Color_serializeToString(mWallParams.LastAlphaColorWP));
+					addConfigRow(tblViewParams, "viewcenter", prms.getEnableFlgOfRun("viewcenter"));
+					addConfigRow(tblViewParams, "viewtile", prms.getEnableFlgOfRun("viewtile"));
+					addConfigRow(tblViewParams, "viewfilm", prms.getEnableFlgOfRun("viewfilm"));
+					addConfigRow(tblViewParams, "viewroundFade", prms.getEnableFlgOfRun("viewroundFade"));
+					addConfigRow(tblViewParams, "v2photo", prms.getEnableFlgOfRun("v2photo"));
+					addConfigRow(tblViewParams, "v2film", prms.getEnableFlgOfRun("v2film"));
+					addConfigRow(tblViewParams, "v2roundFade", prms.getEnableFlgOfRun("v2roundFade"));
+					addConfigRow(tblViewParams, "veffemboss", prms.getEnableFlgOfRun("veffemboss"));
+					addConfigRow(tblViewParams, "veffgray", prms.getEnableFlgOfRun("veffgray"));
+					addConfigRow(tblViewParams, "veffsepia", prms.getEnableFlgOfRun("veffsepia"));
+					addConfigRow(tblViewParams, "veffsharp", prms.getEnableFlgOfRun("veffsharp"));
+					addConfigRow(tblViewParams, "veffsmooth", prms.getEnableFlgOfRun("veffsmooth"));
+					addConfigRow(tblViewParams, "vallrandom", prms.getEnableFlgOfRun("vallrandom"));
+					addConfigRow(tblViewParams, "LastAlphaColorFlg", mWallParams.LastAlphaColorFlg);
+					addConfigRow(tblViewParams, "LastAlphaColorWP", Color_serializeToString(mWallParams.LastAlphaColorWP));
 
-					addConfigRow(tbl3, "WP_BGColorType", mWallParams.WP_BGColorType);
-					addConfigRow(tbl3, "WP_BGColor", Color_serializeToString(mWallParams.WP_BGColor));
+					addConfigRow(tblViewParams, "WP_BGColorType", mWallParams.WP_BGColorType);
+					addConfigRow(tblViewParams, "WP_BGColor", Color_serializeToString(mWallParams.WP_BGColor));
 				}
 		    }
 
@@ -1172,8 +1168,7 @@ namespace IxsaNix
 		    // fill path name
 		    for (int count = 0; count < wpLst.Count; count++){
 				DataRow row = tbl.NewRow();
-				string pathname = wpLst.getPathName(count);
-				row["PATHNAME"] = pathname;
+				row["PATHNAME"] = wpLst.getPathName(count);
 				tbl.Rows.Add(row);
 			}
 		    try{
@@ -1197,8 +1192,7 @@ namespace IxsaNix
 		// [200-11]
 		private string WpListIndexStateFileName(string basefname)
 		{
-			string fname = basefname + "_IndexState.xml";
-			return fname;
+			return basefname + "_IndexState.xml";
 		}
 
 
@@ -1376,7 +1370,7 @@ namespace IxsaNix
 			}catch(Exception){
 				return 0; //errend
 			}
-			this.ClearConfigEditied();
+			this.ClearConfigEdited();
 			this.ClearWpListEdited();
 			this.ClearWpListIndexStateEdited();
 			return 1; // success
@@ -1414,7 +1408,7 @@ namespace IxsaNix
 			    }
 			    string grpname = this.WeekGrpname(dayofw);
 			    if (grpname == null || grpname == ""){
-				    return mGrps.getWpGrp("Default");
+				    return mGrps.getWpGrp(WPGroups.defaultGrpName);
 			    }else{
 				    return mGrps.getWpGrp(grpname);
 			    }
@@ -1437,14 +1431,14 @@ namespace IxsaNix
 					}
 				}
 
-				int nearOreUnderItem = sortedTmGrp.Count - 1;
+				int nearOrUnderIndex = sortedTmGrp.Count - 1;
 			    for (int i = 0; i < sortedTmGrp.Count; i++){
 					if (sortedTmGrp.Keys[i] > hour){
-						nearOreUnderItem = i-1; 
-						if (nearOreUnderItem >= 0){
+						nearOrUnderIndex = i-1; 
+						if (nearOrUnderIndex >= 0){
 							break;
 						}
-						nearOreUnderItem = sortedTmGrp.Count - 1;
+						nearOrUnderIndex = sortedTmGrp.Count - 1;
 						break;	// not/found item
 					}
 				}
@@ -1452,14 +1446,14 @@ namespace IxsaNix
 				/////////////////////////
 				// if not/found
 				string grpname;
-				if (nearOreUnderItem < 0){
+				if (nearOrUnderIndex < 0){
 					grpname = null;
 				}else{
-					grpname = sortedTmGrp.Values[nearOreUnderItem];
+					grpname = sortedTmGrp.Values[nearOrUnderIndex];
 				}
 
 			    if (grpname == null || grpname == ""){
-				    return mGrps.getWpGrp("Default");
+				    return mGrps.getWpGrp(WPGroups.defaultGrpName);
 			    }else{
 				    return mGrps.getWpGrp(grpname);
 			    }
@@ -1467,7 +1461,7 @@ namespace IxsaNix
 			    // SelwpDefault
 			    string grpname = this.Sel1Grpname;
 			    if (grpname == null || grpname == ""){
-				    return mGrps.getWpGrp("Default");
+				    return mGrps.getWpGrp(WPGroups.defaultGrpName);
 			    }else{
 				    return mGrps.getWpGrp(grpname);
 			    }
@@ -1482,7 +1476,7 @@ namespace IxsaNix
 	    /// <returns></returns>
 	    public bool IsDefaultGrpName(string name)
 	    {
-		    if (name == "Default"){
+		    if (name == WPGroups.defaultGrpName){
 			    return true;
 		    }
 		    return false;
@@ -1532,7 +1526,7 @@ namespace IxsaNix
 		    }
 			this.mFindSubDirectory = flg;
 	    }
-	    public int WPFildMaxDepth{
+	    public int WPFindMaxDepth{
 			    get { return mFindMaxDepth; }
 			    set { mFindMaxDepth = value; }
 	    }
@@ -1543,7 +1537,7 @@ namespace IxsaNix
 		    }
 		    return 0;
 	    }
-	    public void SetWPFildMaxDepth(int depth)
+	    public void SetWPFindMaxDepth(int depth)
 	    {
 		    // clear file list if alter depth
 		    if (mFindMaxDepth != depth){
@@ -1578,7 +1572,7 @@ namespace IxsaNix
 		    get {return WPFileNameExt.UseMovie;}
 		    set {WPFileNameExt.UseMovie = value;}
 	    }
-	    private void AddMoiveExt(string ext, bool flg)
+	    private void AddMovieExt(string ext, bool flg)
 	    {
 		    WPFileNameExt.AddMovieExt(ext, flg);
 	    }
@@ -1639,8 +1633,7 @@ namespace IxsaNix
 		{
 		    // ここだけは明示的にインストール場所には記録しない
 		    // 書き込み権限がないら
-			string fname = Path.Combine(Program.GetConfigBasePath(), this.HolydayFileName());
-			return fname;
+			return Path.Combine(Program.GetConfigBasePath(), this.HolydayFileName());
 		}
 		public string GetCurrentHolydayFileName(out bool isexist, out bool localuser)
 		{

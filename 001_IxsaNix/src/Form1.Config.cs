@@ -360,7 +360,7 @@ namespace IxsaNix
 
             // ファイル検索
             checkBoxFindSubDir.Checked = mConfig.FlgFindSubDirectory;
-            textBoxFindMaxDepth.Text = mConfig.WPFildMaxDepth.ToString();
+            textBoxFindMaxDepth.Text = mConfig.WPFindMaxDepth.ToString();
 
             // 壁紙（拡張） エフェクトUI
             checkBoxExtMovie.Checked =  WPFileNameExt.UseMovie;
@@ -448,7 +448,7 @@ namespace IxsaNix
             }
 
             // 設定フラグリセット
-            mConfig.ClearConfigEditied();
+            mConfig.ClearConfigEdited();
 
             if (mConfig.MinimizeStart)
             {
@@ -480,7 +480,7 @@ namespace IxsaNix
             if (mConfig.IsConfigEdited())
             {
               mConfig.SaveConfigTimer(GetConfigFName());
-              mConfig.ClearConfigEditied();
+              mConfig.ClearConfigEdited();
             }
 
             if (mConfig.IsChangedWpGrp())

@@ -98,7 +98,7 @@ namespace IxsaNix
             }
             this.textBoxFindMaxDepth.Text = s;
             this.textBoxFindMaxDepth.SelectionStart = start;
-            mConfig.SetWPFildMaxDepth(v);
+            mConfig.SetWPFindMaxDepth(v);
         }
 
         private void SetupMovie()
