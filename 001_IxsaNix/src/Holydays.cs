@@ -600,8 +600,8 @@ namespace IxsaNix
                                     DateTime dt = new DateTime(ri.mYear, ri.mMonth, ri.mDay);
                                     DateTime dt2 = dt.AddDays(1);
 
-                                    ResultElem tmemelm = new ResultElem(ResultType.FURIKAE, dt2.Year, dt2.Month, dt2.Day, defaultFurikaeName);
-                                    tmpHolydays.Add(tmemelm);
+                                    ResultElem furikaeElem = new ResultElem(ResultType.FURIKAE, dt2.Year, dt2.Month, dt2.Day, defaultFurikaeName);
+                                    tmpHolydays.Add(furikaeElem);
                                 }
                                 catch( ArgumentOutOfRangeException)
                                 {
@@ -622,8 +622,8 @@ namespace IxsaNix
                                         }
                                         else
                                         {
-                                            ResultElem tmemelm = new ResultElem(ResultType.FURIKAE, dt2.Year, dt2.Month, dt2.Day, defaultFurikaeName);
-                                            tmpHolydays.Add(tmemelm);
+                                            ResultElem furikaeElem = new ResultElem(ResultType.FURIKAE, dt2.Year, dt2.Month, dt2.Day, defaultFurikaeName);
+                                            tmpHolydays.Add(furikaeElem);
 
                                             break;	//振り替え休日は1日だけ設定する
                                         }
@@ -662,9 +662,9 @@ namespace IxsaNix
                                     {
                                         //次の日は祝日でなく、２日後は祝日
 
-                                        ResultElem tmemelm = new ResultElem(ResultType.KOKUMINHOLYDAY, dt1.Year, dt1.Month, dt1.Day, defaultKokuminHolydayName);
+                                        ResultElem kokuminElem = new ResultElem(ResultType.KOKUMINHOLYDAY, dt1.Year, dt1.Month, dt1.Day, defaultKokuminHolydayName);
 
-                                        tmpHolydays.Add(tmemelm);
+                                        tmpHolydays.Add(kokuminElem);
                                     }
 
                                 }
@@ -688,9 +688,9 @@ namespace IxsaNix
                                     if (IsHolydayByResult(monthlist, dt2.Year, dt2.Month, dt2.Day) == true)
                                     {
                                         //次の日は祝日でなく、２日後は祝日
-                                        ResultElem tmemelm = new ResultElem(ResultType.KOKUMINHOLYDAY, dt1.Year, dt1.Month, dt1.Day, defaultKokuminHolydayName);
+                                        ResultElem kokuminElem = new ResultElem(ResultType.KOKUMINHOLYDAY, dt1.Year, dt1.Month, dt1.Day, defaultKokuminHolydayName);
 
-                                        tmpHolydays.Add(tmemelm);
+                                        tmpHolydays.Add(kokuminElem);
                                     }
 
                                 }
@@ -707,9 +707,9 @@ namespace IxsaNix
 
                 //強制休日の処理
                 {
-                    List<Elem> prcolymap = mMap.GetForceMap( month);
+                    List<Elem> forceElems = mMap.GetForceMap( month);
 
-                    foreach (Elem elm in prcolymap)
+                    foreach (Elem elm in forceElems)
                     {
                         if (isInYear(year, elm.mYearstart, elm.mYearend) <= 0)
                         {
@@ -812,8 +812,7 @@ namespace IxsaNix
             try
             {
                 DateTime dt = new DateTime(year, month, day);
-                int tmp = (int)(dt.DayOfWeek);  //0が日曜日…6が土曜日。
-                if (tmp == 0)
+                if (dt.DayOfWeek == DayOfWeek.Sunday)
                 {
                     return (true);  //日曜日ならtrue
                 }
@@ -955,8 +954,7 @@ namespace IxsaNix
         {
             try
             {
-                int value = int.Parse(str);
-                return (value);
+                return int.Parse(str);
             }
             catch (FormatException)
             {
@@ -970,8 +968,7 @@ namespace IxsaNix
         {
             try
             {
-                bool value = bool.Parse(str);
-                return (value);
+                return bool.Parse(str);
             }
             catch (FormatException)
             {
@@ -1003,9 +1000,7 @@ namespace IxsaNix
                 return (-1);	// 一行の指定に不足がある
             }
 
-            bool enb = GetParseBool(strs[1], false); //初期値なし
-
-            this.IsCalcFurikae = enb;   //国民の祝日（日本）
+            this.IsCalcFurikae = GetParseBool(strs[1], false);   //国民の祝日（日本）、初期値なし
 
             return (1); //読み込み成功
         }
@@ -1303,14 +1298,14 @@ namespace IxsaNix
             }
 
             //読み込みutf8固定、フォームの標準値であるshift-jisにはしない
-            string rst ;
+            string line ;
             int cntrows = 0;
             using (StreamReader sr = new StreamReader(fname, System.Text.Encoding.GetEncoding("UTF-8")))
             {
-                while ((rst = sr.ReadLine()) != null)
+                while ((line = sr.ReadLine()) != null)
                 {
                     cntrows++;
-                    AddRule(rst);
+                    AddRule(line);
                 }
             }
 

@@ -416,9 +416,9 @@ namespace IxsaNix
                 try
                 {
                     fs = new FileStream(fname, FileMode.Open);
-                    long longth = fs.Length;
+                    long fileLength = fs.Length;
 
-                    if (longth < maxsize)
+                    if (fileLength < maxsize)
                     {
                         wrflg = false; // 上書き無し
 
@@ -428,7 +428,7 @@ namespace IxsaNix
                     else
                     {
                         sr = new StreamReader(fs, Encoding.GetEncoding(SaveLogEncode));
-                        long pos = longth - shrimpsize;
+                        long pos = fileLength - shrimpsize;
                         if (pos < 0L)
                             pos = 0;
                         fs.Seek(pos, SeekOrigin.Begin);
