@@ -43,19 +43,19 @@ namespace IxsaNix {
             if (mPC == null) {
                 string machinename = ".";
                 string category = "Processor";
-                string categoryname = "% Processor Time";
-                string counterName = "_Total";
+                string counterName = "% Processor Time";
+                string instanceName = "_Total";
                 if (!PerformanceCounterCategory.Exists(category, machinename)) {
                     this.mPhase = -1;
                     Console.WriteLine("{0} 登録されていないカテゴリです。", category);
                     return -1;
                 }
-                if (!PerformanceCounterCategory.CounterExists(categoryname, category, machinename)) {
+                if (!PerformanceCounterCategory.CounterExists(counterName, category, machinename)) {
                     this.mPhase = -2;
-                    Console.WriteLine("{0} 登録されていないカウンタです。", categoryname);
+                    Console.WriteLine("{0} 登録されていないカウンタです。", counterName);
                     return -2;
                 }
-                this.mPC = new PerformanceCounter(category, categoryname, counterName, machinename);
+                this.mPC = new PerformanceCounter(category, counterName, instanceName, machinename);
                 this.mPhase = 1;
 
                 this.mCheckCount = 0;
