@@ -20,7 +20,7 @@ namespace IxsaNix
         private Panel panelPict;
         private ColumnHeader columnFileName;
         private ColumnHeader columnPath;
-        private Button buttoOK;
+        private Button buttonOK;
         private TextBox textBoxName;
         private TextBox textBoxStatus;
         private ColumnHeader columnIndex;
@@ -92,7 +92,7 @@ namespace IxsaNix
             this.panelPict = new System.Windows.Forms.Panel();
             this.textBoxStatus = new System.Windows.Forms.TextBox();
             this.textBoxName = new System.Windows.Forms.TextBox();
-            this.buttoOK = new System.Windows.Forms.Button();
+            this.buttonOK = new System.Windows.Forms.Button();
             this.buttonSetWP = new System.Windows.Forms.Button();
             this.comboBoxSetWP = new System.Windows.Forms.ComboBox();
             this.splitContainer1.Panel1.SuspendLayout();
@@ -191,16 +191,16 @@ namespace IxsaNix
             this.textBoxName.Size = new System.Drawing.Size(256, 19);
             this.textBoxName.TabIndex = 1;
             // 
-            // buttoOK
+            // buttonOK
             // 
-            this.buttoOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.buttoOK.Location = new System.Drawing.Point(685, 335);
-            this.buttoOK.Name = "buttoOK";
-            this.buttoOK.Size = new System.Drawing.Size(75, 23);
-            this.buttoOK.TabIndex = 0;
-            this.buttoOK.Text = "OK";
-            this.buttoOK.UseVisualStyleBackColor = true;
-            this.buttoOK.Click += new System.EventHandler(this.buttoOK_Click);
+            this.buttonOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.buttonOK.Location = new System.Drawing.Point(685, 335);
+            this.buttonOK.Name = "buttonOK";
+            this.buttonOK.Size = new System.Drawing.Size(75, 23);
+            this.buttonOK.TabIndex = 0;
+            this.buttonOK.Text = "OK";
+            this.buttonOK.UseVisualStyleBackColor = true;
+            this.buttonOK.Click += new System.EventHandler(this.buttonOK_Click);
             // 
             // buttonSetWP
             // 
@@ -231,7 +231,7 @@ namespace IxsaNix
             this.ClientSize = new System.Drawing.Size(772, 366);
             this.Controls.Add(this.comboBoxSetWP);
             this.Controls.Add(this.buttonSetWP);
-            this.Controls.Add(this.buttoOK);
+            this.Controls.Add(this.buttonOK);
             this.Controls.Add(this.splitContainer1);
             this.Name = "PictFileList";
             this.ShowIcon = false;
@@ -329,7 +329,7 @@ namespace IxsaNix
         /// </summary>
         /// <param name="sender">送信者</param>
         /// <param name="e">イベントデータ</param>
-        private void buttoOK_Click(object sender, EventArgs e)
+        private void buttonOK_Click(object sender, EventArgs e)
         {
             DialogResult = DialogResult.OK;
             this.Close();
