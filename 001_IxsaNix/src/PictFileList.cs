@@ -354,7 +354,7 @@ namespace IxsaNix
             {
                 if (mMovieCtrl != null)
                 {
-                    mMovieCtrl.SetIMovie(null);
+                    mMovieCtrl.SetMovie(null);
                 }
                 mPanelBmp = null;
                 mPanelMode = -1;
@@ -376,7 +376,7 @@ namespace IxsaNix
                 panelPict.Controls.Add(mMovieCtrl);
             }
 
-            mMovieCtrl.SetIMovie(mDexter);
+            mMovieCtrl.SetMovie(mDexter);
             mMovieCtrl.Visible = true;
             this.buttonSetWP.Enabled = true;
         }

@@ -130,7 +130,7 @@ namespace IxsaNix
         /// 表示する動画を登録し、先頭のフレームを表示する
         /// </summary>
         /// <param name="movie">開かれた動画(null で登録解除)</param>
-        public void SetIMovie(MovieBmpDexter movie)
+        public void SetMovie(MovieBmpDexter movie)
         {
             timerFrame.Stop();
             mMovie = movie;
@@ -159,7 +159,7 @@ namespace IxsaNix
         /// </summary>
         public void CloseMovie()
         {
-            SetIMovie(null);
+            SetMovie(null);
         }
 
         /// <summary>
