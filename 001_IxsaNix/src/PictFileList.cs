@@ -370,8 +370,7 @@ namespace IxsaNix
             if (mMovieCtrl == null) // 再生コントロール
             {
                 mMovieCtrl = new PictFileListMovieCtrl();
-                mMovieCtrl.Anchor = (AnchorStyles)((((AnchorStyles.Top | AnchorStyles.Bottom)
-                            | AnchorStyles.Left) | AnchorStyles.Right));
+                mMovieCtrl.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
                 mMovieCtrl.Size = this.panelPict.ClientSize;
                 panelPict.Controls.Add(mMovieCtrl);
             }
@@ -501,8 +500,8 @@ namespace IxsaNix
                 float xRate = (float)(clRect.Width) / (float)(mPanelBmp.Width);
                 float yRate = (float)(clRect.Height) / (float)(mPanelBmp.Height);
                 float rate = (xRate < yRate) ? xRate : yRate;
-                int width = (int)Math.Round((double)(rate * mPanelBmp.Width));
-                int height = (int)Math.Round((double)(rate * mPanelBmp.Height));
+                int width = (int)Math.Round(rate * mPanelBmp.Width);
+                int height = (int)Math.Round(rate * mPanelBmp.Height);
 
                 int fstX = (clRect.Width - width) / 2 + clRect.X;
                 int fstY = (clRect.Height - height) / 2 + clRect.Y;

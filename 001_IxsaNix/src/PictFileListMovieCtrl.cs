@@ -281,8 +281,8 @@ namespace IxsaNix
                 float xRate = (float)(clRect.Width) / (float)(mFrameBmp.Width);
                 float yRate = (float)(clRect.Height) / (float)(mFrameBmp.Height);
                 float rate = (xRate < yRate) ? xRate : yRate;
-                int width = (int)Math.Round((double)(rate * mFrameBmp.Width));
-                int height = (int)Math.Round((double)(rate * mFrameBmp.Height));
+                int width = (int)Math.Round(rate * mFrameBmp.Width);
+                int height = (int)Math.Round(rate * mFrameBmp.Height);
 
                 int fstX = (clRect.Width - width) / 2 + clRect.X;
                 int fstY = (clRect.Height - height) / 2 + clRect.Y;
