@@ -59,8 +59,7 @@ namespace IxsaNix
 				{
 					idet.CurrentStream = npinout;
 					DexterLib._AMMediaType amtype = idet.StreamMediaType;
-					var mtype = amtype.majortype;
-					if (mtype == MEDIATYPE_Video)
+					if (amtype.majortype == MEDIATYPE_Video)
 					{
 						ammtype = amtype;
 						return 1;
@@ -85,8 +84,8 @@ namespace IxsaNix
 			VIDEOINFOHEADER amvif = (MovieBmpDexter.VIDEOINFOHEADER)
 				Marshal.PtrToStructure(mediatype.pbFormat,
 					typeof(MovieBmpDexter.VIDEOINFOHEADER));
-			int nWidth = ((VIDEOINFOHEADER)amvif).bmiHeader.biWidth;
-			int nHeight = ((VIDEOINFOHEADER)amvif).bmiHeader.biHeight;
+			int nWidth = amvif.bmiHeader.biWidth;
+			int nHeight = amvif.bmiHeader.biHeight;
 			return new Size(nWidth, nHeight);
 		}
 
@@ -109,8 +108,8 @@ namespace IxsaNix
 			int w3 = nWidth * 3;
 			int nAryLineLen = (w3 + 3) / 4 * 4;		// 算出した配列のバイト数、これはライン長でなければならない
 
-			int nTranAryLen = System.Runtime.InteropServices.Marshal.SizeOf(typeof(MovieBmpDexter.BITMAPINFOHEADER));
-			int nbuflen = nAryLineLen * nHeight + nTranAryLen;
+			int nHeaderLen = System.Runtime.InteropServices.Marshal.SizeOf(typeof(MovieBmpDexter.BITMAPINFOHEADER));
+			int nbuflen = nAryLineLen * nHeight + nHeaderLen;
 			byte[] buf = new byte[nbuflen];
 			idet.GetBitmapBits(tm, ref nbuflen, ref buf[0], nWidth, nHeight);
 
@@ -124,7 +123,7 @@ namespace IxsaNix
 			// ビットマップと配列のラインの長さが等しい場合
 			if (nAryLineLen == nbmp_aryw)
 			{
-				Marshal.Copy(buf, nTranAryLen, bmpData.Scan0, nAryLineLen * nHeight);
+				Marshal.Copy(buf, nHeaderLen, bmpData.Scan0, nAryLineLen * nHeight);
 			}
 			else
 			{
@@ -132,8 +131,8 @@ namespace IxsaNix
                 Int64 addrBase = (Int64)bmpData.Scan0;
 				for (int nn = 0; nn < nHeight; nn++)
 				{
-                    int nAddrSrc = (int)nn * nAryLineLen + nTranAryLen;
-                    int nAddrDst = (int)nn * nbmp_aryw;
+                    int nAddrSrc = nn * nAryLineLen + nHeaderLen;
+                    int nAddrDst = nn * nbmp_aryw;
 					IntPtr abase = new IntPtr(addrBase + nAddrDst );
 					Marshal.Copy(buf, nAddrSrc, abase, w3);
 
