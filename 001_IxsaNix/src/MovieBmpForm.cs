@@ -124,8 +124,7 @@ namespace IxsaNix
         {
             if (this.InvokeRequired == true)
             {
-                GetBitmapDelegate getDlg = new GetBitmapDelegate(GetBitmap);
-                return (Bitmap)this.Invoke(getDlg, new object[] { fname, index });
+                return (Bitmap)this.Invoke(new GetBitmapDelegate(GetBitmap), new object[] { fname, index });
             }
 
             // 動画Dexterの生成とファイルのオープン

@@ -310,8 +310,7 @@ namespace IxsaNix
 
         private void updateShowDetail()
         {
-            Boolean b = checkBox1.Checked;
-            if (b)
+            if (checkBox1.Checked)
             {
                 richTextBox1.Visible = true;
                 Size = mOriSize;
