@@ -51,9 +51,9 @@ namespace IxsaNix
 		/// <returns></returns>
 		public IEnumerator<Value> GetValueEnumerator()
 		{
-			foreach( var vlist1 in d.Values)
+			foreach( var vlist in d.Values)
 			{
-				foreach(var v in vlist1)
+				foreach(var v in vlist)
 				{
 					yield return v;
 				}
