@@ -160,9 +160,8 @@ namespace IxsaNix.Remote {
         // サーバからの通信受け口作成
         protected override void DoAfterSetup() {
             try {
-                var reply = mReplyInfo;
-                string port = reply.GetPortName();
-                string name = reply.GetServiceName();
+                string port = mReplyInfo.GetPortName();
+                string name = mReplyInfo.GetServiceName();
                 MsgBoxLog.ShowRemoteLine(MsgBoxLog.Level.Info, "Open Serve Channel {0}/{1}",
                     port, name);
 

@@ -29,7 +29,7 @@ namespace IxsaNix.Remote {
                     LifetimeServices.RenewOnCallTime = TimeSpan.Zero;
                 }
                 MsgBoxLog.ShowRemoteLine(MsgBoxLog.Level.Info, "{0}Open Serve Channel {1}/{2}",
-                    new object[] { DateTime.Now.ToString() + " ", mRemoteInfo.GetPortName(), mRemoteInfo.GetServiceName() });
+                    DateTime.Now.ToString() + " ", mRemoteInfo.GetPortName(), mRemoteInfo.GetServiceName());
                 IDictionary props = new Hashtable();
                 props["portName"] = mRemoteInfo.GetPortName();
                 props["exclusiveAddressUse"] = true;
@@ -41,7 +41,7 @@ namespace IxsaNix.Remote {
                 mServerChannel = new IpcServerChannel(props, sinkProvider);
                 ChannelServices.RegisterChannel(mServerChannel, false);
                 mServerEvt = new RemoteEvtData();
-                mServerEvt.OnEvent += new RemoteEvtData.CallEventhandler(mRemoteData_OnEvent);
+                mServerEvt.OnEvent += new RemoteEvtData.CallEventhandler(mServerEvt_OnEvent);
                 mServerRefObj = RemotingServices.Marshal(mServerEvt, mRemoteInfo.GetServiceName(), typeof(RemoteEvtData));
                 // listen はコンストラクタで開始済み(StartListening すると Mono では二重 listen の例外).
                 res = 1;
@@ -70,7 +70,7 @@ namespace IxsaNix.Remote {
             try {
                 if (mServerChannel != null) {
                     MsgBoxLog.ShowRemoteLine(MsgBoxLog.Level.Info, "{0}Close Serve Channel {1}/{2}",
-                        new object[] { DateTime.Now.ToString() + " ", mRemoteInfo.GetPortName(), mRemoteInfo.GetServiceName() });
+                        DateTime.Now.ToString() + " ", mRemoteInfo.GetPortName(), mRemoteInfo.GetServiceName());
                     mServerChannel.StopListening(null);
                     ChannelServices.UnregisterChannel(mServerChannel);
                     RemotingServices.Disconnect(mServerEvt);    // 公開したサービス名を外す(次の Setup で同じ名前を公開できるように).
@@ -90,8 +90,8 @@ namespace IxsaNix.Remote {
             return res;
         }
 
-        private void mRemoteData_OnEvent(RemoteEvtData.MyEventArgs e) {
-            MsgBoxLog.ShowRemoteLine(MsgBoxLog.Level.Info, "Server OnEvent {0}", new object[] { e.Name });
+        private void mServerEvt_OnEvent(RemoteEvtData.MyEventArgs e) {
+            MsgBoxLog.ShowRemoteLine(MsgBoxLog.Level.Info, "Server OnEvent {0}", e.Name);
             DoEvent(e);
         }
 

@@ -19,7 +19,7 @@ public class RemoteServerWP : RemoteServer
     {
         string emess = null;
 
-        RemoteEvtData evt1 = null;
+        RemoteEvtData clientEvt = null;
         if (mClientChannel == null) {
             
             MsgBoxLog.ShowRemoteLine(MsgBoxLog.Level.Log, "Open Client Channel");
@@ -32,16 +32,16 @@ public class RemoteServerWP : RemoteServer
         {
             MsgBoxLog.ShowRemoteLine(MsgBoxLog.Level.Log, "{0}Entry Client {1}", DateTime.Now.ToString()+" ", uri);
             
-            evt1 = (RemoteEvtData)Activator.GetObject(typeof(RemoteEvtData), uri);
+            clientEvt = (RemoteEvtData)Activator.GetObject(typeof(RemoteEvtData), uri);
             try {
                 MsgBoxLog.ShowRemoteLine(MsgBoxLog.Level.Log, "SendToServer Accept {0}", uri);
-                evt1.DataTrans("Accept");
+                clientEvt.DataTrans("Accept");
             } catch (Exception ex) {
                 RemoteLogMsg.ShowException(ex);
                 emess = ex.ToString();
             }
-            mMap[uri] = evt1;
-            evt1 = null;
+            mMap[uri] = clientEvt;
+            clientEvt = null;
         }
         return emess;
     }
@@ -57,8 +57,8 @@ public class RemoteServerWP : RemoteServer
     protected override void DoEvent(RemoteEvtData.MyEventArgs e)
     {
         if (e.Name == RemoteWPCommand.OpenClient) {
-            if (e.Params != null && ((object[])e.Params).Length > 0) {
-                string uri = ((object[])e.Params)[0] as string;
+            if (e.Params != null && e.Params.Length > 0) {
+                string uri = e.Params[0] as string;
                 if (uri != null) {
                     OpenClient(uri);
                     return;
@@ -67,8 +67,8 @@ public class RemoteServerWP : RemoteServer
         }
         else
         if (e.Name == RemoteWPCommand.CloseClient) {
-            if (e.Params != null && ((object[])e.Params).Length > 0) {
-                string uri = ((object[])e.Params)[0] as string;
+            if (e.Params != null && e.Params.Length > 0) {
+                string uri = e.Params[0] as string;
                 if (uri != null) {
                     CloseClient(uri);
                     return;
@@ -91,10 +91,10 @@ public class RemoteServerWP : RemoteServer
                 }
             } catch (Exception) {
             }
-            foreach (RemoteEvtData evt1 in evts) {
-                if (evt1 != null) {
+            foreach (RemoteEvtData clientEvt in evts) {
+                if (clientEvt != null) {
                     try {
-                        evt1.DataTrans(RemoteWPCommand.CloseServer);
+                        clientEvt.DataTrans(RemoteWPCommand.CloseServer);
                     } catch (Exception ex) {
                         RemoteLogMsg.ShowException(ex);
                     }
@@ -117,10 +117,10 @@ public class RemoteServerWP : RemoteServer
                 }
             } catch (Exception) {
             }
-            foreach (RemoteEvtData evt1 in evts) {
-                if (evt1 != null) {
+            foreach (RemoteEvtData clientEvt in evts) {
+                if (clientEvt != null) {
                     try {
-                        evt1.DataTrans(RemoteWPCommand.CloseClient);
+                        clientEvt.DataTrans(RemoteWPCommand.CloseClient);
                     } catch (Exception ex) {
                         RemoteLogMsg.ShowException(ex);
                     }
