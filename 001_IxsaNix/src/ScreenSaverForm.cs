@@ -443,8 +443,6 @@ namespace IxsaNix
 
                             int NX = pict.SubPictNX;
                             int NY = pict.SubPictNY;
-                            int CX = pict.SubPictCnX;
-                            int CY = pict.SubPictCnY;
 
                             float a = pict.Angle;
                             Matrix prev = g.Transform;
@@ -460,11 +458,11 @@ namespace IxsaNix
                                     {
                                         if (pictinfo.Bmp != null)
                                         {
-                                            RectangleF destrect_f = new RectangleF(
+                                            RectangleF srcRectF = new RectangleF(
                                                 pictinfo.SrcRect.X, pictinfo.SrcRect.Y, pictinfo.SrcRect.Width, pictinfo.SrcRect.Height);
                                             g.DrawImage(pictinfo.Bmp,
                                                 pictinfo.DestRect,
-                                                destrect_f,
+                                                srcRectF,
                                                 GraphicsUnit.Pixel);
                                         }
                                     }
@@ -483,8 +481,6 @@ namespace IxsaNix
 
                             int NX = pict.SubPictNX;
                             int NY = pict.SubPictNY;
-                            int CX = pict.SubPictCnX;
-                            int CY = pict.SubPictCnY;
 
                             float a = pict.Angle;
                             Matrix prev = g.Transform;
@@ -492,7 +488,7 @@ namespace IxsaNix
                             g.TranslateTransform(cx, cy);
                             g.RotateTransform(a);
 
-                            for (int lineindex = pict.FilmLineCount, j = 0; j < lineindex; j++)
+                            for (int lineCount = pict.FilmLineCount, j = 0; j < lineCount; j++)
                             {
                                 PictChMedia.PictInfo pictinfo = pict.GetFilmPictInfo(j);
                                 if (pictinfo != null)
@@ -541,7 +537,6 @@ namespace IxsaNix
 
                             int subpict_num = pict.SubPictNum;
                             float a = pict.Angle;
-                            PointF ofspos = pict.OfsPos;
 
 
                             Matrix prev = g.Transform;
@@ -691,7 +686,6 @@ namespace IxsaNix
         {
             lock(lockOnePictChMap)
             {
-                mOneScreenPictChMap = null;
                 mOneScreenPictChMap = map;
             }
         }

@@ -10,22 +10,22 @@ namespace IxsaNix {
     {
         private static Thread mSSaverThread;
         private static List<ScreenSaverForm> mScreenSavers;
-        private static bool mSSaverMuhtiThreadFlg = true;
+        private static bool mSSaverMultiThreadFlg = true;
 
         public static bool ScreenSaverTypeIsMultiThread()
         {
-            return mSSaverMuhtiThreadFlg;
+            return mSSaverMultiThreadFlg;
         }
         public static bool ScreenSaverRunning()
         {
-            if (mSSaverMuhtiThreadFlg && mSSaverThread != null) {
+            if (mSSaverMultiThreadFlg && mSSaverThread != null) {
                 if (mSSaverThread.IsAlive) { return true; }
             }
             return false;
         }
         public static void ShowScreenSaver()
         {
-            if (mSSaverMuhtiThreadFlg)
+            if (mSSaverMultiThreadFlg)
             {
                 if (mSSaverThread != null)
                 {
