@@ -99,24 +99,23 @@ namespace IxsaNix {
                 RunWeight rwh = mList[i];
                 mList[i] = mList[j];
                 mList[j] = rwh;
-                rwh = null;
             }
 
             // mSum系再計算.
             public int RecalcEnableWeight() {
-                float a1=0.0F, a2=0.0F;
-                int num = 0;
+                float sumDo=0.0F, sumSel=0.0F;
+                int numEnable = 0;
                 foreach (RunWeight rw in mList) {
                     if (rw.enable) {
-                        a1 += rw.weight_do;
-                        a2 += rw.weight_sel;
-                        num++;
+                        sumDo += rw.weight_do;
+                        sumSel += rw.weight_sel;
+                        numEnable++;
                     }
                 }
-                mSumWeightDo = a1;
-                mSumWeightSel = a2;
-                mNumEnable = num;
-                return num;
+                mSumWeightDo = sumDo;
+                mSumWeightSel = sumSel;
+                mNumEnable = numEnable;
+                return numEnable;
             }
 
             // 動作指示値からルーレットを回して、有効な項目を取得する.
@@ -276,9 +275,9 @@ namespace IxsaNix {
             if (rnd == null) {
                 rnd = new Random();
             }
-            res.setWeightList(typeViews, calcRundomRun(RunType_Views, mSelectW_View, rnd));
-            res.setWeightList(typeV2s, calcRundomRun(RunType_V2, mSelectW_V2, rnd));
-            res.setWeightList(typeEffs, calcRundomRun(RunType_Eff, mSelectW_Eff, rnd));
+            res.setWeightList(typeViews, calcRandomRun(RunType_Views, mSelectW_View, rnd));
+            res.setWeightList(typeV2s, calcRandomRun(RunType_V2, mSelectW_V2, rnd));
+            res.setWeightList(typeEffs, calcRandomRun(RunType_Eff, mSelectW_Eff, rnd));
             return res;
         }
 
@@ -290,12 +289,12 @@ namespace IxsaNix {
             return res;
         }
 
-        // calcRundomRun: とりあえず
+        // calcRandomRun: とりあえず
         //  ランダム数を受け取る。流れ.
         //      enable項目の絞込. runtype で絞れるようにしておく.
         // !!!  20260206: ランダム数に合うように、重み付き選択も可. 先頭 _sel列(+10.0)
         // !!! 20260214: 先頭用に取れる確率 weight_plife [0.0 - 1.0]追加.
-        public RunWeightList calcRundomRun(int runtype, float[] w_view, Random rnd) {
+        public RunWeightList calcRandomRun(int runtype, float[] selectNumWeights, Random rnd) {
             if (rnd == null) {
                 rnd = new Random();
             }
@@ -318,20 +317,20 @@ namespace IxsaNix {
             wl2.RecalcEnableWeight();
 
             // 選択数の重み付け
-            int ng = wl2.mNumEnable; // 残りの総数.
+            int numEnable = wl2.mNumEnable; // 残りの総数.
             float weight_sum = 0.0f;
             int k;
-            for (k = 0; k <= ng; k++) {
-                if (k >= w_view.Length) { break; }
-                weight_sum += w_view[k];
+            for (k = 0; k <= numEnable; k++) {
+                if (k >= selectNumWeights.Length) { break; }
+                weight_sum += selectNumWeights[k];
             }
             float xrnd = (float)rnd.NextDouble() * weight_sum;
             int select_i = 0;
             weight_sum = 0.0f;
             int n;
-            for (n=0; n<=ng; n++) {
-                if (n >= w_view.Length) { break; }
-                weight_sum += w_view[n];
+            for (n=0; n<=numEnable; n++) {
+                if (n >= selectNumWeights.Length) { break; }
+                weight_sum += selectNumWeights[n];
                 if (weight_sum >= xrnd) {
                     select_i = n;
                     break;

@@ -11,11 +11,11 @@ namespace IxsaNix {
             public float mWeight;
             public int mRndCode;
 
-            public EffecterFlg(GrpType type, string name, bool enable, float wegith, int grp = 0) {
+            public EffecterFlg(GrpType type, string name, bool enable, float weight, int rndCode = 0) {
                 mGrpType = (int)type; mName = name;
                 mEnable = enable;
-                mWeight = wegith;
-                mRndCode = grp;
+                mWeight = weight;
+                mRndCode = rndCode;
             }
             public EffecterFlg(EffecterFlg ori) {
                 mGrpType = ori.mGrpType;
