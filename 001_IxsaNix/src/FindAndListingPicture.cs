@@ -13,9 +13,9 @@ namespace IxsaNix {
         public TimerFunc mTimerFunc = null;
 
         private bool chkext(string ext) {
-            string ext2 = ext.ToLower();
-            if (ext2 == ".jpg" || ext2 == ".bmp" ||
-                 ext2 == ".gif" || ext2 == ".jpeg") {
+            string lowerExt = ext.ToLower();
+            if (lowerExt == ".jpg" || lowerExt == ".bmp" ||
+                 lowerExt == ".gif" || lowerExt == ".jpeg") {
                 return true;
             }
             return false;
@@ -37,7 +37,7 @@ namespace IxsaNix {
 
         public int AddPictureFile(string name) {
             mStartTm = DateTime.Now;
-            return mFinder.ListingFilename(name, opfile, chkext, "*.*");
+            return mFinder.ListingFileNameWith(name, opfile, chkext, "*.*");
         }
 
         public int NumFiles() { return mList.Count; }

@@ -74,7 +74,7 @@ namespace IxsaNix {
         }
 
         // OperateFileを継承して動作を作らないとき用に、付け足す.
-        public int ListingFilename(string fname,
+        public int ListingFileNameWith(string fname,
                                   OpFileFunc op,
                                   ChkExtFunc chkext,
                                   string srchpat="*.*") {
