@@ -78,8 +78,8 @@ namespace IxsaNix
             //テキストを塗りつぶす領域(テキストの先頭位置を少しずらす)
             Rectangle rctText = rctClient;
             rctText.X += 6;
-            rctText.Width = (int)txtstrsize.Width + 1;
-            rctText.Height = (int)txtstrsize.Height;
+            rctText.Width = txtstrsize.Width + 1;
+            rctText.Height = txtstrsize.Height;
 
             //テキストを描画する前に、テキスト描画領域を背景色で塗りつぶす
             if (flgtext)

@@ -205,8 +205,8 @@ namespace IxsaNix
 
 		private void comboBoxSimpleSel_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			int ng = (int)Math.Round((double)panelWin.Width * 0.03);
-			int ng_y = (int)Math.Round((double)panelWin.Height * 0.03);
+			int ng = (int)Math.Round(panelWin.Width * 0.03);
+			int ng_y = (int)Math.Round(panelWin.Height * 0.03);
 			ng = Math.Min(ng, ng_y);
 			ng_y = ng;
 			switch (comboBoxSimpleSel.SelectedIndex)
