@@ -60,12 +60,12 @@ namespace IxsaNix
 		{
 			Process currentProcess = Process.GetCurrentProcess();
 			Process[] processes = Process.GetProcessesByName(currentProcess.ProcessName);
-			int currnetPid = currentProcess.Id;	// 起動している自分のPID(プロセスID)
+			int currentPid = currentProcess.Id;	// 起動している自分のPID(プロセスID)
 
 			// プロセスの数だけ繰り返す
 			foreach(Process p in processes) {
 				// 現在起動中のプロセスと異なるプロセスが見つかれば
-				if(p.Id != currnetPid) {
+				if(p.Id != currentPid) {
 					// そのプロセスの起動状態を「元に戻す」
 					ShowWindow(p.MainWindowHandle, SW_NORMAL);
 

@@ -14,4 +14,3 @@ namespace IxsaNix.Properties {
         }
     }
 }
-#pragma warning restore 1591
