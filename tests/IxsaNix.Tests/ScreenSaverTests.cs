@@ -12,7 +12,7 @@ using Xunit;
 namespace IxsaNix.Tests
 {
     /// <summary>
-    /// スクリーンセーバー（ジョブ 16, 17）: IxsaNix と WPChgScreenSaver.exe の IPC と、キャラクターの動き
+    /// スクリーンセーバー: IxsaNix と WPChgScreenSaver.exe の IPC と、キャラクターの動き
     /// </summary>
     public class ScreenSaverTests
     {
