@@ -7,8 +7,7 @@ namespace IxsaNix.Remote {
 		/// </summary>
 		/// <param name="e">表示する例外</param>
 		public static void ShowException( Exception e ) {
-			MsgBoxLog.ShowRemoteLine( MsgBoxLog.Level.ErrLog, "error {0}: {1}" +
-										"{2}",
+			MsgBoxLog.ShowRemoteLine( MsgBoxLog.Level.ErrLog, "error {0}: {1}{2}",
 									e.GetType().ToString() ,
 									e.Message ,
 									e.TargetSite.ToString()
