@@ -76,8 +76,8 @@ namespace IxsaNix.Remote {
 		/// </summary>
 		public int CloseClient() {
 			if( mClientChannel == null ) return 0;
-			int ek = DoPreClose();
-			if( ek < 0 ) return ek;	// 親の前処理で呼ばれたエラー戻り値があればそのまま戻る
+			int r = DoPreClose();
+			if( r < 0 ) return r;	// 親の前処理で呼ばれたエラー戻り値があればそのまま戻る
 			try {
 				MsgBoxLog.ShowRemoteLine( MsgBoxLog.Level.Log, "{0}Close Client Channel {1}", DateTime.Now.ToString() + " " ,
 										GetIpcUri()

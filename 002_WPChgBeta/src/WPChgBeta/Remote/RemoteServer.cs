@@ -40,7 +40,7 @@ namespace IxsaNix.Remote {
 				mServerChannel = CreateServerChannel( mRemoteInfo.GetPortName() );
 				ChannelServices.RegisterChannel( mServerChannel, false );
 				mServerEvt = new RemoteEvtData();
-				mServerEvt.OnEvent += new RemoteEvtData.CallEventhandler( mRemoteData_OnEvent );
+				mServerEvt.OnEvent += new RemoteEvtData.CallEventhandler( mServerEvt_OnEvent );
 				mServerRefObj = RemotingServices.Marshal( mServerEvt, mRemoteInfo.GetServiceName(), typeof( RemoteEvtData ) );
 				// IPC サーバチャンネルの listen はコンストラクタで開始済み(StartListening すると Mono では二重 listen の例外)
 				return 1;
@@ -63,8 +63,8 @@ namespace IxsaNix.Remote {
 		/// </summary>
 		/// <returns>成否</returns>
 		public int Close() {
-			int ek = DoPreClose();
-			if( ek < 0 ) return ek;	// 親の前処理でエラー戻り値があればそのまま戻る
+			int r = DoPreClose();
+			if( r < 0 ) return r;	// 親の前処理でエラー戻り値があればそのまま戻る
 			try {
 				if( mServerChannel != null ) {
 					MsgBoxLog.ShowRemoteLine( MsgBoxLog.Level.Log, "{0}Close Serve Channel {1}/{2}",
@@ -91,7 +91,7 @@ namespace IxsaNix.Remote {
 		/// IPCイベント処理
 		/// </summary>
 		/// <param name="e">IPCイベントデータ</param>
-		private void mRemoteData_OnEvent( RemoteEvtData.MyEventArgs e ) {
+		private void mServerEvt_OnEvent( RemoteEvtData.MyEventArgs e ) {
 			MsgBoxLog.ShowRemoteLine( MsgBoxLog.Level.Log, "Server OnEvent {0}", e.Name );
 			DoEvent(e);
 		}

@@ -44,19 +44,19 @@ namespace IxsaNix.Remote {
 											DateTime.Now.ToString() + " ",
 											uri
 						);
-				RemoteEvtData mClientEvt = ( RemoteEvtData )Activator.GetObject( typeof( RemoteEvtData ), uri );
+				RemoteEvtData clientEvt = ( RemoteEvtData )Activator.GetObject( typeof( RemoteEvtData ), uri );
 
 				try {
 					MsgBoxLog.ShowRemoteLine( MsgBoxLog.Level.Log, "SendToServer Accept {0}" , uri );
-					mClientEvt.DataTrans( "Accept" );
+					clientEvt.DataTrans( "Accept" );
 				} catch(Exception ex) {
 					RemoteLogMsg.ShowException(ex);
 					errmes = ex.ToString();
 				}
 
 				// クライアント情報をput（追加）
-				mMap[ uri ] = mClientEvt;
-				mClientEvt = null;
+				mMap[ uri ] = clientEvt;
+				clientEvt = null;
 			}
 			return errmes;
 		}
